@@ -1,0 +1,7 @@
+public enum BossBattleState
+{
+    NOT_START,
+    SELECT_CARD,
+    ATTACK,
+    END
+}

@@ -1,0 +1,3 @@
+using System;
+
+public delegate void CRUDOnChange(System.Object after);

@@ -1,0 +1,7 @@
+public enum CardType
+{
+    None,
+    Card1,
+    Card2,
+    Card3,
+};

@@ -1,0 +1,20 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class CheckMe : MonoBehaviour {
+
+    IEnumerator Start() 
+    {
+        yield return new WaitForSeconds(2f);
+        UIPanel[] panels = (UIPanel[])FindObjectsOfType(typeof(UIPanel));
+
+        foreach(UIPanel panel in panels)
+        {
+            UIWidget wid= panel.GetComponent<UIWidget>();
+            if(wid != null)
+                Logger.d(wid.name);
+        }
+    }
+
+}

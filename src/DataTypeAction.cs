@@ -1,0 +1,5 @@
+public enum DataTypeAction
+{
+    OVERWRITE,
+    DELETE
+}

@@ -1,0 +1,20 @@
+public enum DialogName
+{
+    None,
+    MessageBox,
+    UIEventDialog,
+    UILevelUpDialog,
+    UIBossBattleResult,
+    UIOption,
+    UITutorial,
+    UIBuyCoin,
+    UISocial,
+    UIBattleWinOrLose,
+    UIInviteFriend,
+    InviteFriendConfirm,
+    UIConfirmBuyItem,
+    UILevelMax,
+    UIContinue,
+    UIReward,
+    SNSCountDown
+}

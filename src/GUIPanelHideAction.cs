@@ -1,0 +1,6 @@
+public enum GUIPanelHideAction
+{
+    Disable,
+    Destroy,
+    Hide
+}

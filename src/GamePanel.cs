@@ -1,0 +1,7 @@
+public enum GamePanel
+{
+    HEADER , 
+    MISSIONS , 
+    SUB_MISSIONS , 
+    COLLECTION
+}

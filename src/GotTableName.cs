@@ -1,0 +1,4 @@
+public interface GotTableName
+{
+        string GetTableName();
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface IAidCallback{
+	void CallbackAction(string iJsonParameters);
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IObjectWithTime
+{
+    long StartDate();
+    long EndDate();
+}

@@ -1,0 +1,4 @@
+public interface IUserCRUD
+{
+    UserModel FindUserModelById(string id);
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public interface JsonDeserializer
+{
+    void Deserialize(Dictionary<string, object> dict);
+}

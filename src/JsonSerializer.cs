@@ -1,0 +1,9 @@
+public interface JsonSerializer
+{
+    long GetId();
+
+    string Serialize();
+
+    void Deserialize(string json);
+    
+}

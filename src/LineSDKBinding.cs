@@ -1,0 +1,21 @@
+/*
+ * An empty MonoBehaviour whose Start and Update do nothing.
+ */
+using UnityEngine;
+
+public class LineSDKBinding : MonoBehaviour
+{
+
+	// Use this for initialization
+	void Start ()
+	{
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+
+	 
+}

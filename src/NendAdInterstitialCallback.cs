@@ -1,0 +1,6 @@
+public interface NendAdInterstitialCallback
+{
+    void OnFinishLoadInterstitialAd(NendAdInterstitialStatusCode statusCode);
+    void OnClickInterstitialAd(NendAdInterstitialClickType clickType);
+    void OnShowInterstitialAd(NendAdInterstitialShowResult showResult);
+}

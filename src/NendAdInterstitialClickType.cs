@@ -1,0 +1,6 @@
+public enum NendAdInterstitialClickType
+{
+    DOWNLOAD,
+    CLOSE,
+    EXIT
+}

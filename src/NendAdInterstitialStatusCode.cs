@@ -1,0 +1,7 @@
+public enum NendAdInterstitialStatusCode
+{
+    SUCCESS,
+    INVALID_RESPONSE_TYPE,
+    FAILED_AD_REQUEST,
+    FAILED_AD_DOWNLOAD
+}

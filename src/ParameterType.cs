@@ -1,0 +1,7 @@
+public enum ParameterType
+{
+    ATK,
+    DEF,
+    HP,
+    DRUM
+}

@@ -1,0 +1,6 @@
+public enum PoolType
+{
+    SOLDIER,
+    SOLDIER_LEFT,
+    SOLDIER_RIGHT
+}

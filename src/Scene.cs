@@ -1,0 +1,9 @@
+public enum Scene
+{
+		Loading,
+		Top,
+		OpeningMovie,
+		Mypage,
+		Battle,
+		BossBattle,
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class SingletonMonoUIManager <T> : MonoBehaviour  where T : MonoBehaviour
+{
+    private static T singleton;
+    
+    public static bool IsInstanceValid()
+    {
+        return singleton != null;
+    }
+
+    private void Reset()
+    {
+        this.gameObject.name = typeof(T).Name;;
+    }
+
+    public static T Instance
+    {
+        get
+        {
+            if (singleton == null)
+            {
+
+                singleton = (T) FindObjectOfType(typeof(T));
+                if (singleton == null)
+                {
+                    GameObject s = Instantiate(Resources.Load("Prefabs/Dialogs/GUIManager")) as GameObject;
+                    
+                    s.gameObject.name = "GUIManagerIns"; 
+                    SingletonMonoUIManager<T>.singleton = s.GetComponent<T>();
+                }
+            }
+            
+            return singleton;
+        }
+    }
+}

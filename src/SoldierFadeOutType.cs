@@ -1,0 +1,5 @@
+    public enum SoldierFadeOutType
+    { 
+        OUT,
+        FALLDOWN
+    }

@@ -1,0 +1,3 @@
+public class SubAreaCrud : CRUD<SubArea>
+{
+}

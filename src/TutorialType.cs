@@ -1,0 +1,11 @@
+public enum TutorialType
+{
+    NONE,
+    UP_CASTLE_LV,
+    DEMO_MYPAGE,
+	SCENARIO,
+	SOLDIER_BATTLE,
+	BOSS_BATTLE,
+	OPTION
+
+}

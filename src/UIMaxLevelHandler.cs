@@ -1,0 +1,23 @@
+using UnityEngine;
+
+
+public class UIMaxLevelHandler : GUIBaseDialogHandler
+{ 
+
+public UIMaxLevelHandler ()
+{
+}
+
+public override void OnBeginShow (object parameter)
+{
+
+}
+
+
+
+public void Hide() {
+				UIManager.Instance.HideDialog (DialogName.UILevelMax);
+
+				
+		}
+}

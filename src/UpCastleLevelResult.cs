@@ -1,0 +1,5 @@
+public enum UpCastleLevelResult
+{
+    SUCCESS,
+    ERROR 
+}

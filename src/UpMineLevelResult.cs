@@ -1,0 +1,5 @@
+public enum UpMineLevelResult
+{
+    SUCCESS,
+    ERROR 
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public interface UserModel : JsonSerializer
+{
+    Dictionary<string, object> ToDict();
+}
