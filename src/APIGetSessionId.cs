@@ -78,7 +78,7 @@ public class APIGetSessionId
             "  --postData: " +
             postParams +
             "  --header: " +
-            String.hastableToJson(connectHeaders));
+            StringUtil.String.hastableToJson(connectHeaders));
 
         WWW w = new WWW(apiURL, System.Text.Encoding.UTF8.GetBytes(postParams), connectHeaders);
         // Suspends until the request finishes, whether it succeeds or fails.

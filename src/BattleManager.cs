@@ -521,7 +521,7 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
       GUIMessageDialog.Show(ConfirmReturnMypage, "退却します。\nよろしいですか？",
         GameMessageBox.MessageBoxButtons.YesNo,
         "本当にいいの・・?", NavFace.F3, -1f, true,
-        NGUIText.Alignment.Center, DialogName.None);
+        NGUIText.Alignment.Center, -1);
     }
   }
 

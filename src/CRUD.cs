@@ -8,7 +8,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public delegate void CRUDOnChange(object obj);
 
 public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
 {

@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
 using MiniJSON;
 
 public class Item :  JsonSerializer, JsonDeserializer

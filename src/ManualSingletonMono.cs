@@ -15,7 +15,7 @@ public class ManualSingletonMono <T> : MonoBehaviour  where T : MonoBehaviour
     protected virtual void Awake() 
     {
         if (Instance == null) {
-            Instance = (T)this;
+            Instance = this as T;
         }
     }
 

@@ -198,7 +198,7 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
         {
             targetNum = Random.Range(0, spawnPoint.Count);
             Vector3 trans = spawnPoint[targetNum].localPosition;
-            ai.FadeOut(trans);
+            ai.FadeOut(trans, false);
 
         }
 

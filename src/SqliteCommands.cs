@@ -6,7 +6,6 @@
  */
 using System;
 using UnityEngine;
-using Mono.Data.Sqlite;
 using System.Collections.Generic;
 using System.Data;
 

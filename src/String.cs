@@ -4,6 +4,7 @@ using UnityEngine;
 using MiniJSON;
 using System.Collections;
 using System.Text.RegularExpressions;
+namespace StringUtil;
 /**
  * 文字操作のUtilityクラス
  **/

@@ -1,4 +1,3 @@
-using PunchOfWar.Api;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -66,7 +65,7 @@ public class TimeManager : SingletonMono<TimeManager> {
     }
 
     public void SetCatTime() {
-        if (TutorialController.CurrentType != TutorialType.None || isCatTime) {
+        if (TutorialController.CurrentType != TutorialType.NONE || isCatTime) {
             return;
         }
         DateTime dateTime = DateTime.Now;

@@ -88,7 +88,7 @@ public class UIBattleWinOrLoseHandler : GUIBaseDialogHandler
 
             }
         }
-        if (res == BattleResult.WIN || res == BattleResult.WIN_TUTORIAL)
+        if (res == BattleResult.WIN || res == BattleResult.WIN_EVENT)
         {
             face.sprite2D = SingletonMono<ResManager>.Instance.LoadSprite(ResourceType.NAV_FACE, 2L);
             sprWin.SetActive(true);
@@ -198,7 +198,7 @@ public class UIBattleWinOrLoseHandler : GUIBaseDialogHandler
 			else
 				GetRewardCallback();
 		}
-        else if (res == BattleResult.WIN_TUTORIAL && !dontReturnMypage)
+        else if (res == BattleResult.WIN_EVENT && !dontReturnMypage)
         {
             SingletonMono<TimeManager>.Instance.ScheduleEvent();
             if (Navigator.CurrentScene != Scene.Mypage)

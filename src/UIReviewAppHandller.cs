@@ -1,5 +1,4 @@
 using UnityEngine;
-using VolleyFuryModDemo;
 using System.Runtime.InteropServices;
 
 public class UIReviewAppHandller : MonoBehaviour

@@ -1,0 +1,78 @@
+// The start: plays Unity's part for the game's scripts. It registers the scenes (Scenes.cs),
+// builds the boot scene, runs the player loop and reads typed commands from standard input.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main()
+	{
+		Scenes.Register();
+		PlayerLoop.LoadNow(Scene.Loading.ToString());
+		string line;
+		while (!PlayerLoop.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			try { Console.Out.Write(Run(line)); }
+			catch (Exception e) { Console.WriteLine("! " + e.GetBaseException().Message); }
+		}
+		if (!PlayerLoop.QuitRequested) PlayerLoop.Quit();
+		return 0;
+	}
+
+	/// <summary>Runs one typed command and returns what it prints.</summary>
+	public static string Run(string line)
+	{
+		int space = line.IndexOf(' ');
+		string verb = space < 0 ? line : line.Substring(0, space), arg = space < 0 ? "" : line.Substring(space + 1).Trim();
+		switch (verb)
+		{
+			case "wait": PlayerLoop.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); return "";
+			case "tap": Tap(arg); break;
+			case "gui": GUI.Press(arg); break;
+			case "type": GUI.Type(arg); return "";
+			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
+			case "pause": PlayerLoop.Pause(true); break;
+			case "resume": PlayerLoop.Pause(false); break;
+			case "screen": return Screen();
+			case "quit": PlayerLoop.Quit(); return "";
+			default: return "! unknown command: " + verb + "\n";
+		}
+		PlayerLoop.Frame();
+		return "";
+	}
+
+	/// <summary>Calls a public method on the live component of a type, as an NGUI button's handler would.</summary>
+	static void Tap(string arg)
+	{
+		string[] parts = arg.Split(new[] { ' ' }, 2);
+		int dot = parts[0].LastIndexOf('.');
+		string typeName = parts[0].Substring(0, dot), methodName = parts[0].Substring(dot + 1);
+		Type type = typeof(GameStart).Assembly.GetType(typeName) ?? typeof(UIButton).Assembly.GetType(typeName)
+			?? throw new ArgumentException("no type " + typeName);
+		Component target = PlayerLoop.FindLive(type) ?? throw new ArgumentException("no live " + typeName);
+		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+			.First(m => m.Name == methodName && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
+		object[] args = parts.Length > 1 ? new[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType) } : new object[0];
+		UICamera.selectedObject = target.gameObject;
+		try { method.Invoke(target, args); }
+		catch (TargetInvocationException e) { PlayerLoop.Report(e.InnerException); }
+	}
+
+	/// <summary>The loaded scene, the shown dialogs, and the text of every active label and OnGUI control.</summary>
+	public static string Screen()
+	{
+		var text = new System.Text.StringBuilder();
+		text.AppendLine("scene: " + Application.loadedLevelName);
+		UIManager ui = UIManager.Instance;
+		text.AppendLine("dialogs: " + (ui == null ? "" : string.Join(", ", ui.ShowingDialogList)));
+		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+			if (!string.IsNullOrEmpty(label.text)) text.AppendLine(label.name + ": " + label.text);
+		foreach (string s in GUI.Buttons) text.AppendLine("[" + s + "]");
+		foreach (string s in GUI.Labels) text.AppendLine("gui: " + s);
+		return text.ToString();
+	}
+}

@@ -1,0 +1,3 @@
+public class PaymentTransactionForBuyCoin {
+	public const string tableName = SqliteCommands.TABLE_BUYCOIN_RECEIPT;
+}

@@ -1,0 +1,183 @@
+// Stand-in for the LWF animation runtime (LWF, Movie, Button, ButtonEventHandlers and the LWFObject component):
+// a stand-in that plays a blank movie. Once loaded it runs the load callbacks, raises "StartAnimation", plays
+// the root movie a frame per Update up to its last frame raising the registered enterFrame handlers, and
+// raises "showNextScene" at the end of the first movie (a path with "OP_S1").
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace LWF
+{
+	public class Button
+	{
+		public readonly string name;
+		internal ButtonEventHandlers handlers;
+
+		internal Button(string name) { this.name = name; }
+
+		public void SetHandlers(ButtonEventHandlers handler) { handlers = handler; }
+	}
+
+	public class ButtonEventHandlers
+	{
+		// Each Add's handlers in the order given: load, unload, enterFrame, update, render, press, release,
+		// rollOver, rollOut, keyPress.
+		internal readonly List<Delegate[]> entries = new List<Delegate[]>();
+
+		public void Add(Action<Button> l = null, Action<Button> u = null, Action<Button> e = null, Action<Button> up = null, Action<Button> r = null, Action<Button> p = null, Action<Button> rl = null, Action<Button> rOver = null, Action<Button> rOut = null, Action<Button, int> k = null)
+		{
+			entries.Add(new Delegate[] { l, u, e, up, r, p, rl, rOver, rOut, k });
+		}
+	}
+
+	public class Movie
+	{
+		readonly Dictionary<string, Movie> movies = new Dictionary<string, Movie>();
+		readonly Dictionary<string, Button> buttons = new Dictionary<string, Button>();
+		internal bool playing = true;
+
+		public string name { get; private set; }
+		public int currentFrame { get; private set; }
+		public int totalFrames { get; private set; }
+
+		internal Movie(string name, int totalFrames)
+		{
+			this.name = name;
+			this.totalFrames = totalFrames;
+			currentFrame = 1;
+		}
+
+		// Child movies and buttons are made on demand: a blank movie has any instance asked for.
+		public Movie SearchMovieInstance(string instanceName, bool recursive = true)
+		{
+			Movie m;
+			if (!movies.TryGetValue(instanceName, out m)) movies[instanceName] = m = new Movie(instanceName, totalFrames);
+			return m;
+		}
+
+		public Button SearchButtonInstance(string instanceName, bool recursive = true)
+		{
+			Button b;
+			if (!buttons.TryGetValue(instanceName, out b)) buttons[instanceName] = b = new Button(instanceName);
+			return b;
+		}
+
+		// A blank movie has no labels: every label stands at the last frame.
+		public int SearchFrame(string label) { return totalFrames; }
+
+		public Movie GotoAndStop(string label) { currentFrame = SearchFrame(label); playing = false; return this; }
+
+		public Movie NextFrame() { if (currentFrame < totalFrames) currentFrame++; return this; }
+
+		public Movie Play() { playing = true; return this; }
+
+		public Movie Stop() { playing = false; return this; }
+	}
+
+	public class LWF
+	{
+		public const int Frames = 30;
+		readonly Dictionary<string, List<Action<Movie, Button>>> events = new Dictionary<string, List<Action<Movie, Button>>>();
+		readonly List<KeyValuePair<string, Action<Movie>>> enterFrames = new List<KeyValuePair<string, Action<Movie>>>();
+		int handlerId;
+
+		public Movie rootMovie { get; private set; }
+
+		internal LWF() { rootMovie = new Movie("_root", Frames); }
+
+		public int AddEventHandler(string eventName, Action<Movie, Button> eventHandler)
+		{
+			List<Action<Movie, Button>> list;
+			if (!events.TryGetValue(eventName, out list)) events[eventName] = list = new List<Action<Movie, Button>>();
+			list.Add(eventHandler);
+			return ++handlerId;
+		}
+
+		public int SetEventHandler(string eventName, Action<Movie, Button> eventHandler)
+		{
+			events.Remove(eventName);
+			return AddEventHandler(eventName, eventHandler);
+		}
+
+		public int AddMovieEventHandler(string instanceName, Action<Movie> load = null, Action<Movie> postLoad = null, Action<Movie> unload = null, Action<Movie> enterFrame = null, Action<Movie> update = null, Action<Movie> render = null)
+		{
+			if (enterFrame != null) enterFrames.Add(new KeyValuePair<string, Action<Movie>>(instanceName, enterFrame));
+			return ++handlerId;
+		}
+
+		internal void DispatchEvent(string eventName)
+		{
+			List<Action<Movie, Button>> list;
+			if (!events.TryGetValue(eventName, out list)) return;
+			foreach (Action<Movie, Button> h in list.ToArray()) h(rootMovie, null);
+		}
+
+		internal void EnterFrame()
+		{
+			foreach (KeyValuePair<string, Action<Movie>> h in enterFrames.ToArray())
+				h.Value(h.Key == rootMovie.name ? rootMovie : rootMovie.SearchMovieInstance(h.Key));
+		}
+	}
+}
+
+public class LWFObject : MonoBehaviour
+{
+	internal static Func<string, byte[]> dataLoader;
+	internal static Func<string, Texture2D> textureLoader;
+	internal static Action<Texture2D> textureUnloader;
+
+	public LWF.LWF lwf;
+	public bool isAlive;
+	readonly List<Action<LWFObject>> loadCallbacks = new List<Action<LWFObject>>();
+	string path;
+	internal int stageHeight;
+	bool started, nextSceneRaised;
+
+	public static void SetLoader(Func<string, byte[]> lwfDataLoader = null, Func<string, Texture2D> textureLoader = null, Action<Texture2D> textureUnloader = null)
+	{
+		dataLoader = lwfDataLoader;
+		LWFObject.textureLoader = textureLoader;
+		LWFObject.textureUnloader = textureUnloader;
+	}
+
+	public virtual bool Load(string path, string texturePrefix = "", string fontPrefix = "", float zOffset = 0, float zRate = 1, int renderQueueOffset = 0, Camera camera = null, bool autoUpdate = true)
+	{
+		this.path = path;
+		lwf = new LWF.LWF();
+		isAlive = true;
+		started = nextSceneRaised = false;
+		return true;
+	}
+
+	// Runs at once when the movie has already started, else on its first Update.
+	public void AddLoadCallback(Action<LWFObject> lwfLoadCallback)
+	{
+		if (started) lwfLoadCallback(this);
+		else loadCallbacks.Add(lwfLoadCallback);
+	}
+
+	public virtual void FitForHeight(int stageHeight) { this.stageHeight = stageHeight; }
+
+	void Update()
+	{
+		if (lwf == null) return;
+		LWF.Movie root = lwf.rootMovie;
+		if (!started)
+		{
+			started = true;
+			foreach (Action<LWFObject> cb in loadCallbacks.ToArray()) cb(this);
+			loadCallbacks.Clear();
+			lwf.DispatchEvent("StartAnimation");
+		}
+		else if (root.playing)
+		{
+			root.NextFrame();
+		}
+		lwf.EnterFrame();
+		if (root.currentFrame == root.totalFrames && !nextSceneRaised && path.Contains("OP_S1"))
+		{
+			nextSceneRaised = true;
+			lwf.DispatchEvent("showNextScene");
+		}
+	}
+}
