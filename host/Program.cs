@@ -1,5 +1,6 @@
 // The start: plays Unity's part for the game's scripts. It registers the scenes (Scenes.cs),
-// builds the boot scene, runs the player loop and reads typed commands from standard input.
+// starts the game server's stand-in (unless GAME_SERVER_URL is set), builds the boot scene, runs
+// the player loop and reads typed commands from standard input.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -10,6 +11,8 @@ public static class Program
 	public static int Main()
 	{
 		Scenes.Register();
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Start(0).Url);
 		PlayerLoop.LoadNow(Scene.Loading.ToString());
 		string line;
 		while (!PlayerLoop.QuitRequested && (line = Console.ReadLine()) != null)
@@ -32,12 +35,14 @@ public static class Program
 		{
 			case "wait": PlayerLoop.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); return "";
 			case "tap": Tap(arg); break;
+			case "click": Click(arg); break;
 			case "gui": GUI.Press(arg); break;
 			case "type": GUI.Type(arg); return "";
 			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
 			case "pause": PlayerLoop.Pause(true); break;
 			case "resume": PlayerLoop.Pause(false); break;
 			case "screen": return Screen();
+			case "calls": return Calls();
 			case "quit": PlayerLoop.Quit(); return "";
 			default: return "! unknown command: " + verb + "\n";
 		}
@@ -54,12 +59,33 @@ public static class Program
 		Type type = typeof(GameStart).Assembly.GetType(typeName) ?? typeof(UIButton).Assembly.GetType(typeName)
 			?? throw new ArgumentException("no type " + typeName);
 		Component target = PlayerLoop.FindLive(type) ?? throw new ArgumentException("no live " + typeName);
+		int n = parts.Length > 1 ? 1 : 0;
 		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
-			.First(m => m.Name == methodName && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
-		object[] args = parts.Length > 1 ? new[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType) } : new object[0];
+			.Where(m => m.Name == methodName && m.GetParameters().Length >= n && m.GetParameters().Count(p => !p.IsOptional) <= n)
+			.OrderBy(m => m.GetParameters().Length).First();
+		object[] args = method.GetParameters().Select((p, i) => i < n ? Convert.ChangeType(parts[1], p.ParameterType) : p.DefaultValue).ToArray();
 		UICamera.selectedObject = target.gameObject;
 		try { method.Invoke(target, args); }
 		catch (TargetInvocationException e) { PlayerLoop.Report(e.InnerException); }
+	}
+
+	/// <summary>Sends OnClick to the active object of that name, as NGUI does to the object a touch lands on.</summary>
+	static void Click(string name)
+	{
+		GameObject target = GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
+		UICamera.selectedObject = target;
+		target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>What the phone, the SDKs and the sound were asked since the last "calls", one a line; clears the records.</summary>
+	static string Calls()
+	{
+		string text = string.Concat(AndroidDevice.Calls.Select(c => "device: " + c + "\n").Concat(SdkRecord.Calls.Select(c => "sdk: " + c + "\n"))
+			.Concat(AudioSource.Played.Select(c => "sound: " + c + "\n")));
+		AndroidDevice.Calls.Clear();
+		SdkRecord.Clear();
+		AudioSource.Played.Clear();
+		return text;
 	}
 
 	/// <summary>The loaded scene, the shown dialogs, and the text of every active label and OnGUI control.</summary>

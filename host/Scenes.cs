@@ -23,19 +23,31 @@ public static partial class Scenes
 			Obj("PushManager", typeof(PushManager));
 			Obj("CallbackReceiver", typeof(CallbackReceiver));
 			Obj("GoogleAnalytics", typeof(GoogleAnalytics));
+			Obj("AudioManager", typeof(AudioManager));
 		});
 		Add(Scene.Top, () => {
 			Obj("ToppageController", typeof(ToppageController));
 			GUIManager();
+			DevPanels(Scene.Top);
 		});
 		Add(Scene.OpeningMovie, () => {
 			Obj("OpeningMovie", typeof(OpeningMovie));
 			Obj("startScene", typeof(LWFObject));
 			Obj("endScene", typeof(LWFObject));
 		});
+		// The opening's sounds: its music and the effect each part's movie raises on its first played frame.
+		foreach (string clip in new[] { "bgm", "s1_2", "s2_2" })
+			Resources.Register("LWF/OpeningMovie/Sounds/" + clip, () => new AudioClip { name = clip });
 		RegisterMypage();
 		RegisterBattle();
 		RegisterBossBattle();
+		// The message box's content: blank but for the navigator face it looks up in NavBody's children.
+		Resources.Register("Prefabs/Dialogs/UIMessageDialog", () => {
+			GameObject dialog = Obj("UIMessageDialog"), content = Obj(dialog, "UIContent");
+			dialog.isPlaceholder = content.isPlaceholder = true;
+			Obj(Obj(content, "NavBody"), "Face", typeof(UI2DSprite));
+			return dialog;
+		});
 	}
 
 	static void Add(Scene scene, Action build) { PlayerLoop.RegisterScene(scene.ToString(), build); }
@@ -74,7 +86,19 @@ public static partial class Scenes
 		{
 			GameObject dialog = Obj(manager, d.Key.ToString(), typeof(GUIDialogBase));
 			dialog.GetComponent<GUIDialogBase>().dialogName = d.Key;
-			Obj(dialog, d.Key + "Content", d.Value).SetActive(false);
+			if (d.Key != DialogName.UIBattleWinOrLose) { Obj(dialog, d.Key + "Content", d.Value).SetActive(false); continue; }
+			// The battle result's handler starts coroutines after its dialog hides: it sits on the
+			// dialog, and its widgets (blank placeholders) in the content that hiding deactivates.
+			GameObject content = Obj(dialog, d.Key + "Content");
+			Component handler = dialog.AddComponent(d.Value);
+			foreach (var f in d.Value.GetFields())
+				if (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))
+				{
+					GameObject widget = Obj(content, f.Name);
+					widget.isPlaceholder = true;
+					f.SetValue(handler, f.FieldType == typeof(GameObject) ? (object)widget : widget.GetComponent(f.FieldType));
+				}
+			content.SetActive(false);
 		}
 		return manager;
 	}

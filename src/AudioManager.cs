@@ -114,7 +114,7 @@ public class AudioManager : SingletonMono<AudioManager>
 
         if (save)
         {
-            SingletonMono<GameConfig>.Instance.Save("sfx", mute.ToString());
+            SingletonMono<GameConfig>.Instance.Save("sfx", (!mute).ToString());
         }
     }
 

@@ -103,7 +103,7 @@ public class Navigator
 	
 	
 	
-	public static System.Object GetParams(string key, bool remove = true) {
+	public static System.Object GetParams(string key, bool remove = false) {
 		System.Object v = null;
 		
 		if (paramsDict.ContainsKey (key)) {

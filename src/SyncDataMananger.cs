@@ -85,6 +85,7 @@ public class UIAndroidShareHandler : MonoBehaviour {
 				CollectionHandler.Instance.showNend();
 			}
 		}
+		UserInfoService.SaveLastimeShareSocial(DateTime.Now.ToString());
 		if (shareFacebook) {
 			AndroidInterface.Instance.ShareFB(adrMessageShare.text,imagePath);
 		} else if (shareTwitter) {

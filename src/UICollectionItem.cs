@@ -76,7 +76,7 @@ public class UICollectionItem : MonoBehaviour
 	
 		}
 
-		void OnEnbale ()
+		void OnEnable ()
 		{
 				if (this.itemImg != null && itemImg.sprite2D == null && id > -1) {
 						if (type == CollectionType.BOSS) {

@@ -7,6 +7,10 @@ public class UserDataChangeCrud : CRUD<UserDataChange> {
 		SqliteCommands.InsertDB (tableName, id, data);
 	}
 
+	public override void InsertOrReplace (UserDataChange t) {
+		Insert (t);
+	}
+
 	public override List<UserDataChange> GetAll () {
 		var all = new List<UserDataChange> ();
 		List<string> list = SqliteCommands.GetAllData(tableName);

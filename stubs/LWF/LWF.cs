@@ -1,7 +1,8 @@
 // Stand-in for the LWF animation runtime (LWF, Movie, Button, ButtonEventHandlers and the LWFObject component):
 // a stand-in that plays a blank movie. Once loaded it runs the load callbacks, raises "StartAnimation", plays
 // the root movie a frame per Update up to its last frame raising the registered enterFrame handlers, and
-// raises "showNextScene" at the end of the first movie (a path with "OP_S1").
+// raises "showNextScene" at the end of the first movie (a path with "OP_S1"). Its frame scripts: each other
+// event the game handles is raised once, on the first frame played after the handler was set.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -80,6 +81,7 @@ namespace LWF
 		readonly Dictionary<string, List<Action<Movie, Button>>> events = new Dictionary<string, List<Action<Movie, Button>>>();
 		readonly List<KeyValuePair<string, Action<Movie>>> enterFrames = new List<KeyValuePair<string, Action<Movie>>>();
 		int handlerId;
+		readonly HashSet<string> raised = new HashSet<string> { "StartAnimation", "showNextScene" };
 
 		public Movie rootMovie { get; private set; }
 
@@ -110,6 +112,11 @@ namespace LWF
 			List<Action<Movie, Button>> list;
 			if (!events.TryGetValue(eventName, out list)) return;
 			foreach (Action<Movie, Button> h in list.ToArray()) h(rootMovie, null);
+		}
+
+		internal void RaiseFrameEvents()
+		{
+			foreach (string e in new List<string>(events.Keys)) if (raised.Add(e)) DispatchEvent(e);
 		}
 
 		internal void EnterFrame()
@@ -172,6 +179,7 @@ public class LWFObject : MonoBehaviour
 		else if (root.playing)
 		{
 			root.NextFrame();
+			lwf.RaiseFrameEvents();
 		}
 		lwf.EnterFrame();
 		if (root.currentFrame == root.totalFrames && !nextSceneRaised && path.Contains("OP_S1"))

@@ -1,7 +1,8 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass) and the phone behind it.
 // No Java runs: AndroidDevice records every object made, call and static field, and the activity
 // (UnityPlayer.currentActivity) answers from a small table of device values; other calls give the
-// type's default. The store answers every purchase as for a user who does not pay.
+// type's default. The store answers every purchase as for a user who does not pay; the push setup
+// hands PushManager the device's token.
 using System;
 using System.Collections.Generic;
 
@@ -61,6 +62,7 @@ namespace UnityEngine
 				{ "android_version", "1.0.1" }, { "get_key_version", "stand-in-device-key" }, { "isBillingSetupDone", true },
 				{ "imei", "000000000000001" }, { "android_id", "0123456789abcdef" }, { "serial_no", "STANDIN0001" },
 				{ "uuid", "00000000-0000-4000-8000-000000000001" }, { "user_agent", "Mozilla/5.0 (Linux; Android 5.1; StandIn) Mobile" },
+				{ "push_token", "stand-in-push-token" },
 			};
 		}
 
@@ -89,6 +91,10 @@ namespace UnityEngine
 				else if (PaidReceipt != null) store.SendMessage("CallbackTransactionComplete", PaidReceipt);
 				else store.SendMessage("CallbackTransactionFailed", "Purchase Cancel");
 				return null;
+			}
+			if (method == "setUpPushNotificationAndInappBilling") {
+				GameObject push = GameObject.Find("PushManager"); // the push service registered: its token goes to the game
+				if (push != null) push.SendMessage("DidRegisterForRemoteNotificationsWithDeviceToken", Table["push_token"]);
 			}
 			object v;
 			Table.TryGetValue(method == "getDeviceInfo" ? (string)args[0] : method, out v);

@@ -57,7 +57,7 @@ namespace UnityEngine
 	/// <summary>An audio source that plays nothing aloud; it keeps its clip and records what it played.</summary>
 	public class AudioSource : Behaviour
 	{
-		/// <summary>Every clip played by any source, by name, in order ("name" or "oneshot:name").</summary>
+		/// <summary>Every clip played by any source, by name, in order ("name" or "oneshot:name"; " (muted)" after it on a muted source).</summary>
 		public static readonly List<string> Played = new List<string>();
 		public AudioClip clip;
 		public bool mute, loop, playOnAwake;
@@ -68,10 +68,10 @@ namespace UnityEngine
 		{
 			if (clip == null) return;
 			endsAt = Time.time + clip.length;
-			Played.Add(clip.name);
+			Played.Add(clip.name + (mute ? " (muted)" : ""));
 		}
 		public void Stop() { endsAt = -1; }
-		public void PlayOneShot(AudioClip c) { if (c != null) Played.Add("oneshot:" + c.name); }
+		public void PlayOneShot(AudioClip c) { if (c != null) Played.Add("oneshot:" + c.name + (mute ? " (muted)" : "")); }
 	}
 
 	public class Camera : Behaviour { public static Camera main { get { return Object.FindObjectOfType<Camera>(); } } }

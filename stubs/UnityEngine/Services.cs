@@ -195,7 +195,16 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object[] LoadAll(string path, Type systemTypeInstance) { return (Object[])Array.CreateInstance(systemTypeInstance, 0); }
+		/// <summary>The assets registered directly in that folder, as the type asked for.</summary>
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			string folder = path.TrimEnd('/') + "/";
+			var found = registered.Keys.Where(k => k.StartsWith(folder) && k.IndexOf('/', folder.Length) < 0).ToList()
+				.Select(k => Load(k, systemTypeInstance)).Where(o => systemTypeInstance.IsInstanceOfType(o)).ToList();
+			Array all = Array.CreateInstance(systemTypeInstance, found.Count);
+			for (int i = 0; i < found.Count; i++) all.SetValue(found[i], i);
+			return (Object[])all;
+		}
 		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 		internal static void Reset() { loaded.Clear(); }

@@ -11,14 +11,19 @@ using UnityEngine;
 
 public sealed class TestGame : IDisposable
 {
-	static readonly Type[] engine = { typeof(PlayerLoop), typeof(Resources), typeof(UnityEngine.GUI), typeof(Input), typeof(Time), typeof(PlayerPrefs), typeof(Scenes) };
-	static readonly List<Action> restore = Snapshot();
+	static readonly Type[] engine = { typeof(PlayerLoop), typeof(Resources), typeof(UnityEngine.GUI), typeof(Input), typeof(Time), typeof(PlayerPrefs) };
+	static readonly List<Type> types = typeof(GameStart).Assembly.GetTypes().Concat(typeof(UIButton).Assembly.GetTypes())
+		.Where(t => !t.IsGenericTypeDefinition && !engine.Contains(t) && !t.IsDefined(typeof(CompilerGeneratedAttribute), true)).ToList();
+	static List<Action> restore;
+	/// <summary>The game server's stand-in, started once for the test run; each test starts with it empty.</summary>
+	public static readonly GameServer Server = GameServer.Start(0);
 	public readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
 	/// <summary>A fresh game: statics reset, an empty data folder, the boot scene built (unless start is false).</summary>
 	public TestGame(bool start = true)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Dir);
+		Server.Reset();
 		Reset();
 		if (start) PlayerLoop.LoadNow(Scene.Loading.ToString());
 	}
@@ -26,9 +31,60 @@ public sealed class TestGame : IDisposable
 	static void Reset()
 	{
 		PlayerLoop.Reset();
-		foreach (Action a in restore) a();
+		ResetStatics();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
 		UnityEngine.Debug.enabled = false;
 		Scenes.Register();
+	}
+
+	/// <summary>
+	/// Puts every static field of the game and its stand-ins back to its first value (recorded once,
+	/// after the types' initializers ran), and has the tables' caches read the new data folder.
+	/// </summary>
+	static void ResetStatics()
+	{
+		if (restore == null) restore = Snapshot();
+		else foreach (Action a in restore) a();
+		ReloadTables();
+	}
+
+	static List<Action> Snapshot()
+	{
+		var actions = new List<Action>();
+		foreach (Type t in types) RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+		foreach (Type t in types)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsLiteral) continue;
+				object first = f.FieldType == typeof(SqliteDatabase) ? null : f.GetValue(null), copy = Copy(first);
+				if (!f.IsInitOnly) actions.Add(() => f.SetValue(null, Copy(copy)));
+				else if (first is IList list) actions.Add(() => { list.Clear(); foreach (object o in (IEnumerable)copy) list.Add(o); });
+				else if (first is IDictionary dict) actions.Add(() => { dict.Clear(); foreach (DictionaryEntry e in (IDictionary)copy) dict[e.Key] = e.Value; });
+			}
+		return actions;
+	}
+
+	static object Copy(object value)
+	{
+		if (value is Array a) return a.Clone();
+		if (!(value is ICollection)) return value;
+		ConstructorInfo ctor = value.GetType().GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsInstanceOfType(value));
+		return ctor == null ? value : ctor.Invoke(new[] { value });
+	}
+
+	/// <summary>The tables' caches (one CRUD per table, shared by the services) read the database again.</summary>
+	static void ReloadTables()
+	{
+		const BindingFlags inst = BindingFlags.Instance | BindingFlags.NonPublic;
+		foreach (object crud in ((IDictionary)typeof(CRUDFactory).GetField("dic", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Values.Cast<object>().Distinct())
+		{
+			Type t = crud.GetType();
+			while (!t.IsGenericType || t.GetGenericTypeDefinition() != typeof(CRUD<>)) t = t.BaseType;
+			((IDictionary)t.GetField("dict", inst).GetValue(crud)).Clear();
+			t.GetField("inited", inst).SetValue(crud, false);
+			t.GetField("onChange", inst).SetValue(crud, null);
+			t.GetMethod("SetTableName").Invoke(crud, new object[] { ((GotTableName)crud).GetTableName() });
+		}
 	}
 
 	/// <summary>Quits and starts again on the same data folder, as a second run of the host would.</summary>
@@ -56,34 +112,5 @@ public sealed class TestGame : IDisposable
 	{
 		PlayerLoop.Reset();
 		try { Directory.Delete(Dir, true); } catch (IOException) { }
-	}
-
-	/// <summary>Records every static field of the game's and the stand-ins' types and how to put it back.</summary>
-	static List<Action> Snapshot()
-	{
-		var actions = new List<Action>();
-		foreach (Assembly asm in new[] { typeof(GameStart).Assembly, typeof(UIButton).Assembly })
-			foreach (Type t in asm.GetTypes())
-			{
-				if (t.IsGenericTypeDefinition || engine.Contains(t) || t.IsDefined(typeof(CompilerGeneratedAttribute), true)) continue;
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsLiteral || f.IsDefined(typeof(CompilerGeneratedAttribute), false)) continue;
-					object first;
-					try { first = f.GetValue(null); } catch (Exception) { continue; }
-					object copy = Copy(first);
-					if (!f.IsInitOnly) actions.Add(() => f.SetValue(null, Copy(copy)));
-					else if (first is IList list) actions.Add(() => { list.Clear(); foreach (object o in (IEnumerable)copy) list.Add(o); });
-					else if (first is IDictionary dict) actions.Add(() => { dict.Clear(); foreach (DictionaryEntry e in (IDictionary)copy) dict[e.Key] = e.Value; });
-				}
-			}
-		return actions;
-	}
-
-	static object Copy(object value)
-	{
-		if (!(value is ICollection) || value is Array) return value is Array a ? a.Clone() : value;
-		ConstructorInfo ctor = value.GetType().GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsInstanceOfType(value));
-		return ctor == null ? value : ctor.Invoke(new[] { value });
 	}
 }

@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class DataTests
+{
+	[Fact]
+	public void SqliteCommandsKeepQuotesAndGiveEmptyForAMissingRow()
+	{
+		using (var game = new TestGame())
+		{
+			Assert.True(File.Exists(Path.Combine(game.Dir, "database")));
+			SqliteCommands.InsertDB(SqliteCommands.TABLE_BUYCOIN_RECEIPT, "O'Neil", "it's {\"a\":1}");
+			Assert.Equal("it's {\"a\":1}", SqliteCommands.GetData(SqliteCommands.TABLE_BUYCOIN_RECEIPT, "O'Neil"));
+			SqliteCommands.InsertDB(SqliteCommands.TABLE_BUYCOIN_RECEIPT, "O'Neil", "second");
+			Assert.Equal(new List<string> { "second" }, SqliteCommands.GetAllData(SqliteCommands.TABLE_BUYCOIN_RECEIPT));
+			Assert.Equal("", SqliteCommands.GetData(SqliteCommands.TABLE_BUYCOIN_RECEIPT, "missing"));
+		}
+	}
+
+	[Fact]
+	public void CrudChangesNotifyAndUserTablesRecordTheChangeAndSurviveReopening()
+	{
+		using (var game = new TestGame())
+		{
+			var crud = CRUDFactory.GetCRUDByModel<UserSubArea>();
+			var changed = new List<object>();
+			crud.onChange += o => changed.Add(o);
+			var sub = new UserSubArea(2);
+			crud.Insert(sub);
+			sub.PlayTimes = 3;
+			crud.Update(sub);
+			Assert.Equal(new object[] { sub, sub }, changed);
+			Assert.Contains("\"play_times\":3", SqliteCommands.GetData(SqliteCommands.TABLE_USER_DATA_CHANGE, "UserSubArea2"));
+			UserInfo info = UserInfoService.GetUserInfo();
+			info.Soldiers = 1234;
+			UserInfoService.SaveUserInfo(info, false);
+			game.Restart();
+			Assert.Equal(1234, UserInfoService.GetUserInfo().Soldiers);
+			Assert.Equal(3, ScenarioService.GetUserSubArea(2).PlayTimes);
+		}
+	}
+
+	[Fact]
+	public void UnlockingItemsAndClearingTheLastSubAreaOfAnAreaOpenTheNext()
+	{
+		using (new TestGame())
+		{
+			Assert.False(ItemService.UnlockItem(0));
+			Assert.True(ItemService.UnlockItem(5));
+			Assert.False(ItemService.UnlockItem(5));
+			Assert.True(ItemService.IsNew(5));
+			Assert.False(ItemService.IsItemBought(5));
+
+			Assert.False(ScenarioService.UnlockSubArea(1));
+			Assert.Equal(1, ScenarioService.GetUserSubArea(1).ClearTimes);
+			Assert.True(ScenarioService.IsSubAreaUnlocked(2));
+			Assert.Equal(1, PlayerPrefs.GetInt("LastSubAreaClear"));
+			Assert.DoesNotContain(36L, UserInfoService.GetUserInfo().UnlockedArea);
+			Assert.True(ScenarioService.UnlockSubArea(2));
+			Assert.Contains(36L, UserInfoService.GetUserInfo().UnlockedArea);
+			Assert.False(ScenarioService.UnlockSubArea(99));
+		}
+	}
+}

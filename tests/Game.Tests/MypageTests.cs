@@ -1,0 +1,245 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class MypageTests
+{
+	/// <summary>A game past the tutorial, its save changed by setup before the start, on Mypage (at once when a raid is due).</summary>
+	static TestGame Home(Action<UserInfo> setup = null, bool raidDue = false)
+	{
+		var game = new TestGame(false);
+		PlayerPrefs.SetString("tutorial", "off");
+		PlayerPrefs.SetString("opening", "off");
+		if (raidDue) PlayerPrefs.SetString("next_event", DateTime.Now.AddMinutes(-1).ToString());
+		if (setup != null) Save(setup);
+		PlayerLoop.LoadNow(Scene.Loading.ToString());
+		game.Wait(2);
+		if (!raidDue) { game.Do("tap ToppageController.ToMyPage"); game.Wait(2); }
+		Assert.Equal("Mypage", Application.loadedLevelName);
+		return game;
+	}
+
+	static UserInfo User { get { return UserInfoService.GetUserInfo(); } }
+	static void Save(Action<UserInfo> change) { UserInfo u = UserInfoService.GetUserInfo(); change(u); UserInfoService.SaveUserInfo(u, false); }
+	static float Rate { get { return TimeManager.Instance.soldierPerSecond; } }
+	static int Drum { get { return MypageManager.Instance.GenerateNum(); } }
+	static bool Showing(DialogName name) { return UIManager.Instance.ShowingDialogList.Contains(name); }
+	static void NoExceptions() { Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions)); }
+
+	/// <summary>Runs body with the local clock at the given hour (through the time zone), as cat time reads DateTime.Now.</summary>
+	static void AtHour(int hour, Action body)
+	{
+		string old = Environment.GetEnvironmentVariable("TZ");
+		int offset = ((hour - DateTime.UtcNow.Hour) % 24 + 36) % 24 - 12;
+		Environment.SetEnvironmentVariable("TZ", offset <= 0 ? "Etc/GMT+" + -offset : "Etc/GMT-" + offset);
+		TimeZoneInfo.ClearCachedData();
+		try { Assert.Equal(hour, DateTime.Now.Hour); body(); }
+		finally { Environment.SetEnvironmentVariable("TZ", old); TimeZoneInfo.ClearCachedData(); }
+	}
+
+	[Fact]
+	public void TitleFirstRunPlaysTheOpeningAndLaterRunsGoToMypage()
+	{
+		using (var game = new TestGame(false))
+		{
+			PlayerPrefs.SetString("tutorial", "off");
+			PlayerLoop.LoadNow(Scene.Loading.ToString());
+			game.Wait(2);
+			Assert.False(game.Find<ToppageController>().btnPlayOpening.activeSelf);
+			game.Do("tap ToppageController.ToMyPage");
+			Assert.Equal("OpeningMovie", Application.loadedLevelName);
+			Assert.Equal("off", PlayerPrefs.GetString("opening"));
+			game.Restart();
+			game.Wait(2);
+			Assert.True(game.Find<ToppageController>().btnPlayOpening.activeSelf);
+			game.Do("tap ToppageController.ToMyPage");
+			game.Wait(1);
+			Assert.Equal("Mypage", Application.loadedLevelName);
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void PlayOpenningReplaysTheMovieWhichEndsInMypage()
+	{
+		using (var game = new TestGame(false))
+		{
+			PlayerPrefs.SetString("tutorial", "off");
+			PlayerPrefs.SetString("opening", "off");
+			PlayerLoop.LoadNow(Scene.Loading.ToString());
+			game.Wait(2);
+			game.Do("tap ToppageController.PlayOpenning");
+			Assert.Equal("OpeningMovie", Application.loadedLevelName);
+			Assert.True(game.WaitFor(() => Application.loadedLevelName == "Mypage"));
+			game.Wait(0.5f);
+			Assert.Contains("lblSoldiers: ", game.Screen());
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void SoldiersGrowAtTheCastleRateAndOfflineTimeAddsOnTheNextStart()
+	{
+		using (var game = Home())
+		{
+			long before = User.Soldiers, logged = UserPlayLogService.GetUserPlayLog().TotalSoldiers;
+			game.Wait(10);
+			Assert.InRange(User.Soldiers, before + 4, before + 6); // 0.5/s
+			Assert.Equal(logged + User.Soldiers - before, UserPlayLogService.GetUserPlayLog().TotalSoldiers);
+			Assert.Contains("lblSoldiers: " + User.Soldiers + "人", game.Screen());
+			game.Restart();
+			before = User.Soldiers;
+			Save(u => u.LastTime = DateTime.Now.AddSeconds(-3610).ToString());
+			game.Wait(1);
+			Assert.Equal(before + 72, User.Soldiers); // 3610 s x 0.5/s x 0.04
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void PressDrumAddsTheDrumsSoldiersAndCountsTheTap()
+	{
+		using (var game = Home(u => u.Soldiers = 0))
+		{
+			game.Do("tap MypageManager.PressDrum");
+			game.Do("tap MypageManager.PressDrum");
+			Assert.Equal(2, UserPlayLogService.GetUserPlayLog().TapTimes);
+			Assert.Equal(2, UserPlayLogService.GetUserPlayLog().TapSoldiers);
+			Assert.InRange(User.Soldiers, 2, 3);
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void CastleLevelUpNeedsTheCostAndTakesIt()
+	{
+		using (var game = Home(u => u.Soldiers = 5))
+		{
+			game.Do("tap MypageManager.UpCastleLv");
+			Assert.True(Showing(DialogName.UILevelUpDialog));
+			Assert.Contains("×10人消費", game.Screen());
+			var yes = game.Find<UILevelUpDialogHandler>().yesButton.GetComponent<UIButton>();
+			Assert.False(yes.isEnabled);
+			Save(u => u.Soldiers = 14);
+			game.Wait(0.1f);
+			Assert.True(yes.isEnabled);
+			game.Do("tap UILevelUpDialogHandler.LevelUp");
+			Assert.False(Showing(DialogName.UILevelUpDialog));
+			Assert.Equal(1, User.CastleLv);
+			Assert.InRange(User.Soldiers, 4, 5);
+			Assert.Contains("\"castlelv\":1", SqliteCommands.GetData("USER_INFO", "0"));
+			Assert.Equal(0.7f, Rate);
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void EveryFifthLevelGivesBoostItemsAndTheLastLevelShowsLevelMax()
+	{
+		using (var game = Home(u => { u.CastleLv = 4; u.Soldiers = 100; }))
+		{
+			game.Do("tap MypageManager.UpCastleLv");
+			long before = User.Soldiers;
+			game.Do("tap UILevelUpDialogHandler.LevelUp");
+			Assert.Equal(5, User.CastleLv);
+			Assert.InRange(User.Soldiers, before - 70, before - 69);
+			Assert.Equal(2, User.SoldiersBoostItemNum);
+			Assert.True(Showing(DialogName.UIReward));
+			Assert.Contains("lblNum: x1", game.Screen());
+			game.Do("tap UIRewardHandler.Hide");
+			game.Wait(6);
+			Save(u => u.CastleLv = 30);
+			game.Do("tap MypageManager.UpCastleLv");
+			Assert.True(Showing(DialogName.UILevelMax));
+			Assert.False(Showing(DialogName.UILevelUpDialog));
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void CastleBoostSpendsAnItemAndDoublesTheRateFor180Seconds()
+	{
+		using (var game = Home())
+		{
+			Assert.Equal(1, User.SoldiersBoostItemNum);
+			game.Do("tap MypageManager.ConfirmBuyBoostCastle");
+			Assert.Contains("ほら貝を使いますか？", game.Screen());
+			game.Do("tap GUIMessageDialog.OnBtnClick 0");
+			Assert.Equal(0, User.SoldiersBoostItemNum);
+			Assert.Equal(1f, Rate);
+			Assert.Equal(2, Drum);
+			Assert.Contains("[FF0000]1／秒", game.Screen());
+			game.Wait(182);
+			Assert.False(UserInfoService.IsBoostingCastle());
+			Assert.Equal(0.5f, Rate);
+			game.Do("tap MypageManager.ConfirmBuyBoostCastle");
+			Assert.Contains("アイテムがありません。", game.Screen());
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void CatTimeStartsOnlyInItsHoursAndMultipliesByFive()
+	{
+		using (var game = Home())
+		{
+			AtHour(14, () => game.Do("tap MypageManager.StartCatTime"));
+			Assert.False(TimeManager.Instance.IsCatTime());
+			Assert.Equal(0.5f, Rate);
+			AtHour(12, () => game.Do("tap MypageManager.StartCatTime"));
+			Assert.True(TimeManager.Instance.IsCatTime());
+			Assert.Equal(2.5f, Rate);
+			Assert.Equal(5, Drum);
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void BoostAndCatTimeTogetherMultiplyByTenAndOfflineIncomeStopsAtThreeDays()
+	{
+		using (var game = Home())
+		{
+			TimeManager.Instance.UseBoost();
+			AtHour(22, () => game.Do("tap MypageManager.StartCatTime"));
+			Assert.Equal(5f, Rate);
+			Assert.Equal(10, Drum);
+			game.Restart();
+			long before = User.Soldiers;
+			Save(u => u.LastTime = DateTime.Now.AddDays(-10).ToString());
+			game.Wait(1);
+			Assert.InRange(User.Soldiers, before + 5183, before + 5184); // 259200 s x 0.5/s x 0.04 (in float)
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void DueRaidShowsTheEventDialogAndLoseTrapOrFightAnswersIt()
+	{
+		using (var game = Home(u => u.Soldiers = 500, raidDue: true))
+		{
+			Assert.False(game.WaitFor(() => Showing(DialogName.UIEventDialog), 4));
+			NoExceptions();
+		}
+		foreach (string answer in new[] { "Lose", "Trap", "Fight" })
+			using (var game = Home(u => { u.Soldiers = 2000; u.SoldiersBoostItemNum = 1; }, raidDue: true))
+			{
+				Assert.True(game.WaitFor(() => Showing(DialogName.UIEventDialog)));
+				Assert.Contains("敵襲!!", game.Screen());
+				Assert.True(game.Find<UIEventDialogHandler>().btnTrap.isEnabled);
+				game.Do("tap UIEventDialogHandler." + answer);
+				if (answer == "Fight")
+				{
+					Assert.Equal("Battle", Application.loadedLevelName);
+					Assert.Equal("true", Navigator.GetParams("event", false));
+				}
+				else
+				{
+					Assert.True(Showing(DialogName.UIBattleWinOrLose));
+					Assert.True(SingletonMono<GameConfig>.Instance.GetRemainEventTime() > 0);
+					if (answer == "Trap") Assert.Equal(0, User.SoldiersBoostItemNum);
+					else Assert.InRange(User.Soldiers, 1000, 1980);
+				}
+				NoExceptions();
+			}
+	}
+}
