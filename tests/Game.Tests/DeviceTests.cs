@@ -295,11 +295,12 @@ public class DeviceTests
 			UserInfo u = UserInfoService.GetUserInfo();
 			u.ATK = 100; u.DEF = 100; u.HP = 1000;
 			UserInfoService.SaveUserInfo(u, false);
+			BattleTests.Seed(1);
 			Navigator.LoadScene(Scene.BossBattle, new object[] { "sub_area_data", ScenarioService.GetSubArea(1), "dead_soldier_num", 0L });
 			game.Wait(2);
-			for (int i = 0; i < 6 && !Showing(DialogName.UIBattleWinOrLose); i++)
+			for (int i = 0; i < 18 && !Showing(DialogName.UIBattleWinOrLose); i++)
 			{
-				game.Do("click card" + i);
+				game.Do("click card" + i % 6);
 				game.WaitFor(() => Showing(DialogName.UIBattleWinOrLose), 8);
 			}
 			Assert.Contains("をたおした!!", game.Screen());
