@@ -1,37 +1,16 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class BattleTests
 {
-	/// <summary>A game past the tutorial, on Mypage, with that many soldiers (and a raid due).</summary>
+	/// <summary>A game past the tutorial on Mypage (a raid due when raid) a second longer, then with that many soldiers.</summary>
 	internal static TestGame AtMypage(long soldiers, bool raid = false)
 	{
-		var game = new TestGame();
-		PlayerPrefs.SetString("tutorial", "off");
-		PlayerPrefs.SetString("opening", "off");
-		if (raid) PlayerPrefs.SetString("next_event", DateTime.Now.AddMinutes(-1).ToString());
-		game.Restart();
-		game.Wait(2);
-		if (!raid) game.Do("tap ToppageController.ToMyPage");
-		game.Wait(3);
+		TestGame game = TestGame.AtMypage(null, raid ? RaidDue : new string[0]);
+		game.Wait(1);
 		SetSoldiers(soldiers);
 		return game;
-	}
-
-	internal static void SetSoldiers(long soldiers)
-	{
-		UserInfo u = UserInfoService.GetUserInfo();
-		u.Soldiers = soldiers;
-		UserInfoService.SaveUserInfo(u, false);
-	}
-
-	/// <summary>Seeds both random sources the battles draw from (the engine's and ProportionValue's).</summary>
-	internal static void Seed(int seed)
-	{
-		UnityEngine.Random.InitState(seed);
-		typeof(ProportionValue).GetField("random", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Random(seed));
 	}
 
 	/// <summary>Picks the sub-area on the map and answers Yes: the Battle scene, its troops in place.</summary>
@@ -45,7 +24,6 @@ public class BattleTests
 		game.Wait(3);
 	}
 
-	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 	static UserPlayLog PlayLog { get { return UserPlayLogService.GetUserPlayLog(); } }
 
 	[Fact]
@@ -151,7 +129,7 @@ public class BattleTests
 	{
 		using (var game = AtMypage(8000, true))
 		{
-			Assert.True(game.WaitFor(() => UIManager.Instance.ShowingDialogList.Contains(DialogName.UIEventDialog)));
+			Assert.True(game.WaitFor(() => Showing(DialogName.UIEventDialog)));
 			game.Do("tap UIEventDialogHandler.Fight");
 			game.Wait(3);
 			Assert.Equal("Battle", game.Scene_);

@@ -6,9 +6,7 @@ using Xunit;
 
 public class BossBattleTests
 {
-	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 	static BossBattleManager Boss { get { return BossBattleManager.Instance; } }
-	static bool Showing(DialogName name) { return UIManager.Instance.ShowingDialogList.Contains(name); }
 
 	static void SetStats(long atk, long def, long hp, int items = 1)
 	{
@@ -78,7 +76,7 @@ public class BossBattleTests
 			game.Do("tap UIBattleWinOrLoseHandler.Hide");
 			Assert.Contains("初エリア統一報酬！", game.Screen());
 			Assert.Equal(2, UserInfoService.GetUserInfo().SoldiersBoostItemNum);
-			BattleTests.Seed(1);
+			Seed(1);
 			game.Do("tap UIRewardHandler.Hide");
 			game.Wait(2);
 			Assert.Contains("家来にしますか", game.Screen());
@@ -93,7 +91,7 @@ public class BossBattleTests
 
 			FightBoss(game, 1, 0);
 			PlayUntil(game, DialogName.UIBattleWinOrLose);
-			BattleTests.Seed(1);
+			Seed(1);
 			game.Do("tap UIBattleWinOrLoseHandler.Hide");
 			game.Wait(2);
 			game.Do("tap GUIMessageDialog.OnBtnClick 1");
@@ -112,7 +110,7 @@ public class BossBattleTests
 		using (var game = BattleTests.AtMypage(100))
 		{
 			SetStats(20, 100, 1000);
-			BattleTests.Seed(5);
+			Seed(5);
 			FightBoss(game, 3, 0);
 			// Either side's base damage: 20/2 - 20/4 = 60/2 - 100/4 = 5, raised a fifth per combo above 1.
 			var beats = new Dictionary<string, string> { { "Card1", "Card2" }, { "Card2", "Card3" }, { "Card3", "Card1" } };

@@ -20,7 +20,7 @@ public class DataTests
 	}
 
 	[Fact]
-	public void CrudChangesNotifyAndUserTablesRecordTheChangeAndSurviveReopening()
+	public void CrudChangesNotifyAndUserTablesRecordTheChange()
 	{
 		using (var game = new TestGame())
 		{
@@ -33,12 +33,24 @@ public class DataTests
 			crud.Update(sub);
 			Assert.Equal(new object[] { sub, sub }, changed);
 			Assert.Contains("\"play_times\":3", SqliteCommands.GetData(SqliteCommands.TABLE_USER_DATA_CHANGE, "UserSubArea2"));
-			UserInfo info = UserInfoService.GetUserInfo();
-			info.Soldiers = 1234;
-			UserInfoService.SaveUserInfo(info, false);
+		}
+	}
+
+	[Fact]
+	public void DrumTapsAndALevelUpAreThereAfterTheNextStart()
+	{
+		using (var game = AtMypage())
+		{
+			for (int i = 0; i < 12; i++) game.Do("tap MypageManager.PressDrum");
+			game.Do("tap MypageManager.UpCastleLv");
+			game.Do("tap UILevelUpDialogHandler.LevelUp");
+			UserInfo before = UserInfoService.GetUserInfo();
+			long soldiers = before.Soldiers;
+			Assert.Equal(1, before.CastleLv);
 			game.Restart();
-			Assert.Equal(1234, UserInfoService.GetUserInfo().Soldiers);
-			Assert.Equal(3, ScenarioService.GetUserSubArea(2).PlayTimes);
+			Assert.Equal(1, UserInfoService.GetUserInfo().CastleLv);
+			Assert.InRange(UserInfoService.GetUserInfo().Soldiers, soldiers, soldiers + 1);
+			Assert.Empty(PlayerLoop.Exceptions);
 		}
 	}
 

@@ -6,12 +6,8 @@ public class DevPanelTests
 	[Fact]
 	public void GameCheatsTopFieldsSaveCastleLevelSoldiersAndBoostItemsAndBadTextSavesNothing()
 	{
-		using (var game = new TestGame())
+		using (var game = PastTheTutorial())
 		{
-			PlayerPrefs.SetString("tutorial", "off");
-			PlayerPrefs.SetString("opening", "off");
-			game.Restart();
-			game.Wait(2);
 			Assert.Contains("[Save]", game.Screen());
 			string saved = SqliteCommands.GetData("USER_INFO", "0");
 			PlayerPrefs.SetInt("last_time_login", 9);
@@ -41,7 +37,7 @@ public class DevPanelTests
 	{
 		using (var game = BattleTests.AtMypage(100))
 		{
-			BattleTests.Seed(0);
+			Seed(0);
 			ScenarioService.UnlockSubArea(1);
 			BattleTests.MarchTo(game, 35, 2);
 			for (int i = 0; i < 5; i++) { game.Do("tap BattleManager.AttackButton"); game.Wait(0.5f); }

@@ -6,43 +6,8 @@ using Xunit;
 
 public class DeviceTests
 {
-	/// <summary>A game on Mypage, the given PlayerPrefs set before the start (tutorial and opening off unless given).</summary>
-	static TestGame Home(params string[] prefs)
-	{
-		var game = new TestGame(false);
-		PlayerPrefs.SetString("tutorial", "off");
-		PlayerPrefs.SetString("opening", "off");
-		for (int i = 0; i < prefs.Length; i += 2) PlayerPrefs.SetString(prefs[i], prefs[i + 1]);
-		PlayerLoop.LoadNow(Scene.Loading.ToString());
-		game.Wait(2);
-		game.Do("tap ToppageController.ToMyPage");
-		game.Wait(2);
-		Assert.Equal("Mypage", Application.loadedLevelName);
-		return game;
-	}
-
 	static string[] Device(string method) { return AndroidDevice.Calls.Where(c => c.Method == method).Select(c => string.Join("|", c.Args)).ToArray(); }
-	static bool Showing(DialogName name) { return UIManager.Instance.ShowingDialogList.Contains(name); }
 	static bool IconShown { get { return MypageManager.Instance.icon.IsShown; } }
-	static void NoExceptions() { Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions)); }
-
-	static void SetSoldiers(long n)
-	{
-		UserInfo u = UserInfoService.GetUserInfo();
-		u.Soldiers = n;
-		UserInfoService.SaveUserInfo(u, false);
-	}
-
-	/// <summary>Runs body with the local clock at the given hour (through the time zone).</summary>
-	static void AtHour(int hour, Action body)
-	{
-		string old = Environment.GetEnvironmentVariable("TZ");
-		int offset = ((hour - DateTime.UtcNow.Hour) % 24 + 36) % 24 - 12;
-		Environment.SetEnvironmentVariable("TZ", offset <= 0 ? "Etc/GMT+" + -offset : "Etc/GMT-" + offset);
-		TimeZoneInfo.ClearCachedData();
-		try { body(); }
-		finally { Environment.SetEnvironmentVariable("TZ", old); TimeZoneInfo.ClearCachedData(); }
-	}
 
 	/// <summary>Into the boss battle of a sub-area, then back by a retreat, as the player leaves it.</summary>
 	static void BossAndBack(TestGame game, long subAreaId)
@@ -60,7 +25,7 @@ public class DeviceTests
 	[Fact]
 	public void PauseSchedulesThePushesWhenPushIsOnAndResumeCancelsThem()
 	{
-		using (var game = Home())
+		using (var game = AtMypage())
 		{
 			SetSoldiers(300);
 			AndroidDevice.Calls.Clear();
@@ -86,36 +51,36 @@ public class DeviceTests
 	[Fact]
 	public void MilestonePushesAreThoseAboveTheSoldiersAndBeforeADueRaidWhichGetsItsOwn()
 	{
-		AtHour(10, () => {
-			using (var game = Home("next_event", DateTime.Now.AddSeconds(3000).ToString()))
-			{
-				SetSoldiers(4990);
-				AndroidDevice.Calls.Clear();
-				game.Do("pause");
-				string[] pushes = Device("localPush");
-				Assert.Equal(2, pushes.Length);
-				Assert.EndsWith("|敵襲よ！兵士がやられるわ！|150394", pushes[0]);
-				Assert.InRange(float.Parse(pushes[0].Split('|')[0]), 2900, 3000);
-				Assert.EndsWith("|兵士が五千人達成よ！立派！|150393", pushes[1]);
-				NoExceptions();
-			}
+		// At that hour, 4990 soldiers and a raid due in 3000 seconds: check gets the pushes a pause schedules.
+		void PushesAt(int hour, Action<string[]> check)
+		{
+			AtHour(hour, () => {
+				using (var game = AtMypage(null, "next_event", DateTime.Now.AddSeconds(3000).ToString()))
+				{
+					SetSoldiers(4990);
+					AndroidDevice.Calls.Clear();
+					game.Do("pause");
+					check(Device("localPush"));
+				}
+			});
+		}
+		PushesAt(10, pushes => {
+			Assert.Equal(2, pushes.Length);
+			Assert.EndsWith("|敵襲よ！兵士がやられるわ！|150394", pushes[0]);
+			Assert.InRange(float.Parse(pushes[0].Split('|')[0]), 2900, 3000);
+			Assert.EndsWith("|兵士が五千人達成よ！立派！|150393", pushes[1]);
+			NoExceptions();
 		});
-		AtHour(3, () => {
-			using (var game = Home("next_event", DateTime.Now.AddSeconds(3000).ToString()))
-			{
-				SetSoldiers(4990);
-				AndroidDevice.Calls.Clear();
-				game.Do("pause");
-				Assert.Equal(10, Device("localPush").Length);
-				Assert.DoesNotContain(Device("localPush"), p => p.EndsWith("150394"));
-			}
+		PushesAt(3, pushes => {
+			Assert.Equal(10, pushes.Length);
+			Assert.DoesNotContain(pushes, p => p.EndsWith("150394"));
 		});
 	}
 
 	[Fact]
 	public void ShareCapturesMypageSendsTheTextWithTheImageAndAskAgainWithinFifteenMinutesShowsNoDialog()
 	{
-		using (var game = Home())
+		using (var game = AtMypage())
 		{
 			game.Do("tap MypageManager.LoginSocial");
 			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "mypage.png")));
@@ -145,7 +110,7 @@ public class DeviceTests
 	[Fact]
 	public void ReturnFromABossOnAFifthClearedSubAreaAsksForAReviewWhichUnlocksItemSevenOrStopsAsking()
 	{
-		using (var game = Home())
+		using (var game = AtMypage())
 		{
 			for (long id = 1; id <= 5; id++) ScenarioService.UnlockSubArea(id);
 			SdkRecord.Clear();
@@ -165,7 +130,7 @@ public class DeviceTests
 	[Fact]
 	public void TheReviewIsAskedOncePerFifthSubAreaAndOnlyFromABossUntilReviewedOrDisabled()
 	{
-		using (var game = Home())
+		using (var game = AtMypage())
 		{
 			for (long id = 1; id <= 4; id++) ScenarioService.UnlockSubArea(id);
 			BossAndBack(game, 5);
@@ -193,7 +158,7 @@ public class DeviceTests
 	[Fact]
 	public void AudioPlaysTheSceneMusicAndEffectsAndMuteSfxSavesTheSettingAndSilences()
 	{
-		using (var game = Home())
+		using (var game = AtMypage())
 		{
 			Assert.Contains("COMMON_BGM", AudioSource.Played);
 			game.Do("tap MypageManager.PressDrum");
@@ -271,7 +236,7 @@ public class DeviceTests
 	[Fact]
 	public void TheNendIconStaysHiddenDuringTheTutorial()
 	{
-		using (var game = Home("tutorial", "on"))
+		using (var game = AtMypage(null, "tutorial", "on"))
 		{
 			game.Wait(1);
 			Assert.False(IconShown);
@@ -282,7 +247,7 @@ public class DeviceTests
 	[Fact]
 	public void HistoryCollectionAndABossWinWriteTheirPictures()
 	{
-		using (var game = Home())
+		using (var game = AtMypage())
 		{
 			string dir = Application.persistentDataPath;
 			game.Do("tap CollectionHandler.Show");
@@ -295,7 +260,7 @@ public class DeviceTests
 			UserInfo u = UserInfoService.GetUserInfo();
 			u.ATK = 100; u.DEF = 100; u.HP = 1000;
 			UserInfoService.SaveUserInfo(u, false);
-			BattleTests.Seed(1);
+			Seed(1);
 			Navigator.LoadScene(Scene.BossBattle, new object[] { "sub_area_data", ScenarioService.GetSubArea(1), "dead_soldier_num", 0L });
 			game.Wait(2);
 			for (int i = 0; i < 18 && !Showing(DialogName.UIBattleWinOrLose); i++)

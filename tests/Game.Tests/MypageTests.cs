@@ -4,47 +4,15 @@ using Xunit;
 
 public class MypageTests
 {
-	/// <summary>A game past the tutorial, its save changed by setup before the start, on Mypage (at once when a raid is due).</summary>
-	static TestGame Home(Action<UserInfo> setup = null, bool raidDue = false)
-	{
-		var game = new TestGame(false);
-		PlayerPrefs.SetString("tutorial", "off");
-		PlayerPrefs.SetString("opening", "off");
-		if (raidDue) PlayerPrefs.SetString("next_event", DateTime.Now.AddMinutes(-1).ToString());
-		if (setup != null) Save(setup);
-		PlayerLoop.LoadNow(Scene.Loading.ToString());
-		game.Wait(2);
-		if (!raidDue) { game.Do("tap ToppageController.ToMyPage"); game.Wait(2); }
-		Assert.Equal("Mypage", Application.loadedLevelName);
-		return game;
-	}
-
 	static UserInfo User { get { return UserInfoService.GetUserInfo(); } }
-	static void Save(Action<UserInfo> change) { UserInfo u = UserInfoService.GetUserInfo(); change(u); UserInfoService.SaveUserInfo(u, false); }
 	static float Rate { get { return TimeManager.Instance.soldierPerSecond; } }
 	static int Drum { get { return MypageManager.Instance.GenerateNum(); } }
-	static bool Showing(DialogName name) { return UIManager.Instance.ShowingDialogList.Contains(name); }
-	static void NoExceptions() { Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions)); }
-
-	/// <summary>Runs body with the local clock at the given hour (through the time zone), as cat time reads DateTime.Now.</summary>
-	static void AtHour(int hour, Action body)
-	{
-		string old = Environment.GetEnvironmentVariable("TZ");
-		int offset = ((hour - DateTime.UtcNow.Hour) % 24 + 36) % 24 - 12;
-		Environment.SetEnvironmentVariable("TZ", offset <= 0 ? "Etc/GMT+" + -offset : "Etc/GMT-" + offset);
-		TimeZoneInfo.ClearCachedData();
-		try { Assert.Equal(hour, DateTime.Now.Hour); body(); }
-		finally { Environment.SetEnvironmentVariable("TZ", old); TimeZoneInfo.ClearCachedData(); }
-	}
 
 	[Fact]
 	public void TitleFirstRunPlaysTheOpeningAndLaterRunsGoToMypage()
 	{
-		using (var game = new TestGame(false))
+		using (var game = PastTheTutorial(null, "opening", "on"))
 		{
-			PlayerPrefs.SetString("tutorial", "off");
-			PlayerLoop.LoadNow(Scene.Loading.ToString());
-			game.Wait(2);
 			Assert.False(game.Find<ToppageController>().btnPlayOpening.activeSelf);
 			game.Do("tap ToppageController.ToMyPage");
 			Assert.Equal("OpeningMovie", Application.loadedLevelName);
@@ -62,12 +30,8 @@ public class MypageTests
 	[Fact]
 	public void PlayOpenningReplaysTheMovieWhichEndsInMypage()
 	{
-		using (var game = new TestGame(false))
+		using (var game = PastTheTutorial())
 		{
-			PlayerPrefs.SetString("tutorial", "off");
-			PlayerPrefs.SetString("opening", "off");
-			PlayerLoop.LoadNow(Scene.Loading.ToString());
-			game.Wait(2);
 			game.Do("tap ToppageController.PlayOpenning");
 			Assert.Equal("OpeningMovie", Application.loadedLevelName);
 			Assert.True(game.WaitFor(() => Application.loadedLevelName == "Mypage"));
@@ -80,7 +44,7 @@ public class MypageTests
 	[Fact]
 	public void SoldiersGrowAtTheCastleRateAndOfflineTimeAddsOnTheNextStart()
 	{
-		using (var game = Home())
+		using (var game = AtMypage())
 		{
 			long before = User.Soldiers, logged = UserPlayLogService.GetUserPlayLog().TotalSoldiers;
 			game.Wait(10);
@@ -89,7 +53,7 @@ public class MypageTests
 			Assert.Contains("lblSoldiers: " + User.Soldiers + "人", game.Screen());
 			game.Restart();
 			before = User.Soldiers;
-			Save(u => u.LastTime = DateTime.Now.AddSeconds(-3610).ToString());
+			SaveUser(u => u.LastTime = DateTime.Now.AddSeconds(-3610).ToString());
 			game.Wait(1);
 			Assert.Equal(before + 72, User.Soldiers); // 3610 s x 0.5/s x 0.04
 			NoExceptions();
@@ -99,7 +63,7 @@ public class MypageTests
 	[Fact]
 	public void PressDrumAddsTheDrumsSoldiersAndCountsTheTap()
 	{
-		using (var game = Home(u => u.Soldiers = 0))
+		using (var game = AtMypage(() => SetSoldiers(0)))
 		{
 			game.Do("tap MypageManager.PressDrum");
 			game.Do("tap MypageManager.PressDrum");
@@ -113,14 +77,14 @@ public class MypageTests
 	[Fact]
 	public void CastleLevelUpNeedsTheCostAndTakesIt()
 	{
-		using (var game = Home(u => u.Soldiers = 5))
+		using (var game = AtMypage(() => SetSoldiers(5)))
 		{
 			game.Do("tap MypageManager.UpCastleLv");
 			Assert.True(Showing(DialogName.UILevelUpDialog));
 			Assert.Contains("×10人消費", game.Screen());
 			var yes = game.Find<UILevelUpDialogHandler>().yesButton.GetComponent<UIButton>();
 			Assert.False(yes.isEnabled);
-			Save(u => u.Soldiers = 14);
+			SaveUser(u => u.Soldiers = 14);
 			game.Wait(0.1f);
 			Assert.True(yes.isEnabled);
 			game.Do("tap UILevelUpDialogHandler.LevelUp");
@@ -136,7 +100,7 @@ public class MypageTests
 	[Fact]
 	public void EveryFifthLevelGivesBoostItemsAndTheLastLevelShowsLevelMax()
 	{
-		using (var game = Home(u => { u.CastleLv = 4; u.Soldiers = 100; }))
+		using (var game = AtMypage(() => SaveUser(u => { u.CastleLv = 4; u.Soldiers = 100; })))
 		{
 			game.Do("tap MypageManager.UpCastleLv");
 			long before = User.Soldiers;
@@ -148,7 +112,7 @@ public class MypageTests
 			Assert.Contains("lblNum: x1", game.Screen());
 			game.Do("tap UIRewardHandler.Hide");
 			game.Wait(6);
-			Save(u => u.CastleLv = 30);
+			SaveUser(u => u.CastleLv = 30);
 			game.Do("tap MypageManager.UpCastleLv");
 			Assert.True(Showing(DialogName.UILevelMax));
 			Assert.False(Showing(DialogName.UILevelUpDialog));
@@ -159,7 +123,7 @@ public class MypageTests
 	[Fact]
 	public void CastleBoostSpendsAnItemAndDoublesTheRateFor180Seconds()
 	{
-		using (var game = Home())
+		using (var game = AtMypage())
 		{
 			Assert.Equal(1, User.SoldiersBoostItemNum);
 			game.Do("tap MypageManager.ConfirmBuyBoostCastle");
@@ -181,7 +145,7 @@ public class MypageTests
 	[Fact]
 	public void CatTimeStartsOnlyInItsHoursAndMultipliesByFive()
 	{
-		using (var game = Home())
+		using (var game = AtMypage())
 		{
 			AtHour(14, () => game.Do("tap MypageManager.StartCatTime"));
 			Assert.False(TimeManager.Instance.IsCatTime());
@@ -197,7 +161,7 @@ public class MypageTests
 	[Fact]
 	public void BoostAndCatTimeTogetherMultiplyByTenAndOfflineIncomeStopsAtThreeDays()
 	{
-		using (var game = Home())
+		using (var game = AtMypage())
 		{
 			TimeManager.Instance.UseBoost();
 			AtHour(22, () => game.Do("tap MypageManager.StartCatTime"));
@@ -205,7 +169,7 @@ public class MypageTests
 			Assert.Equal(10, Drum);
 			game.Restart();
 			long before = User.Soldiers;
-			Save(u => u.LastTime = DateTime.Now.AddDays(-10).ToString());
+			SaveUser(u => u.LastTime = DateTime.Now.AddDays(-10).ToString());
 			game.Wait(1);
 			Assert.InRange(User.Soldiers, before + 5183, before + 5184); // 259200 s x 0.5/s x 0.04 (in float)
 			NoExceptions();
@@ -215,13 +179,13 @@ public class MypageTests
 	[Fact]
 	public void DueRaidShowsTheEventDialogAndLoseTrapOrFightAnswersIt()
 	{
-		using (var game = Home(u => u.Soldiers = 500, raidDue: true))
+		using (var game = AtMypage(() => SetSoldiers(500), RaidDue))
 		{
 			Assert.False(game.WaitFor(() => Showing(DialogName.UIEventDialog), 4));
 			NoExceptions();
 		}
 		foreach (string answer in new[] { "Lose", "Trap", "Fight" })
-			using (var game = Home(u => { u.Soldiers = 2000; u.SoldiersBoostItemNum = 1; }, raidDue: true))
+			using (var game = AtMypage(() => SaveUser(u => { u.Soldiers = 2000; u.SoldiersBoostItemNum = 1; }), RaidDue))
 			{
 				Assert.True(game.WaitFor(() => Showing(DialogName.UIEventDialog)));
 				Assert.Contains("敵襲!!", game.Screen());

@@ -6,14 +6,10 @@ using Xunit;
 
 public class PurchaseTests
 {
-	static GameServer Server { get { return TestGame.Server; } }
-
 	/// <summary>The game on Mypage with the shop's buy-items tab open, the promotion gate cleared so a sync reaches the server.</summary>
 	static TestGame BuyItemsTab()
 	{
-		var game = new TestGame();
-		game.Wait(2);
-		SDKsOnOffManager.instance.isPromotion = false;
+		TestGame game = FirstRun();
 		game.Do("tap ToppageController.ToMyPage");
 		game.Wait(3);
 		Assert.Equal("Mypage", Application.loadedLevelName);
@@ -26,7 +22,6 @@ public class PurchaseTests
 	static long BoostItems { get { return UserInfoService.GetNumOfBoostItems(ItemType.Type5); } }
 	static string[] DeviceCalls { get { return AndroidDevice.Calls.Select(c => c.Method).ToArray(); } }
 	static List<GameServer.Request> Verifies { get { lock (Server) return Server.Requests.Where(r => r.Path == APIs.VERIFY_PURCHASE).ToList(); } }
-	static void NoExceptions() { Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions)); }
 
 	/// <summary>The pack's overlay is up from the tap until an answer hides it.</summary>
 	static void Buy(TestGame game)

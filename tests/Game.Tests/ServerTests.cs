@@ -7,17 +7,6 @@ using Xunit;
 
 public class ServerTests
 {
-	static GameServer Server { get { return TestGame.Server; } }
-
-	/// <summary>The game on Top with the promotion gate cleared (host: "tap SDKsOnOffManager.set_isPromotion False").</summary>
-	static TestGame Start()
-	{
-		var game = new TestGame();
-		game.Wait(2);
-		SDKsOnOffManager.instance.isPromotion = false;
-		return game;
-	}
-
 	/// <summary>StartCoroutine(helper.callAPI(...)) on a live component: whether the callback ran, and its reply.</summary>
 	static bool Call<T>(TestGame game, Func<Action<T>, IEnumerator> call, out T reply) where T : APIResponse
 	{
@@ -55,7 +44,7 @@ public class ServerTests
 	[Fact]
 	public void EachDeviceGetsItsOwnUserIdAndInviteCode()
 	{
-		using (var game = Start())
+		using (var game = FirstRun())
 		{
 			APIResponseGetUserID first = GetUserId(game, "device-1"), again = GetUserId(game, "device-1"), other = GetUserId(game, "device-2");
 			Assert.True(first.isSuccess());
@@ -70,7 +59,7 @@ public class ServerTests
 	[Fact]
 	public void ASignedUserIdGetsASessionThatLaterCallsCarryAndABadSignatureIsRefused()
 	{
-		using (var game = Start())
+		using (var game = FirstRun())
 		{
 			UserDataManager device = UserDataManager.instance;
 			string userId = Call<APIResponseGetUserID>(game, r => APIHelperGetUserID.newInstance().callAPI(device.androidId, device.serialNo, device.imei, r)).getUserID();
@@ -93,12 +82,12 @@ public class ServerTests
 	[Fact]
 	public void SyncUserDataSendsTheChangedRowsAndDeletesThem()
 	{
-		using (var game = Start())
+		using (var game = FirstRun())
 		{
 			Assert.NotEmpty(SqliteCommands.GetAllData("USER_DATA_CHANGE"));
 			game.Do("tap SyncDataMananger.SyncDataLogin");
 			game.Wait(1);
-			Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions));
+			NoExceptions();
 			Assert.Equal(1L, SavedUserInfo["soldiers_boost_items"]);
 			Assert.Empty(SqliteCommands.GetAllData("USER_DATA_CHANGE"));
 		}
@@ -107,7 +96,7 @@ public class ServerTests
 	[Fact]
 	public void AChangeQueuedWhileOfflineDoesNotOverwriteALaterOne()
 	{
-		using (var game = Start())
+		using (var game = FirstRun())
 		{
 			UserInfoService.currentItemBuy = ItemType.Type5;
 			Offline(() => { game.Do("tap CallbackReceiver.SetItemBuyCoinSuccess 3"); game.Wait(1); });
@@ -122,7 +111,7 @@ public class ServerTests
 	[Fact]
 	public void AResumeCreditsNewGiftsOnceAndShowsTheReward()
 	{
-		using (var game = Start())
+		using (var game = FirstRun())
 		{
 			PlayerPrefs.SetString("tutorial", "off");
 			game.Do("tap ToppageController.ToMyPage");
@@ -131,7 +120,7 @@ public class ServerTests
 			Server.AddGift(5, 3, "100002");
 			game.Do("resume");
 			game.Wait(1);
-			Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions));
+			NoExceptions();
 			Assert.Equal(4, UserInfoService.GetUserInfo().SoldiersBoostItemNum);
 			Assert.Contains("dialogs: UIReward", game.Screen());
 			Assert.Equal("1", PlayerPrefs.GetString("current_gift_verison"));
@@ -144,13 +133,13 @@ public class ServerTests
 	[Fact]
 	public void PushTokenIsRetriedWhileTheServerIsDownThenSentOnce()
 	{
-		using (var game = Start())
+		using (var game = FirstRun())
 		{
 			PlayerPrefs.SetString("tutorial", "off");
 			Offline(() => { game.Do("tap ToppageController.ToMyPage"); game.Wait(30); });
 			Assert.Equal("Mypage", game.Scene_);
 			game.Wait(100);
-			Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions));
+			NoExceptions();
 			Assert.Equal(new[] { "stand-in-push-token" }, Server.Tokens);
 		}
 	}
@@ -158,7 +147,7 @@ public class ServerTests
 	[Fact]
 	public void AKnownInviteCodeGivesItsItemAndAnUnknownOneFails()
 	{
-		using (var game = Start())
+		using (var game = FirstRun())
 		{
 			string code = GetUserId(game, "inviter").getInviteCode();
 			APIResponseSendInviteCode known = Call<APIResponseSendInviteCode>(game, r => APIHelperSendInviteCode.newInstance().callAPI(code, r));
@@ -174,7 +163,7 @@ public class ServerTests
 	[Fact]
 	public void PurchasesAreUnpaidUntilTheServerVerifiesThem()
 	{
-		using (var game = Start())
+		using (var game = FirstRun())
 		{
 			Func<Action<APIResponseVerifyPurchase>, IEnumerator> verify = r => APIHelperVerifyPurchase.newInstance().callAPI("receipt", 1, 120000, r);
 			Assert.False(Call(game, verify).isSuccess());
@@ -186,7 +175,7 @@ public class ServerTests
 	[Fact]
 	public void WithTheServerDownACallEndsWithNull()
 	{
-		using (var game = Start())
+		using (var game = FirstRun())
 		{
 			APIResponseCheckStartUp reply = new APIResponseCheckStartUp();
 			Offline(() => reply = Call<APIResponseCheckStartUp>(game, r => APIHelperCheckStartUp.newInstance().callAPI(r)));
@@ -197,7 +186,7 @@ public class ServerTests
 	[Fact]
 	public void ThePromotionGateDropsGatedCallsWithoutACallback()
 	{
-		using (var game = Start())
+		using (var game = FirstRun())
 		{
 			SDKsOnOffManager.instance.isPromotion = true;
 			APIResponseAddToken dropped;

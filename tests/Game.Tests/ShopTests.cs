@@ -1,36 +1,18 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ShopTests
 {
-	/// <summary>A game on Mypage with the tutorial off, after setup has written the saved data.</summary>
-	static TestGame Mypage(Action setup = null)
-	{
-		var game = new TestGame();
-		game.Wait(1);
-		PlayerPrefs.SetString("tutorial", "off");
-		PlayerPrefs.SetString("next_event", DateTime.Now.AddMinutes(-1).ToString());
-		SingletonMono<GameConfig>.Instance.isFinishTut = true; // as the prefs now say, so quitting keeps the progress
-		if (setup != null) setup();
-		game.Restart();
-		game.Wait(2);
-		Assert.Equal("Mypage", Application.loadedLevelName);
-		return game;
-	}
-
 	static string[] Children(GameObject go)
 	{
 		return Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).name).ToArray();
 	}
 
-	static void NoExceptions() { Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions)); }
-
 	[Fact]
 	public void ShopTabListsUnlockedItemsAndYesBuysAndEquipsTheItem()
 	{
-		using (var game = Mypage(() => ItemService.UnlockItem(5)))
+		using (var game = AtMypage(() => ItemService.UnlockItem(5)))
 		{
 			UserInfoService.UpdateSoldier(300);
 			game.Do("tap ShopController.Show");
@@ -55,7 +37,7 @@ public class ShopTests
 	[Fact]
 	public void YesWithoutEnoughSoldiersBuysNothing()
 	{
-		using (var game = Mypage(() => ItemService.UnlockItem(6)))
+		using (var game = AtMypage(() => ItemService.UnlockItem(6)))
 		{
 			game.Do("tap ShopController.Show");
 			game.Do("tap ShopController.OnCuirassClicked");
@@ -71,7 +53,7 @@ public class ShopTests
 	[Fact]
 	public void ABoughtItemEquipsAndViewingANewItemClearsTheBadges()
 	{
-		using (var game = Mypage(() => { ItemService.UnlockItem(8); ItemService.Buy(8, false); ItemService.UnlockItem(79); }))
+		using (var game = AtMypage(() => { ItemService.UnlockItem(8); ItemService.Buy(8, false); ItemService.UnlockItem(79); }))
 		{
 			var shop = game.Find<ShopController>();
 			Assert.True(MypageManager.Instance.shopBadge.activeSelf);
@@ -97,7 +79,7 @@ public class ShopTests
 	[Fact]
 	public void CollectionCountsProgressShowsDetailsAndOpensHistory()
 	{
-		using (var game = Mypage(() => {
+		using (var game = AtMypage(() => {
 			ScenarioService.UnlockBoss(3);
 			ScenarioService.UnlockBoss(101);
 			ItemService.UnlockItem(5);

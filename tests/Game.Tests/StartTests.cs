@@ -11,7 +11,7 @@ public class StartTests
 		using (var game = new TestGame())
 		{
 			game.Wait(2);
-			Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions));
+			NoExceptions();
 			Assert.Contains("scene: Top", game.Screen());
 			foreach (string key in new[] { "bgm", "sfx", "push", "tutorial", "opening" })
 				Assert.Equal("on", PlayerPrefs.GetString(key));

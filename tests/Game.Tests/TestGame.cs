@@ -1,5 +1,7 @@
 // Test helper: starts the game the way the host does, in a data folder of its own, after putting
 // every static field of the game and its stand-ins back to its first value.
+// Its static helpers serve every test file (global using static).
+global using static TestGame;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,6 +10,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using Xunit;
 
 public sealed class TestGame : IDisposable
 {
@@ -106,6 +109,73 @@ public sealed class TestGame : IDisposable
 	{
 		for (int i = 0; i < seconds * 30 && !condition(); i++) PlayerLoop.Frame();
 		return condition();
+	}
+
+	/// <summary>A first run (tutorial on) on Top, the promotion gate cleared so gated calls reach the server (host: "tap SDKsOnOffManager.set_isPromotion False").</summary>
+	public static TestGame FirstRun()
+	{
+		var game = new TestGame();
+		game.Wait(2);
+		SDKsOnOffManager.instance.isPromotion = false;
+		return game;
+	}
+
+	/// <summary>
+	/// A game past the tutorial (tutorial and opening off, then the given PlayerPrefs pairs), its save changed
+	/// by setup before the start, two seconds after the start: on Top, or on Mypage when a raid is due.
+	/// </summary>
+	public static TestGame PastTheTutorial(Action setup = null, params string[] prefs)
+	{
+		var game = new TestGame(false);
+		PlayerPrefs.SetString("tutorial", "off");
+		PlayerPrefs.SetString("opening", "off");
+		for (int i = 0; i < prefs.Length; i += 2) PlayerPrefs.SetString(prefs[i], prefs[i + 1]);
+		if (setup != null) setup();
+		PlayerLoop.LoadNow(Scene.Loading.ToString());
+		game.Wait(2);
+		return game;
+	}
+
+	/// <summary>PastTheTutorial, then on to Mypage (unless a due raid went there) and two seconds there.</summary>
+	public static TestGame AtMypage(Action setup = null, params string[] prefs)
+	{
+		TestGame game = PastTheTutorial(setup, prefs);
+		if (game.Scene_ != "Mypage") game.Do("tap ToppageController.ToMyPage");
+		game.Wait(2);
+		Assert.Equal("Mypage", game.Scene_);
+		return game;
+	}
+
+	/// <summary>The PlayerPrefs pair of a raid due a minute ago (the start then goes straight to Mypage).</summary>
+	public static string[] RaidDue { get { return new[] { "next_event", DateTime.Now.AddMinutes(-1).ToString() }; } }
+
+	/// <summary>Changes the saved UserInfo and saves it.</summary>
+	public static void SaveUser(Action<UserInfo> change) { UserInfo u = UserInfoService.GetUserInfo(); change(u); UserInfoService.SaveUserInfo(u, false); }
+	/// <summary>Saves that many soldiers.</summary>
+	public static void SetSoldiers(long n) { SaveUser(u => u.Soldiers = n); }
+	/// <summary>Whether the dialog is in the showing list.</summary>
+	public static bool Showing(DialogName name) { return UIManager.Instance.ShowingDialogList.Contains(name); }
+	/// <summary>The text of the UILabel on the named object.</summary>
+	public static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+	/// <summary>Asserts the game has thrown nothing, listing what it threw.</summary>
+	public static void NoExceptions() { Assert.True(PlayerLoop.Exceptions.Count == 0, string.Join("\n", PlayerLoop.Exceptions)); }
+
+	/// <summary>Seeds both random sources the battles draw from (the engine's and ProportionValue's).</summary>
+	public static void Seed(int seed)
+	{
+		UnityEngine.Random.InitState(seed);
+		typeof(ProportionValue).GetField("random", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Random(seed));
+	}
+
+	/// <summary>Runs body with the local clock at the given hour (through the time zone), as the game reads DateTime.Now.</summary>
+	public static void AtHour(int hour, Action body)
+	{
+		string old = Environment.GetEnvironmentVariable("TZ");
+		int offset = ((hour - DateTime.UtcNow.Hour) % 24 + 36) % 24 - 12;
+		Environment.SetEnvironmentVariable("TZ", offset <= 0 ? "Etc/GMT+" + -offset : "Etc/GMT-" + offset);
+		TimeZoneInfo.ClearCachedData();
+		try { Assert.Equal(hour, DateTime.Now.Hour); body(); }
+		finally { Environment.SetEnvironmentVariable("TZ", old); TimeZoneInfo.ClearCachedData(); }
 	}
 
 	public void Dispose()

@@ -3,7 +3,6 @@ using Xunit;
 
 public class TutorialTests
 {
-	static bool Showing(DialogName name) { return UIManager.Instance.ShowingDialogList.Contains(name); }
 	static long Soldiers { get { return UserInfoService.GetUserInfo().Soldiers; } }
 
 	/// <summary>A fresh game (tutorial on) on its first Mypage.</summary>
