@@ -16,6 +16,9 @@ public static partial class Scenes
 			GUIManager();
 			DevPanels(Scene.Mypage);
 		});
+		Resources.Register("Prefabs/AreaItem", () => Obj("AreaItem", typeof(AreaItemUI)));
+		Resources.Register("Prefabs/SubAreaItem", () => Obj("SubAreaItem", typeof(SubAreaItemUI)));
+		Resources.Register("Prefabs/ItemUI", () => Obj("ItemUI", typeof(ItemUI)));
 		Resources.Register("Prefabs/ScreenShot", () => Obj("ScreenShot", typeof(ScreenShot)));
 		Resources.Register("Prefabs/Soldier", () => Obj("Soldier", typeof(SoldierAI)));
 		Resources.Register("Prefabs/SoldierCastleLeft", () => CastleSoldier(false));

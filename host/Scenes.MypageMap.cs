@@ -6,8 +6,6 @@ public static partial class Scenes
 {
 	static void MypageMap()
 	{
-		Resources.Register("Prefabs/AreaItem", () => Obj("AreaItem", typeof(AreaItemUI)));
-		Resources.Register("Prefabs/SubAreaItem", () => Obj("SubAreaItem", typeof(SubAreaItemUI)));
 		GameObject mission = Obj("mission");
 		mission.SetActive(false);
 		var map = mission.AddComponent<UIScenarioHandler>();

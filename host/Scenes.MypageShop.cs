@@ -29,7 +29,6 @@ public static partial class Scenes
 			entry.itemType = ItemType.Type5;
 		}
 		Obj("InAppPurchaseManager", typeof(InAppPurchaseManager)); Obj("blackbolder").SetActive(false); // the store's answers; the packs' overlay, which it hides
-		Resources.Register("Prefabs/ItemUI", () => Obj("ItemUI", typeof(ItemUI)));
 		shop.itemPref = Resources.Load<GameObject>("Prefabs/ItemUI");
 
 		var collection = Obj("CollectionHandler", typeof(CollectionHandler)).GetComponent<CollectionHandler>();

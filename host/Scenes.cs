@@ -78,7 +78,7 @@ public static partial class Scenes
 	};
 
 	/// <summary>The GUIManager: UIManager and, as children, one dialog per DialogName that has a class.</summary>
-	public static GameObject GUIManager()
+	static void GUIManager()
 	{
 		GameObject manager = Obj("GUIManager", typeof(UIManager));
 		Obj(manager, DialogName.MessageBox.ToString(), typeof(GUIMessageDialog)).GetComponent<GUIDialogBase>().dialogName = DialogName.MessageBox;
@@ -100,6 +100,5 @@ public static partial class Scenes
 				}
 			content.SetActive(false);
 		}
-		return manager;
 	}
 }

@@ -40,9 +40,7 @@ namespace GameMessageBox
 
     public enum MessageBoxDefaultButton
     {
-        Button1,
-        Button2,
-        Button3
+        Button1
     }
 
     /// <summary>

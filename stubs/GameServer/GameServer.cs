@@ -17,13 +17,13 @@ using MiniJSON;
 
 public class GameServer : IDisposable
 {
-	public class User { public string Id, Shortcut, InviteCode, Signed; }
+	class User { public string Id, Shortcut, InviteCode, Signed; }
 	public class Request { public string Path, UserId; public Dictionary<string, object> Params; }
 
 	public const int InviteItemId = 5, InviteItemNum = 1;
 	public readonly string Url;
 	/// <summary>Users by device (android id, serial number, imei).</summary>
-	public readonly Dictionary<string, User> Users = new Dictionary<string, User>();
+	readonly Dictionary<string, User> Users = new Dictionary<string, User>();
 	/// <summary>User ids by session id.</summary>
 	public readonly Dictionary<string, string> Sessions = new Dictionary<string, string>();
 	/// <summary>Server data for every client: each gift entry with the version that added it.</summary>

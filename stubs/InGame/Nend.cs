@@ -1,5 +1,5 @@
 // Stand-in for the Nend ad SDK's Unity plug-in (NendUtils, NendAdIcon, NendAdBanner): no ads are
-// fetched. The components keep whether they are shown, record calls in SdkRecord, and the banner
+// fetched. The icon keeps whether it is shown, both record calls in SdkRecord, and the banner
 // answers the callback the game sets with a finished load. Compiled into the game (src/Game.csproj)
 // because it uses the game's NendAdBannerCallback.
 using UnityEngine;
@@ -30,13 +30,12 @@ public class NendAdIcon : MonoBehaviour
 public class NendAdBanner : MonoBehaviour
 {
 	NendAdBannerCallback callback;
-	public bool IsShown { get; private set; }
 
 	public NendAdBannerCallback Callback {
 		set { callback = value; SdkRecord.Add("Nend", "Callback", name); if (value != null) value.OnFinishLoadBanner(); }
 	}
 
-	public void Show() { IsShown = true; SdkRecord.Add("Nend", "Show", name); }
-	public void Hide() { IsShown = false; SdkRecord.Add("Nend", "Hide", name); }
+	public void Show() { SdkRecord.Add("Nend", "Show", name); }
+	public void Hide() { SdkRecord.Add("Nend", "Hide", name); }
 	public void Resume() { SdkRecord.Add("Nend", "Resume", name); if (callback != null) callback.OnReceiveBannerAd(); }
 }

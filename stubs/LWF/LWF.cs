@@ -9,32 +9,22 @@ using UnityEngine;
 
 namespace LWF
 {
+	// A blank movie's buttons are never pressed: their handlers are taken and never called.
 	public class Button
 	{
-		public readonly string name;
-		internal ButtonEventHandlers handlers;
+		internal Button() { }
 
-		internal Button(string name) { this.name = name; }
-
-		public void SetHandlers(ButtonEventHandlers handler) { handlers = handler; }
+		public void SetHandlers(ButtonEventHandlers handler) { }
 	}
 
 	public class ButtonEventHandlers
 	{
-		// Each Add's handlers in the order given: load, unload, enterFrame, update, render, press, release,
-		// rollOver, rollOut, keyPress.
-		internal readonly List<Delegate[]> entries = new List<Delegate[]>();
-
-		public void Add(Action<Button> l = null, Action<Button> u = null, Action<Button> e = null, Action<Button> up = null, Action<Button> r = null, Action<Button> p = null, Action<Button> rl = null, Action<Button> rOver = null, Action<Button> rOut = null, Action<Button, int> k = null)
-		{
-			entries.Add(new Delegate[] { l, u, e, up, r, p, rl, rOver, rOut, k });
-		}
+		public void Add(Action<Button> l = null, Action<Button> u = null, Action<Button> e = null, Action<Button> up = null, Action<Button> r = null, Action<Button> p = null, Action<Button> rl = null, Action<Button> rOver = null, Action<Button> rOut = null, Action<Button, int> k = null) { }
 	}
 
 	public class Movie
 	{
 		readonly Dictionary<string, Movie> movies = new Dictionary<string, Movie>();
-		readonly Dictionary<string, Button> buttons = new Dictionary<string, Button>();
 		internal bool playing = true;
 
 		public string name { get; private set; }
@@ -56,12 +46,7 @@ namespace LWF
 			return m;
 		}
 
-		public Button SearchButtonInstance(string instanceName, bool recursive = true)
-		{
-			Button b;
-			if (!buttons.TryGetValue(instanceName, out b)) buttons[instanceName] = b = new Button(instanceName);
-			return b;
-		}
+		public Button SearchButtonInstance(string instanceName, bool recursive = true) { return new Button(); }
 
 		// A blank movie has no labels: every label stands at the last frame.
 		public int SearchFrame(string label) { return totalFrames; }
@@ -129,23 +114,14 @@ namespace LWF
 
 public class LWFObject : MonoBehaviour
 {
-	internal static Func<string, byte[]> dataLoader;
-	internal static Func<string, Texture2D> textureLoader;
-	internal static Action<Texture2D> textureUnloader;
-
 	public LWF.LWF lwf;
 	public bool isAlive;
 	readonly List<Action<LWFObject>> loadCallbacks = new List<Action<LWFObject>>();
 	string path;
-	internal int stageHeight;
 	bool started, nextSceneRaised;
 
-	public static void SetLoader(Func<string, byte[]> lwfDataLoader = null, Func<string, Texture2D> textureLoader = null, Action<Texture2D> textureUnloader = null)
-	{
-		dataLoader = lwfDataLoader;
-		LWFObject.textureLoader = textureLoader;
-		LWFObject.textureUnloader = textureUnloader;
-	}
+	// A blank movie loads no data or textures: the loaders are never called.
+	public static void SetLoader(Func<string, byte[]> lwfDataLoader = null, Func<string, Texture2D> textureLoader = null, Action<Texture2D> textureUnloader = null) { }
 
 	public virtual bool Load(string path, string texturePrefix = "", string fontPrefix = "", float zOffset = 0, float zRate = 1, int renderQueueOffset = 0, Camera camera = null, bool autoUpdate = true)
 	{
@@ -163,7 +139,7 @@ public class LWFObject : MonoBehaviour
 		else loadCallbacks.Add(lwfLoadCallback);
 	}
 
-	public virtual void FitForHeight(int stageHeight) { this.stageHeight = stageHeight; }
+	public virtual void FitForHeight(int stageHeight) { }
 
 	void Update()
 	{

@@ -78,8 +78,7 @@ public class LeanTween : MonoBehaviour
 			LTDescr d = tweens[i];
 			if (d == null) continue;
 			if (d.go == null) { tweens[i] = null; continue; }
-			d.passed += Time.deltaTime;
-			float f = d.time > 0f ? Mathf.Clamp01(d.passed / d.time) : 1f;
+			float f = Time.Progress(ref d.passed, d.time);
 			Vector3 v = Vector3.Lerp(d.from, d.to, f);
 			Transform t = d.go.transform;
 			if (d.kind == 0) t.position = v;

@@ -27,8 +27,7 @@ public abstract class UITweener : MonoBehaviour
 
 	protected void Update()
 	{
-		elapsed += Time.deltaTime;
-		float f = duration > 0f ? Mathf.Clamp01(elapsed / duration) : 1f;
+		float f = Time.Progress(ref elapsed, duration);
 		Sample(f);
 		if (f >= 1f) enabled = false;
 	}

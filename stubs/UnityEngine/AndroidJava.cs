@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
-		public readonly string className;
+		internal readonly string className;
 
 		public AndroidJavaObject(string className, params object[] args) : this(className, false) { AndroidDevice.Answer(this, "<init>", args); }
 		internal AndroidJavaObject(string className, bool unrecorded) { this.className = className; }
@@ -41,34 +41,24 @@ namespace UnityEngine
 			public override string ToString() { return ClassName + "." + Method + "(" + string.Join(", ", Args) + ")"; }
 		}
 
-		public static readonly AndroidJavaObject Activity = new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity", false);
+		static readonly AndroidJavaObject Activity = new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity", false);
 		public static readonly List<CallRecord> Calls = new List<CallRecord>();
 		/// <summary>Answers by activity method name; getDeviceInfo answers by its argument.</summary>
-		public static Dictionary<string, object> Table;
+		static readonly Dictionary<string, object> Table = new Dictionary<string, object> {
+			{ "android_version", "1.0.1" }, { "get_key_version", "stand-in-device-key" }, { "isBillingSetupDone", true },
+			{ "imei", "000000000000001" }, { "android_id", "0123456789abcdef" }, { "serial_no", "STANDIN0001" },
+			{ "uuid", "00000000-0000-4000-8000-000000000001" }, { "user_agent", "Mozilla/5.0 (Linux; Android 5.1; StandIn) Mobile" },
+			{ "push_token", "stand-in-push-token" },
+		};
 		/// <summary>The object the store answers when buyCoin names none.</summary>
-		public const string PurchaseReceiver = "InAppPurchaseManager";
+		const string PurchaseReceiver = "InAppPurchaseManager";
 		/// <summary>Null: the store answers unpaid. Set only by tests: the store answers paid with this receipt.</summary>
 		public static string PaidReceipt;
-		static readonly Dictionary<string, object> statics = new Dictionary<string, object>();
-
-		static AndroidDevice() { Clear(); }
-
-		public static void Clear()
-		{
-			Calls.Clear();
-			statics.Clear();
-			PaidReceipt = null;
-			Table = new Dictionary<string, object> {
-				{ "android_version", "1.0.1" }, { "get_key_version", "stand-in-device-key" }, { "isBillingSetupDone", true },
-				{ "imei", "000000000000001" }, { "android_id", "0123456789abcdef" }, { "serial_no", "STANDIN0001" },
-				{ "uuid", "00000000-0000-4000-8000-000000000001" }, { "user_agent", "Mozilla/5.0 (Linux; Android 5.1; StandIn) Mobile" },
-				{ "push_token", "stand-in-push-token" },
-			};
-		}
+		/// <summary>Static fields by "class.field"; UnityPlayer.currentActivity is the activity.</summary>
+		static readonly Dictionary<string, object> statics = new Dictionary<string, object> { { "com.unity3d.player.UnityPlayer.currentActivity", Activity } };
 
 		internal static object GetStatic(string className, string field)
 		{
-			if (className == "com.unity3d.player.UnityPlayer" && field == "currentActivity") return Activity;
 			object v;
 			statics.TryGetValue(className + "." + field, out v);
 			return v;

@@ -27,8 +27,9 @@ namespace UnityEngine
 			header.Write(new byte[] { 8, 2, 0, 0, 0 }, 0, 5);
 			Chunk(png, "IHDR", header.ToArray());
 			var raw = new MemoryStream();
+			byte[] row = Filled(width * 3);
 			using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
-				for (int y = 0; y < height; y++) { z.WriteByte(0); z.Write(Filled(width * 3), 0, width * 3); }
+				for (int y = 0; y < height; y++) { z.WriteByte(0); z.Write(row, 0, row.Length); }
 			Chunk(png, "IDAT", raw.ToArray());
 			Chunk(png, "IEND", new byte[0]);
 			return png.ToArray();
@@ -61,30 +62,28 @@ namespace UnityEngine
 		public static readonly List<string> Played = new List<string>();
 		public AudioClip clip;
 		public bool mute, loop, playOnAwake;
-		public float volume = 1;
 		float endsAt = -1;
 		public bool isPlaying { get { return endsAt >= 0 && (loop || Time.time < endsAt); } }
 		public void Play()
 		{
 			if (clip == null) return;
 			endsAt = Time.time + clip.length;
-			Played.Add(clip.name + (mute ? " (muted)" : ""));
+			Record(clip.name);
 		}
-		public void Stop() { endsAt = -1; }
-		public void PlayOneShot(AudioClip c) { if (c != null) Played.Add("oneshot:" + c.name + (mute ? " (muted)" : "")); }
+		public void PlayOneShot(AudioClip c) { if (c != null) Record("oneshot:" + c.name); }
+		void Record(string played) { Played.Add(played + (mute ? " (muted)" : "")); }
 	}
 
-	public class Camera : Behaviour { public static Camera main { get { return Object.FindObjectOfType<Camera>(); } } }
+	public class Camera : Behaviour { }
 
 	public struct AnimatorStateInfo { public float length { get { return 1f; } } }
 
-	/// <summary>An animator that keeps the state it was told to play.</summary>
+	/// <summary>An animator that animates nothing; each state lasts a second.</summary>
 	public class Animator : Behaviour
 	{
 		public float speed = 1;
-		public string state = "";
-		public void Play(string stateName) { state = stateName; }
-		public void Rebind() { state = ""; }
+		public void Play(string stateName) { }
+		public void Rebind() { }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 	}
 

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static void Destroy(Object obj) { if (!IsNull(obj)) PlayerLoop.ScheduleDestroy(obj); }
-		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) PlayerLoop.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) PlayerLoop.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
@@ -47,21 +46,19 @@ namespace UnityEngine
 			return copy;
 		}
 
-		internal Object MemberwiseCopy() { return (Object)MemberwiseClone(); }
-
 		public static Object FindObjectOfType(Type type)
 		{
 			return PlayerLoop.FindComponents(type, false).FirstOrDefault();
 		}
-		public static Object[] FindObjectsOfType(Type type)
+		public static Object[] FindObjectsOfType(Type type) { return ArrayOf(type, PlayerLoop.FindComponents(type, false).ToList()); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
+		/// <summary>The objects in an array of the type asked for, as Unity hands them out.</summary>
+		internal static Object[] ArrayOf(Type type, IList objects)
 		{
-			var found = PlayerLoop.FindComponents(type, false).ToList();
-			var array = (Object[])Array.CreateInstance(type, found.Count);
-			for (int i = 0; i < found.Count; i++) array[i] = found[i];
+			var array = (Object[])Array.CreateInstance(type, objects.Count);
+			objects.CopyTo(array, 0);
 			return array;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -75,7 +72,6 @@ namespace UnityEngine
 		/// <summary>A blank stand-in for missing scene or prefab content (see DESIGN.md).</summary>
 		public bool isPlaceholder;
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -114,13 +110,14 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
-			Component c = components.FirstOrDefault(x => !x.destroyed && type.IsInstanceOfType(x));
+			Component c = LiveComponents().FirstOrDefault(type.IsInstanceOfType);
 			if (c == null && isPlaceholder && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type))
 				c = PlayerLoop.AddToPlaceholder(this, type);
 			return c;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public T[] GetComponents<T>() { return components.Where(x => !x.destroyed).OfType<T>().ToArray(); }
+		public T[] GetComponents<T>() { return LiveComponents().OfType<T>().ToArray(); }
+		internal IEnumerable<Component> LiveComponents() { return components.Where(x => !x.destroyed); }
 
 		internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
 		{
@@ -132,18 +129,18 @@ namespace UnityEngine
 		}
 		public T GetComponentInChildren<T>()
 		{
-			return SelfAndDescendants(false).SelectMany(g => g.components).Where(x => !x.destroyed).OfType<T>().FirstOrDefault();
+			return SelfAndDescendants(false).SelectMany(g => g.LiveComponents()).OfType<T>().FirstOrDefault();
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
-			return SelfAndDescendants(includeInactive).SelectMany(g => g.components).Where(x => !x.destroyed).OfType<T>().ToArray();
+			return SelfAndDescendants(includeInactive).SelectMany(g => g.LiveComponents()).OfType<T>().ToArray();
 		}
 		public T GetComponentInParent<T>()
 		{
 			for (Transform t = transform; t != null; t = t.parent)
 			{
-				T found = t.gameObject.components.Where(x => !x.destroyed).OfType<T>().FirstOrDefault();
+				T found = t.gameObject.LiveComponents().OfType<T>().FirstOrDefault();
 				if (found != null) return found;
 			}
 			return default(T);
@@ -168,17 +165,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return gameObjectRef; } }
 		public Transform transform { get { return gameObjectRef.transform; } }
 		public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }
-		public string tag { get { return gameObjectRef.tag; } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
 		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObjectRef.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -210,13 +202,9 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutines(this, c => c.root == routine); }
 		public void StopCoroutine(string methodName) { PlayerLoop.StopCoroutines(this, c => c.methodName == methodName); }
-		public void StopCoroutine(Coroutine routine) { PlayerLoop.StopCoroutines(this, c => c == routine); }
-		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, c => true); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentRef;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -246,13 +234,11 @@ namespace UnityEngine
 			while (gameObject.isPlaceholder && children.Count <= index) PlayerLoop.PlaceholderChild(gameObject, "child" + children.Count);
 			return children[index];
 		}
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 		public bool IsChildOf(Transform p)
 		{
 			for (Transform t = this; t != null; t = t.parentRef) if (t == p) return true;
 			return false;
 		}
-		public void SetAsLastSibling() { if (parentRef != null) { parentRef.children.Remove(this); parentRef.children.Add(this); } }
 
 		public Transform Find(string path)
 		{
@@ -280,7 +266,6 @@ namespace UnityEngine
 			}
 		}
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value.x, value.y, value.z); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value.x, value.y, value.z); } }
 	}
 

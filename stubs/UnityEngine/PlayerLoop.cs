@@ -26,10 +26,10 @@ namespace UnityEngine
 		public const float FrameTime = 1f / 30f;
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> pendingDestroy = new List<Object>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<string> sceneOrder = new List<string>();
-		static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
 		static List<MonoBehaviour> deferredAwake;
 		static string pendingScene;
 		internal static int buildingAssets;
@@ -62,7 +62,7 @@ namespace UnityEngine
 		internal static IEnumerable<Component> FindComponents(Type type, bool includeInactive)
 		{
 			return LiveObjects().Where(g => includeInactive || g.activeInHierarchy)
-				.SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToList();
+				.SelectMany(g => g.LiveComponents()).Where(type.IsInstanceOfType).ToList();
 		}
 		/// <summary>The live component of a type, preferring one on an active object (the host's "tap").</summary>
 		public static Component FindLive(Type type)
@@ -72,7 +72,7 @@ namespace UnityEngine
 
 		static IEnumerable<MonoBehaviour> Behaviours(GameObject root, bool includeInactive)
 		{
-			return root.SelfAndDescendants(includeInactive).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => !b.destroyed).ToList();
+			return root.SelfAndDescendants(includeInactive).SelectMany(g => g.LiveComponents()).OfType<MonoBehaviour>().ToList();
 		}
 
 		internal static void ComponentAdded(Component c)
@@ -111,7 +111,7 @@ namespace UnityEngine
 			else if (!mb.enabledFlag && mb.onEnableSent) { mb.onEnableSent = false; Send(mb, "OnDisable"); }
 		}
 
-		internal static void ScheduleDestroy(Object o, float delay = 0) { pendingDestroy.Add(new KeyValuePair<Object, float>(o, Time.time + delay)); }
+		internal static void ScheduleDestroy(Object o) { pendingDestroy.Add(o); }
 
 		internal static void DestroyNow(Object o)
 		{
@@ -156,16 +156,26 @@ namespace UnityEngine
 
 		internal static Component AddToPlaceholder(GameObject g, Type type)
 		{
+			return WakeAfter(() =>
+			{
+				var c = g.AddComponent(type);
+				FillFields(c, !g.isAsset, 0);
+				return c;
+			});
+		}
+
+		/// <summary>Runs build with Awake/OnEnable held back, then sends them (unless an outer build holds them).</summary>
+		static T WakeAfter<T>(Func<T> build)
+		{
 			var outer = deferredAwake;
 			if (outer == null) deferredAwake = new List<MonoBehaviour>();
-			var c = g.AddComponent(type);
-			FillFields(c, !g.isAsset, 0);
+			T result = build();
 			if (outer == null)
 			{
 				var list = deferredAwake; deferredAwake = null;
 				foreach (var mb in list) Wake(mb);
 			}
-			return c;
+			return result;
 		}
 
 		static bool IsSerialized(FieldInfo f)
@@ -182,7 +192,6 @@ namespace UnityEngine
 		}
 
 		static bool IsSceneRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
-		static bool IsBlankAsset(Type t) { return t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(Texture2D) || t == typeof(Texture); }
 
 		/// <summary>
 		/// Fills the null serialized fields of a scene or placeholder component as the missing scene
@@ -207,7 +216,7 @@ namespace UnityEngine
 					}
 					f.SetValue(c, found);
 				}
-				else if (IsBlankAsset(t)) f.SetValue(c, Resources.Blank(t, f.Name));
+				else if (Resources.Blank(t, f.Name) is Object blank) f.SetValue(c, blank);
 				else if (t == typeof(string)) f.SetValue(c, "");
 				else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
@@ -231,23 +240,20 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
-			var outer = deferredAwake;
-			if (outer == null) deferredAwake = new List<MonoBehaviour>();
-			GameObject copy = CopyTree(source, null, map);
-			copy.name = source.name + "(Clone)";
-			foreach (var pair in map.ToList())
-				if (pair.Value is Component c && !(c is Transform)) Remap(c, map);
-			if (outer == null)
+			GameObject copy = WakeAfter(() =>
 			{
-				var list = deferredAwake; deferredAwake = null;
-				foreach (var mb in list) Wake(mb);
-			}
+				GameObject g = CopyTree(source, null, map);
+				g.name = source.name + "(Clone)";
+				foreach (var pair in map.ToList())
+					if (pair.Value is Component c && !(c is Transform)) Remap(c, map);
+				return g;
+			});
 			return original is GameObject ? copy : map[original];
 		}
 
 		static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			var g = new GameObject(source.name) { isPlaceholder = source.isPlaceholder, layer = source.layer, tag = source.tag };
+			var g = new GameObject(source.name) { isPlaceholder = source.isPlaceholder, layer = source.layer };
 			g.activeSelfFlag = source.activeSelfFlag;
 			map[source] = g;
 			Transform st = source.transform, t = g.transform;
@@ -294,7 +300,7 @@ namespace UnityEngine
 		// ---- messages
 		static MethodInfo FindMethod(Type type, string name, int argCount)
 		{
-			string key = type.FullName + "." + name + "/" + argCount;
+			var key = (type, name, argCount);
 			if (methodCache.TryGetValue(key, out MethodInfo cached)) return cached;
 			MethodInfo found = null;
 			for (Type t = type; t != null && found == null && t != typeof(object); t = t.BaseType)
@@ -315,10 +321,11 @@ namespace UnityEngine
 			var ps = m.GetParameters();
 			object[] call = new object[ps.Length];
 			for (int i = 0; i < ps.Length; i++)
+			{
 				call[i] = args != null && i < args.Length ? args[i] : ps[i].IsOptional ? ps[i].DefaultValue : null;
-			for (int i = 0; i < ps.Length; i++)
 				if (call[i] != null && !ps[i].ParameterType.IsInstanceOfType(call[i]) && call[i] is IConvertible)
 					call[i] = Convert.ChangeType(call[i], ps[i].ParameterType);
+			}
 			try { return m.Invoke(mb, call); }
 			catch (TargetInvocationException e) { Report(e.InnerException); return null; }
 		}
@@ -396,7 +403,6 @@ namespace UnityEngine
 			switch (w)
 			{
 				case WaitForEndOfFrame _: return phase == "end";
-				case WaitForFixedUpdate _: return phase == "fixed";
 				case WaitForSeconds _: return phase == "update" && Time.time >= co.resumeAt - 0.0001f;
 				case WWW www: return phase == "update" && www.isDone;
 				case Coroutine other: return phase == "update" && other.done;
@@ -418,7 +424,6 @@ namespace UnityEngine
 			foreach (var mb in AllActiveBehaviours())
 				if (mb.awoken && !mb.started && mb.isActiveAndEnabled && !mb.destroyed) { mb.started = true; Send(mb, "Start"); }
 			Broadcast("FixedUpdate", true);
-			RunCoroutines("fixed");
 			Broadcast("Update", true);
 			RunCoroutines("update");
 			Broadcast("LateUpdate", true);
@@ -427,8 +432,9 @@ namespace UnityEngine
 			GUI.EndFrame();
 			RunCoroutines("end");
 			Input.EndFrame();
-			foreach (var pair in pendingDestroy.ToList())
-				if (pair.Value <= Time.time + 0.0001f) { pendingDestroy.Remove(pair); DestroyNow(pair.Key); }
+			var due = pendingDestroy.ToList();
+			pendingDestroy.Clear();
+			foreach (var o in due) DestroyNow(o);
 			if (pendingScene != null) LoadNow();
 		}
 

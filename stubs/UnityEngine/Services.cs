@@ -13,8 +13,6 @@ namespace UnityEngine
 	{
 		public static bool runInBackground;
 		public static int targetFrameRate = -1;
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 
 		/// <summary>The folder of the setting GAME_DATA_DIR (default: "data" in the current directory).</summary>
 		public static string persistentDataPath
@@ -27,14 +25,11 @@ namespace UnityEngine
 			}
 		}
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
 		public static string loadedLevelName { get { return PlayerLoop.LoadedScene; } }
-		public static int loadedLevel { get { return PlayerLoop.LoadedSceneIndex; } }
 
 		public static bool CanStreamedLevelBeLoaded(string levelName) { return PlayerLoop.HasScene(levelName); }
 		public static void LoadLevel(string name) { PlayerLoop.RequestLoad(name); }
 		public static void Quit() { PlayerLoop.Quit(); }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
 		/// <summary>Writes a blank PNG of the screen's size under persistentDataPath, as the device does.</summary>
 		public static void CaptureScreenshot(string filename)
@@ -46,8 +41,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get { return PlayerLoop.FrameTime; } }
-		public static float fixedDeltaTime { get { return deltaTime; } }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
@@ -60,13 +53,18 @@ namespace UnityEngine
 			realtimeSinceStartup += PlayerLoop.FrameTime;
 		}
 		internal static void Reset() { deltaTime = 0; time = 0; realtimeSinceStartup = 0; frameCount = 0; timeScale = 1; }
+		/// <summary>A tween's step (the stand-ins' tweeners): adds this frame's time to elapsed; how far it is (0 to 1) after its delay.</summary>
+		internal static float Progress(ref float elapsed, float duration, float delay = 0)
+		{
+			elapsed += deltaTime;
+			return duration > 0f ? Mathf.Clamp01((elapsed - delay) / duration) : 1f;
+		}
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 640; } }
 		public static int height { get { return 1136; } }
-		public static bool fullScreen;
 	}
 
 	public static class QualitySettings
@@ -74,8 +72,6 @@ namespace UnityEngine
 		public static int vSyncCount;
 		public static int antiAliasing;
 	}
-
-	public struct Touch { }
 
 	/// <summary>Input: the keys the host presses last one frame; no touches.</summary>
 	public static class Input
@@ -94,26 +90,21 @@ namespace UnityEngine
 		public static bool enabled = Environment.GetEnvironmentVariable("GAME_LOG") != "0";
 		static void Write(string kind, object message) { if (enabled) Console.Error.WriteLine(kind + message); }
 		public static void Log(object message) { Write("", message); }
-		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogException(Exception e) { Write("Exception: ", e); }
 	}
 
 	public static class Handheld
 	{
-		public static bool indicatorShown;
-		public static AndroidActivityIndicatorStyle indicatorStyle;
-		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { indicatorStyle = style; }
-		public static void StartActivityIndicator() { indicatorShown = true; }
-		public static void StopActivityIndicator() { indicatorShown = false; }
-		public static void Vibrate() { }
+		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
+		public static void StartActivityIndicator() { }
+		public static void StopActivityIndicator() { }
 	}
 
-	/// <summary>PlayerPrefs kept in a file under Application.persistentDataPath, written on Save and on quit.</summary>
+	/// <summary>PlayerPrefs kept in a file under Application.persistentDataPath (read once, again after PlayerLoop.Reset), written on Save and on quit.</summary>
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> values;
-		static string loadedFrom;
 
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
 
@@ -121,36 +112,28 @@ namespace UnityEngine
 		{
 			get
 			{
-				string path = FilePath;
-				if (values != null && loadedFrom == path) return values;
+				if (values != null) return values;
 				values = new Dictionary<string, object>();
-				loadedFrom = path;
+				string path = FilePath;
 				if (File.Exists(path))
 					foreach (var p in JsonDocument.Parse(File.ReadAllText(path)).RootElement.EnumerateObject())
-					{
-						string kind = p.Value[0].GetString();
-						JsonElement v = p.Value[1];
-						values[p.Name] = kind == "i" ? v.GetInt32() : kind == "f" ? v.GetSingle() : (object)v.GetString();
-					}
+						values[p.Name] = p.Value[0].GetString() == "i" ? p.Value[1].GetInt32() : (object)p.Value[1].GetString();
 				return values;
 			}
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void Save()
 		{
-			var data = Values.ToDictionary(p => p.Key, p => new object[] { p.Value is int ? "i" : p.Value is float ? "f" : "s", p.Value });
+			var data = Values.ToDictionary(p => p.Key, p => new object[] { p.Value is int ? "i" : "s", p.Value });
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(data));
 		}
-		internal static void Reset() { values = null; loadedFrom = null; }
+		internal static void Reset() { values = null; }
 	}
 
 	/// <summary>
@@ -201,9 +184,7 @@ namespace UnityEngine
 			string folder = path.TrimEnd('/') + "/";
 			var found = registered.Keys.Where(k => k.StartsWith(folder) && k.IndexOf('/', folder.Length) < 0).ToList()
 				.Select(k => Load(k, systemTypeInstance)).Where(o => systemTypeInstance.IsInstanceOfType(o)).ToList();
-			Array all = Array.CreateInstance(systemTypeInstance, found.Count);
-			for (int i = 0; i < found.Count; i++) all.SetValue(found[i], i);
-			return (Object[])all;
+			return Object.ArrayOf(systemTypeInstance, found);
 		}
 		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }

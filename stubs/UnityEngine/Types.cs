@@ -1,42 +1,19 @@
-// Stand-in for Unity's value types and small statics (Vector2/3, Quaternion, Color, Rect, Mathf,
+// Stand-in for Unity's value types and small statics (Vector3, Quaternion, Color, Rect, Mathf,
 // Random, yield instructions, enums): plain maths of our own with Unity's names.
 using System;
 
 namespace UnityEngine
 {
-	public struct Vector2
-	{
-		public float x, y;
-		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 zero { get { return new Vector2(0, 0); } }
-		public static Vector2 one { get { return new Vector2(1, 1); } }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
-	}
-
 	public struct Vector3
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
-		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Vector3 v && this == v; }
-		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
-		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
@@ -101,8 +78,7 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x, y, width, height;
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect(float x, float y, float width, float height) { }
 	}
 
 	public struct Mathf
@@ -111,22 +87,13 @@ namespace UnityEngine
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int f) { return Math.Abs(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 	}
 
@@ -135,7 +102,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random(0);
 		public static void InitState(int seed) { rng = new System.Random(seed); }
-		public static int seed { set { InitState(value); } }
 		public static float value { get { return (float)rng.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
@@ -148,12 +114,10 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public class AsyncOperation : YieldInstruction { public bool isDone { get { return true; } } }
+	public class AsyncOperation : YieldInstruction { }
 
 	public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13 }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
-	public enum RuntimePlatform { Android = 11, IPhonePlayer = 8 }
+	public enum TextAnchor { UpperLeft }
+	public enum TextureFormat { RGB24 = 3 }
+	public enum AndroidActivityIndicatorStyle { Small = 2 }
 }

@@ -24,7 +24,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The URL as sent: ".example" hosts go to GAME_SERVER_URL when it is set.</summary>
-		public static string Redirect(string url)
+		static string Redirect(string url)
 		{
 			string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
 			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url.Contains("://") ? url : "http://" + url, UriKind.Absolute, out Uri u)

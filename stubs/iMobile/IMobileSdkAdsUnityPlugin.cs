@@ -5,11 +5,11 @@ using UnityEngine;
 
 public class IMobileSdkAdsUnityPlugin
 {
-	public enum AdType { BANNER, ICON }
-	public enum AdAlignPosition { LEFT, CENTER, RIGHT }
-	public enum AdValignPosition { TOP, MIDDLE, BOTTOM }
+	public enum AdType { }
+	public enum AdAlignPosition { }
+	public enum AdValignPosition { }
 
-	public static readonly List<string> Observers = new List<string>();
+	static readonly List<string> Observers = new List<string>();
 	static int lastAdViewId;
 
 	public static void registerFullScreen(string publisherId, string mediaId, string spotId) { SdkRecord.Add("IMobile", "registerFullScreen", publisherId, mediaId, spotId); }

@@ -32,8 +32,8 @@ public class iTween : MonoBehaviour
 		iTween tw = target.AddComponent<iTween>();
 		tw.args = args;
 		tw.shake = shake;
-		tw.time = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;
-		tw.delay = args.ContainsKey("delay") ? Convert.ToSingle(args["delay"]) : 0f;
+		tw.time = tw.Number("time", 1f);
+		tw.delay = tw.Number("delay", 0f);
 		tw.local = args.ContainsKey("islocal") && Convert.ToBoolean(args["islocal"]);
 	}
 
@@ -43,17 +43,13 @@ public class iTween : MonoBehaviour
 		set { if (local) transform.localPosition = value; else transform.position = value; }
 	}
 
-	Vector3 Axes(Vector3 v)
-	{
-		if (args.ContainsKey("x")) v.x = Convert.ToSingle(args["x"]);
-		if (args.ContainsKey("y")) v.y = Convert.ToSingle(args["y"]);
-		if (args.ContainsKey("z")) v.z = Convert.ToSingle(args["z"]);
-		return v;
-	}
+	float Number(string key, float otherwise) { return args.ContainsKey(key) ? Convert.ToSingle(args[key]) : otherwise; }
+
+	Vector3 Axes(Vector3 v) { return new Vector3(Number("x", v.x), Number("y", v.y), Number("z", v.z)); }
 
 	void Update()
 	{
-		passed += Time.deltaTime;
+		float f = Time.Progress(ref passed, time, delay);
 		if (passed < delay) return;
 		if (!started)
 		{
@@ -62,7 +58,6 @@ public class iTween : MonoBehaviour
 			if (shake) amount = args["amount"] is Vector3 ? (Vector3)args["amount"] : Axes(Vector3.zero);
 			else to = args["position"] is Vector3 ? (Vector3)args["position"] : Axes(from);
 		}
-		float f = time > 0f ? Mathf.Clamp01((passed - delay) / time) : 1f;
 		if (f < 1f)
 		{
 			// The shake swings to alternate sides, dying down over its time.

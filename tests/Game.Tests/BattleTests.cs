@@ -53,7 +53,7 @@ public class BattleTests
 			Assert.Equal("Battle", game.Scene_);
 			Assert.Equal(2, game.Find<BattleManager>().subAreaData.Id);
 			Assert.Equal("50", Label("lblEnemyHP"));
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 
@@ -82,7 +82,7 @@ public class BattleTests
 			Assert.Equal(2, game.Find<BossBattleManager>().subAreaInfo.Id);
 			Assert.Equal(dead, Navigator.GetParams("dead_soldier_num"));
 			Assert.Equal(100, UserInfoService.GetUserInfo().Soldiers);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 
@@ -120,7 +120,7 @@ public class BattleTests
 			game.Wait(3);
 			Assert.Equal("Mypage", game.Scene_);
 			Assert.InRange(UserInfoService.GetUserInfo().Soldiers, 100, 103);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 
@@ -150,7 +150,7 @@ public class BattleTests
 			Assert.Equal("Mypage", game.Scene_);
 			Assert.True(DateTime.Parse(PlayerPrefs.GetString("next_event")) > DateTime.Now.AddMinutes(29));
 			Assert.Null(Navigator.GetParams("event"));
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 
@@ -171,7 +171,7 @@ public class BattleTests
 			// 100 hit 2 (100/50) four times (100/50+2); 42 hit 1 (42/50, at least 1) three times (42/100+2, at least 3);
 			// 97 hits 1 four times (97/42+2); 38 hits 1 three times; then 94 hits again.
 			Assert.Equal(new[] { "100/48", "100/46", "100/44", "97/42", "97/41", "97/40", "97/39", "94/38", "94/37" }, seen);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 }

@@ -10,13 +10,11 @@ public class BossBattleTests
 
 	static void SetStats(long atk, long def, long hp, int items = 1)
 	{
-		UserInfo u = UserInfoService.GetUserInfo();
-		u.ATK = atk; u.DEF = def; u.HP = hp; u.SoldiersBoostItemNum = items;
-		UserInfoService.SaveUserInfo(u, false);
+		SaveUser(u => { u.ATK = atk; u.DEF = def; u.HP = hp; u.SoldiersBoostItemNum = items; });
 	}
 
 	/// <summary>The BossBattle scene of a sub-area, entered as a won battle enters it.</summary>
-	static void FightBoss(TestGame game, long subAreaId, long dead)
+	internal static void FightBoss(TestGame game, long subAreaId, long dead)
 	{
 		Navigator.LoadScene(Scene.BossBattle, new object[] { "sub_area_data", ScenarioService.GetSubArea(subAreaId), "dead_soldier_num", dead });
 		game.Wait(2);
@@ -100,7 +98,7 @@ public class BossBattleTests
 			game.Wait(1);
 			Assert.Equal("Mypage", game.Scene_);
 			Assert.Equal(new[] { 2L }, UserInfoService.GetUserInfo().UnlockedBoss);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 
@@ -135,7 +133,7 @@ public class BossBattleTests
 			Assert.Contains("0人[-]の\n兵士が犠牲になった", game.Screen());
 			Assert.Contains("\"boss_escape_times\":1", SqliteCommands.GetData("USER_PLAY_LOG", "0"));
 			Assert.Equal(0, log.Boss_LoseTimes);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 
@@ -170,7 +168,7 @@ public class BossBattleTests
 			game.Wait(3);
 			Assert.True(Showing(DialogName.UIBattleWinOrLose));
 			Assert.Equal(2, UserPlayLogService.GetUserPlayLog().Boss_LoseTimes);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 }

@@ -50,21 +50,15 @@ public class DataTests
 			game.Restart();
 			Assert.Equal(1, UserInfoService.GetUserInfo().CastleLv);
 			Assert.InRange(UserInfoService.GetUserInfo().Soldiers, soldiers, soldiers + 1);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 
 	[Fact]
-	public void UnlockingItemsAndClearingTheLastSubAreaOfAnAreaOpenTheNext()
+	public void ClearingTheLastSubAreaOfAnAreaOpensTheNext()
 	{
 		using (new TestGame())
 		{
-			Assert.False(ItemService.UnlockItem(0));
-			Assert.True(ItemService.UnlockItem(5));
-			Assert.False(ItemService.UnlockItem(5));
-			Assert.True(ItemService.IsNew(5));
-			Assert.False(ItemService.IsItemBought(5));
-
 			Assert.False(ScenarioService.UnlockSubArea(1));
 			Assert.Equal(1, ScenarioService.GetUserSubArea(1).ClearTimes);
 			Assert.True(ScenarioService.IsSubAreaUnlocked(2));

@@ -28,7 +28,7 @@ public class DevPanelTests
 			Assert.Contains("lblCastleLv: Lv:5", mypage);
 			Assert.Contains("lblSoldierBoostItemNum: x7", mypage);
 			Assert.Contains("lblSoldiers: 1,2", mypage);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 
@@ -55,7 +55,7 @@ public class DevPanelTests
 			Assert.Equal(1, UserPlayLogService.GetUserPlayLog().Boss_WinTimes);
 			Assert.True(ScenarioService.IsSubAreaUnlocked(3));
 			Assert.Equal(100 - dead, UserInfoService.GetUserInfo().Soldiers);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 }

@@ -12,8 +12,8 @@ public class DeviceTests
 	/// <summary>Into the boss battle of a sub-area, then back by a retreat, as the player leaves it.</summary>
 	static void BossAndBack(TestGame game, long subAreaId)
 	{
-		Navigator.LoadScene(Scene.BossBattle, new object[] { "sub_area_data", ScenarioService.GetSubArea(subAreaId), "dead_soldier_num", 0L });
-		game.Wait(3);
+		BossBattleTests.FightBoss(game, subAreaId, 0);
+		game.Wait(1);
 		game.Do("tap BossBattleManager.Retreat");
 		game.Do("tap GUIMessageDialog.OnBtnClick 0");
 		game.Wait(1);
@@ -174,8 +174,7 @@ public class DeviceTests
 			Navigator.LoadScene(Scene.Battle, new object[] { "sub_area_data", ScenarioService.GetSubArea(1) });
 			game.Wait(1);
 			Assert.Contains("SOLDIER_BATTLE", AudioSource.Played);
-			Navigator.LoadScene(Scene.BossBattle, new object[] { "sub_area_data", ScenarioService.GetSubArea(1), "dead_soldier_num", 0L });
-			game.Wait(1);
+			BossBattleTests.FightBoss(game, 1, 0);
 			Assert.Contains("BOSS_BATTLE", AudioSource.Played);
 			NoExceptions();
 		}
@@ -257,12 +256,9 @@ public class DeviceTests
 			game.Wait(1);
 			foreach (string png in new[] { "boss.png", "weapon.png", "history.png" }) Assert.True(File.Exists(Path.Combine(dir, png)), png);
 
-			UserInfo u = UserInfoService.GetUserInfo();
-			u.ATK = 100; u.DEF = 100; u.HP = 1000;
-			UserInfoService.SaveUserInfo(u, false);
+			SaveUser(u => { u.ATK = 100; u.DEF = 100; u.HP = 1000; });
 			Seed(1);
-			Navigator.LoadScene(Scene.BossBattle, new object[] { "sub_area_data", ScenarioService.GetSubArea(1), "dead_soldier_num", 0L });
-			game.Wait(2);
+			BossBattleTests.FightBoss(game, 1, 0);
 			for (int i = 0; i < 18 && !Showing(DialogName.UIBattleWinOrLose); i++)
 			{
 				game.Do("click card" + i % 6);

@@ -23,7 +23,7 @@ public class DialogTests
 				Assert.False(UIManager.Instance.HasShowingDialog());
 			}
 			Assert.Equal(new[] { DialogResult.Yes, DialogResult.No }, answers);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 

@@ -73,7 +73,7 @@ public class PurchaseTests
 			Assert.Equal(5, BoostItems);
 			Assert.Equal("x5", GameObject.Find("lblSoldierBoostItemNum").GetComponent<UILabel>().text);
 			Assert.Empty(SqliteCommands.GetAllData("BUY_COIN_DATA"));
-			Assert.Equal(5L, ((Dictionary<string, object>)Server.Saved["UserInfo0"])["soldiers_boost_items"]);
+			Assert.Equal(5L, ServerTests.SavedUserInfo["soldiers_boost_items"]);
 			Assert.True(game.WaitFor(() => SqliteCommands.GetAllData("USER_DATA_CHANGE").Count == 0));
 			NoExceptions();
 		}
@@ -90,7 +90,7 @@ public class PurchaseTests
 			game.Do("tap CallbackReceiver.ShowDialodBuyCoinSuccess x");
 			Assert.True(game.WaitFor(() => Server.Saved.ContainsKey("UserInfo0")));
 			Assert.Equal(4, BoostItems);
-			Assert.Equal(4L, ((Dictionary<string, object>)Server.Saved["UserInfo0"])["soldiers_boost_items"]);
+			Assert.Equal(4L, ServerTests.SavedUserInfo["soldiers_boost_items"]);
 			Assert.Contains("アイテムの購入が完了しました。", game.Screen());
 			game.Do("tap CallbackReceiver.ShowDialogBuyCoinFailed x");
 			Assert.Contains("購入に失敗しました。", game.Screen());

@@ -39,7 +39,7 @@ public class ServerTests
 		try { calls(); } finally { Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url); }
 	}
 
-	static Dictionary<string, object> SavedUserInfo { get { return (Dictionary<string, object>)Server.Saved["UserInfo0"]; } }
+	internal static Dictionary<string, object> SavedUserInfo { get { return (Dictionary<string, object>)Server.Saved["UserInfo0"]; } }
 
 	[Fact]
 	public void EachDeviceGetsItsOwnUserIdAndInviteCode()
@@ -157,18 +157,6 @@ public class ServerTests
 			Assert.False(unknown.isSuccess());
 			Assert.Equal(APIResponseStatus.PARAM_INVALID, unknown.responseStatus);
 			Assert.Equal("unknown invite code", unknown.getErrorMsg());
-		}
-	}
-
-	[Fact]
-	public void PurchasesAreUnpaidUntilTheServerVerifiesThem()
-	{
-		using (var game = FirstRun())
-		{
-			Func<Action<APIResponseVerifyPurchase>, IEnumerator> verify = r => APIHelperVerifyPurchase.newInstance().callAPI("receipt", 1, 120000, r);
-			Assert.False(Call(game, verify).isSuccess());
-			Server.PaidItems = 3;
-			Assert.Equal(3, Call(game, verify).increaseItem);
 		}
 	}
 

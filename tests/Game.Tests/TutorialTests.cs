@@ -102,7 +102,7 @@ public class TutorialTests
 			game.Do("tap UIRewardHandler.Hide");
 			game.Wait(1);
 			Assert.Empty(UIManager.Instance.ShowingDialogList);
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 
@@ -136,7 +136,7 @@ public class TutorialTests
 			Assert.Equal(0, ScenarioService.GetUserSubArea(1).ClearTimes);
 			Assert.Equal(TutorialType.UP_CASTLE_LV, TutorialController.CurrentType);
 			Assert.Contains("太鼓をたたいて兵士を10人集めよう！", game.Screen());
-			Assert.Empty(PlayerLoop.Exceptions);
+			NoExceptions();
 		}
 	}
 }
