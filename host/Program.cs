@@ -50,15 +50,15 @@ public static class Program
 		return "";
 	}
 
-	/// <summary>Calls a public method on the live component of a type, as an NGUI button's handler would.</summary>
+	/// <summary>Calls a public method on the live component of a type ("Type.Method@object": on the object of that name), as an NGUI button's handler would.</summary>
 	static void Tap(string arg)
 	{
-		string[] parts = arg.Split(new[] { ' ' }, 2);
-		int dot = parts[0].LastIndexOf('.');
-		string typeName = parts[0].Substring(0, dot), methodName = parts[0].Substring(dot + 1);
+		string[] parts = arg.Split(new[] { ' ' }, 2), named = parts[0].Split(new[] { '@' }, 2);
+		int dot = named[0].LastIndexOf('.');
+		string typeName = named[0].Substring(0, dot), methodName = named[0].Substring(dot + 1), objectName = named.Length > 1 ? named[1] : null;
 		Type type = typeof(GameStart).Assembly.GetType(typeName) ?? typeof(UIButton).Assembly.GetType(typeName)
 			?? throw new ArgumentException("no type " + typeName);
-		Component target = PlayerLoop.FindLive(type) ?? throw new ArgumentException("no live " + typeName);
+		Component target = PlayerLoop.FindLive(type, objectName) ?? throw new ArgumentException("no live " + typeName + (objectName == null ? "" : " on " + objectName));
 		int n = parts.Length > 1 ? 1 : 0;
 		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
 			.Where(m => m.Name == methodName && m.GetParameters().Length >= n && m.GetParameters().Count(p => !p.IsOptional) <= n)
@@ -69,10 +69,12 @@ public static class Program
 		catch (TargetInvocationException e) { PlayerLoop.Report(e.InnerException); }
 	}
 
-	/// <summary>Sends OnClick to the active object of that name, as NGUI does to the object a touch lands on.</summary>
+	/// <summary>Sends OnClick to the active object of that name, as NGUI does to the object a touch lands on; else taps a playing movie's button of that instance name.</summary>
 	static void Click(string name)
 	{
-		GameObject target = GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
+		GameObject target = GameObject.Find(name);
+		if (target == null && UnityEngine.Object.FindObjectsOfType<LWFObject>().Any(movie => movie.lwf != null && movie.lwf.PressButton(name))) return;
+		if (target == null) throw new ArgumentException("no active object " + name);
 		UICamera.selectedObject = target;
 		target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 	}
@@ -88,7 +90,7 @@ public static class Program
 		return text;
 	}
 
-	/// <summary>The loaded scene, the shown dialogs, and the text of every active label and OnGUI control.</summary>
+	/// <summary>The loaded scene, the shown dialogs, the text of every active label, the cards on show and the OnGUI controls.</summary>
 	public static string Screen()
 	{
 		var text = new System.Text.StringBuilder();
@@ -97,8 +99,14 @@ public static class Program
 		text.AppendLine("dialogs: " + (ui == null ? "" : string.Join(", ", ui.ShowingDialogList)));
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 			if (!string.IsNullOrEmpty(label.text)) text.AppendLine(label.name + ": " + label.text);
+		// Each card by the picture a player sees: its face, or its back (a child card) while that is up.
+		foreach (UI2DSprite card in UnityEngine.Object.FindObjectsOfType<UI2DSprite>())
+			if (IsCard(card) && !IsCard(card.transform.parent.GetComponent<UI2DSprite>()))
+				text.AppendLine(card.name + ": " + card.GetComponentsInChildren<UI2DSprite>().Last(IsCard).sprite2D.name);
 		foreach (string s in GUI.Buttons) text.AppendLine("[" + s + "]");
 		foreach (string s in GUI.Labels) text.AppendLine("gui: " + s);
 		return text.ToString();
 	}
+
+	static bool IsCard(UI2DSprite image) { return image != null && image.isVisible && Scenes.Cards.Contains(image.sprite2D); }
 }

@@ -1,6 +1,7 @@
 // The Mypage scene: the home screen and its panels. Each part is built by its own method, in the
 // file of the part (home here; map, shop and the others beside it).
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static partial class Scenes
@@ -72,29 +73,36 @@ public static partial class Scenes
 		return ClipEvent.Add(go, "DestroyMe", 1.5f);
 	}
 
-	/// <summary>An animation clip's event: sends its message when the clip, played at the Animator's speed, reaches its time.</summary>
+	/// <summary>
+	/// An animation clip's event: sends its message once the clip, played at the Animator's speed, reaches
+	/// its time. The clip is the one played when the object is made or, given a state pattern, each clip
+	/// the Animator is told to play whose state matches it.
+	/// </summary>
 	public class ClipEvent : MonoBehaviour
 	{
-		public string message;
+		public string message, state;
 		public float time;
 		float played;
+		int clip, sent = -1; // the clip playing (the Animator's count of plays when it began) and the last one the message went for
 
-		public static GameObject Add(GameObject go, string message, float time)
+		public static GameObject Add(GameObject go, string message, float time, string state = null)
 		{
 			var e = go.AddComponent<ClipEvent>();
 			e.message = message;
 			e.time = time;
+			e.state = state;
 			return go;
 		}
 
 		void Update()
 		{
 			Animator anim = GetComponent<Animator>();
+			bool onState = !string.IsNullOrEmpty(state);
+			if (onState && anim.plays != clip) { clip = anim.plays; played = 0; }
 			played += Time.deltaTime * (anim == null ? 1 : anim.speed);
-			if (played < time || message == null) return;
-			string m = message;
-			message = null;
-			SendMessage(m);
+			if (played < time || sent == clip || onState && (clip == 0 || !Regex.IsMatch(anim.state, state))) return;
+			sent = clip;
+			SendMessage(message);
 		}
 	}
 }

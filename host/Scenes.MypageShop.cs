@@ -27,6 +27,7 @@ public static partial class Scenes
 			var entry = Obj(buyItems, "UICoinItem" + coin, typeof(UICoinItem)).GetComponent<UICoinItem>();
 			entry.receivedCoin = coin;
 			entry.itemType = ItemType.Type5;
+			entry.packageNameADR = "coin" + coin; // the pack's product id in the store
 		}
 		Obj("InAppPurchaseManager", typeof(InAppPurchaseManager)); Obj("blackbolder").SetActive(false); // the store's answers; the packs' overlay, which it hides
 		shop.itemPref = Resources.Load<GameObject>("Prefabs/ItemUI");

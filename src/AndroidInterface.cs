@@ -222,6 +222,7 @@ public class AndroidInterface {
 	
 	public void ShareFB(string message,string imgPath){
 		Logger.d ("ShareFB  mess = " + message + " path = " + imgPath);
+		CallMethod ("shareFB", message,imgPath);
 	}
 	
 	public void ShareLine(string message){

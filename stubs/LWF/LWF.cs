@@ -2,29 +2,47 @@
 // a stand-in that plays a blank movie. Once loaded it runs the load callbacks, raises "StartAnimation", plays
 // the root movie a frame per Update up to its last frame raising the registered enterFrame handlers, and
 // raises "showNextScene" at the end of the first movie (a path with "OP_S1"). Its frame scripts: each other
-// event the game handles is raised once, on the first frame played after the handler was set.
+// event the game handles is raised once, on the first frame played after the handler was set. Its buttons
+// keep their handlers; the host taps one by its instance name (LWF.PressButton).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace LWF
 {
-	// A blank movie's buttons are never pressed: their handlers are taken and never called.
 	public class Button
 	{
+		ButtonEventHandlers handlers;
+
 		internal Button() { }
 
-		public void SetHandlers(ButtonEventHandlers handler) { }
+		public void SetHandlers(ButtonEventHandlers handler) { handlers = handler; }
+
+		internal void Tap() { if (handlers != null) handlers.Tap(this); }
 	}
 
+	// Of the handlers, a tap calls press, then release.
 	public class ButtonEventHandlers
 	{
-		public void Add(Action<Button> l = null, Action<Button> u = null, Action<Button> e = null, Action<Button> up = null, Action<Button> r = null, Action<Button> p = null, Action<Button> rl = null, Action<Button> rOver = null, Action<Button> rOut = null, Action<Button, int> k = null) { }
+		Action<Button> press, release;
+
+		public void Add(Action<Button> l = null, Action<Button> u = null, Action<Button> e = null, Action<Button> up = null, Action<Button> r = null, Action<Button> p = null, Action<Button> rl = null, Action<Button> rOver = null, Action<Button> rOut = null, Action<Button, int> k = null)
+		{
+			press += p;
+			release += rl;
+		}
+
+		internal void Tap(Button b)
+		{
+			if (press != null) press(b);
+			if (release != null) release(b);
+		}
 	}
 
 	public class Movie
 	{
 		readonly Dictionary<string, Movie> movies = new Dictionary<string, Movie>();
+		readonly Dictionary<string, Button> buttons = new Dictionary<string, Button>();
 		internal bool playing = true;
 
 		public string name { get; private set; }
@@ -46,10 +64,24 @@ namespace LWF
 			return m;
 		}
 
-		public Button SearchButtonInstance(string instanceName, bool recursive = true) { return new Button(); }
+		public Button SearchButtonInstance(string instanceName, bool recursive = true)
+		{
+			Button b;
+			if (!buttons.TryGetValue(instanceName, out b)) buttons[instanceName] = b = new Button();
+			return b;
+		}
 
-		// A blank movie has no labels: every label stands at the last frame.
-		public int SearchFrame(string label) { return totalFrames; }
+		// A button asked for before, here or in a child movie; null when there is none.
+		internal Button FindButton(string instanceName)
+		{
+			Button b;
+			if (buttons.TryGetValue(instanceName, out b)) return b;
+			foreach (Movie m in movies.Values) if ((b = m.FindButton(instanceName)) != null) return b;
+			return null;
+		}
+
+		// A blank movie's labels all stand at its next-to-last frame: a jump to one stops short of the end.
+		public int SearchFrame(string label) { return totalFrames - 1; }
 
 		public Movie GotoAndStop(string label) { currentFrame = SearchFrame(label); playing = false; return this; }
 
@@ -90,6 +122,15 @@ namespace LWF
 		{
 			if (enterFrame != null) enterFrames.Add(new KeyValuePair<string, Action<Movie>>(instanceName, enterFrame));
 			return ++handlerId;
+		}
+
+		/// <summary>Taps the movie's button of that instance name (the host's "click"); false when it has none.</summary>
+		public bool PressButton(string instanceName)
+		{
+			Button b = rootMovie.FindButton(instanceName);
+			if (b == null) return false;
+			b.Tap();
+			return true;
 		}
 
 		internal void DispatchEvent(string eventName)

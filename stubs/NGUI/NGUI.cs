@@ -136,6 +136,12 @@ public class UICamera : MonoBehaviour
 public class UIForwardEvents : MonoBehaviour
 {
 	public GameObject target;
+
+	// Sends the click it receives on to its target while it is enabled.
+	void OnClick()
+	{
+		if (enabled && target != null) target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+	}
 }
 
 public class UIAnchor : MonoBehaviour

@@ -78,11 +78,13 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo { public float length { get { return 1f; } } }
 
-	/// <summary>An animator that animates nothing; each state lasts a second.</summary>
+	/// <summary>An animator that animates nothing; each state lasts a second. It keeps the state played last and counts the plays (the host's clip events read them).</summary>
 	public class Animator : Behaviour
 	{
 		public float speed = 1;
-		public void Play(string stateName) { }
+		public string state { get; private set; }
+		public int plays { get; private set; }
+		public void Play(string stateName) { state = stateName; plays++; }
 		public void Rebind() { }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 	}

@@ -64,10 +64,11 @@ namespace UnityEngine
 			return LiveObjects().Where(g => includeInactive || g.activeInHierarchy)
 				.SelectMany(g => g.LiveComponents()).Where(type.IsInstanceOfType).ToList();
 		}
-		/// <summary>The live component of a type, preferring one on an active object (the host's "tap").</summary>
-		public static Component FindLive(Type type)
+		/// <summary>The live component of a type, on an object of that name if one is given, preferring one on an active object (the host's "tap").</summary>
+		public static Component FindLive(Type type, string name = null)
 		{
-			return FindComponents(type, false).FirstOrDefault() ?? FindComponents(type, true).FirstOrDefault();
+			Func<Component, bool> named = c => name == null || c.name == name;
+			return FindComponents(type, false).FirstOrDefault(named) ?? FindComponents(type, true).FirstOrDefault(named);
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours(GameObject root, bool includeInactive)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -20,17 +21,27 @@ public class BossBattleTests
 		game.Wait(2);
 	}
 
-	/// <summary>Plays the player's card in that slot to the round's end; returns the boss's card (the slot its hand lost).</summary>
-	static string PlayCard(TestGame game, int slot, out string mine)
+	/// <summary>The picture "screen" shows for the first card whose name matches.</summary>
+	static string Shown(TestGame game, string card)
 	{
-		UI2DSprite[] boss = Boss.bossCardImg;
-		string[] hand = boss.Select(c => c.sprite2D == null ? null : c.sprite2D.name).ToArray();
-		Func<IEnumerable<string>> played = () => hand.Where((c, i) => c != null && boss[i].sprite2D == null);
-		mine = Boss.userCardImg[slot].sprite2D.name;
+		Match m = Regex.Match(game.Screen(), "^" + card + @": (Card\w+)$", RegexOptions.Multiline);
+		return m.Success ? m.Groups[1].Value : null;
+	}
+
+	/// <summary>
+	/// Plays the player's card in that slot to the round's end, as a player sees it: the face in the hand,
+	/// then the pair on the table once the boss's card is turned up. Returns the boss's card, and the hit sounds.
+	/// </summary>
+	static string PlayCard(TestGame game, int slot, out string mine, out string[] hits)
+	{
+		mine = Shown(game, "card" + slot);
+		AudioSource.Played.Clear();
 		game.Do("click card" + slot);
-		Assert.True(game.WaitFor(() => played().Any()));
-		string theirs = played().Single();
+		Assert.True(game.WaitFor(() => Shown(game, @"bossCard\d\(Clone\)") is string face && face != "CardBack"));
+		string theirs = Shown(game, @"bossCard\d\(Clone\)");
+		Assert.Equal(mine, Shown(game, @"card\d\(Clone\)"));
 		Assert.True(game.WaitFor(() => !Boss.Busy));
+		hits = AudioSource.Played.Where(s => s.EndsWith("_ATTACK")).ToArray();
 		return theirs;
 	}
 
@@ -114,12 +125,15 @@ public class BossBattleTests
 			var beats = new Dictionary<string, string> { { "Card1", "Card2" }, { "Card2", "Card3" }, { "Card3", "Card1" } };
 			int combo = 0, bossCombo = 0, best = 0, wins = 0, losses = 0, draws = 0;
 			long user = 1000, boss = 200;
+			string hand = game.Screen();
+			Assert.Equal(6, Regex.Matches(hand, @"^card\d: Card\d$", RegexOptions.Multiline).Count);
+			Assert.Equal(6, Regex.Matches(hand, @"^bossCard\d: CardBack$", RegexOptions.Multiline).Count);
 			for (int round = 0; round < 12; round++)
 			{
-				string mine, theirs = PlayCard(game, round % 6, out mine);
-				if (beats[mine] == theirs) { combo++; bossCombo = 0; wins++; boss -= 2 * (5 * (100 + (combo - 1) * 20) / 100); }
-				else if (beats[theirs] == mine) { bossCombo++; combo = 0; losses++; user -= 5 * (100 + (bossCombo - 1) * 20) / 100; }
-				else draws++;
+				string mine, theirs = PlayCard(game, round % 6, out mine, out string[] hits);
+				if (beats[mine] == theirs) { combo++; bossCombo = 0; wins++; boss -= 2 * (5 * (100 + (combo - 1) * 20) / 100); Assert.Equal(new[] { "USER_ATTACK" }, hits); }
+				else if (beats[theirs] == mine) { bossCombo++; combo = 0; losses++; user -= 5 * (100 + (bossCombo - 1) * 20) / 100; Assert.Equal(new[] { "BOSS_ATTACK" }, hits); }
+				else { draws++; Assert.Empty(hits); }
 				best = Math.Max(best, combo);
 				Assert.Equal(user + "/" + boss, Label("lblUserHP") + "/" + Label("lblBossHP"));
 			}

@@ -103,6 +103,18 @@ public class DeviceTests
 			game.Wait(1);
 			game.Do("tap UIAndroidShareHandler.androidPostShare");
 			Assert.Contains("人のちょんまげがワサワサ中", Device("shareLine").Single());
+
+			PlayerPrefs.SetString("last_time_share", DateTime.Now.AddMinutes(-16).ToString());
+			game.Do("tap MypageManager.LoginSocial");
+			game.Do("tap SocialShareManager.OnFacebookClicked");
+			game.Wait(1);
+			game.Do("tap UIAndroidShareHandler.androidPostShare");
+			string[] post = Device("shareFB").Single().Split('|');
+			Assert.Contains("人のちょんまげがワサワサ中", post[0]);
+			Assert.Equal(tweet[1], post[1]);
+			game.Do("tap SocialShareManager.Close");
+			game.Do("tap MypageManager.LoginSocial");
+			Assert.Empty(UIManager.Instance.ShowingDialogList);
 			NoExceptions();
 		}
 	}

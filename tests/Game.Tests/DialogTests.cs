@@ -12,13 +12,13 @@ public class DialogTests
 		{
 			game.Wait(2);
 			var answers = new List<DialogResult>();
-			foreach (string button in new[] { "0", "1" })
+			foreach (string button in new[] { "Btn01", "Btn02" })
 			{
 				GUIMessageDialog.Show(r => { answers.Add(r); return true; }, "出陣します。", MessageBoxButtons.YesNo);
 				game.Wait(0.1f);
 				Assert.Contains("dialogs: MessageBox", game.Screen());
 				Assert.Contains("出陣します。", game.Screen());
-				game.Do("tap GUIMessageDialog.OnBtnClick " + button);
+				game.Do("click " + button);
 				Assert.Empty(UIManager.Instance.ShowingDialogList);
 				Assert.False(UIManager.Instance.HasShowingDialog());
 			}

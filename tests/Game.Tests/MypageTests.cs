@@ -17,6 +17,13 @@ public class MypageTests
 			game.Do("tap ToppageController.ToMyPage");
 			Assert.Equal("OpeningMovie", Application.loadedLevelName);
 			Assert.Equal("off", PlayerPrefs.GetString("opening"));
+			// A tap in the first part jumps to its end and waits there; a second tap plays on.
+			game.Wait(0.3f);
+			game.Do("click btnStageOverLay");
+			game.Wait(10);
+			Assert.Equal("OpeningMovie", Application.loadedLevelName);
+			game.Do("click btnStageOverLay");
+			Assert.True(game.WaitFor(() => Application.loadedLevelName == "Mypage"));
 			game.Restart();
 			game.Wait(2);
 			Assert.True(game.Find<ToppageController>().btnPlayOpening.activeSelf);

@@ -23,12 +23,11 @@ public class PurchaseTests
 	static string[] DeviceCalls { get { return AndroidDevice.Calls.Select(c => c.Method).ToArray(); } }
 	static List<GameServer.Request> Verifies { get { lock (Server) return Server.Requests.Where(r => r.Path == APIs.VERIFY_PURCHASE).ToList(); } }
 
-	/// <summary>The pack's overlay is up from the tap until an answer hides it.</summary>
-	static void Buy(TestGame game)
+	/// <summary>Taps the pack of that many items: its overlay is up from the tap until an answer hides it.</summary>
+	static void Buy(TestGame game, int items = 4)
 	{
-		UICoinItem pack = game.Find<UICoinItem>();
-		Assert.Equal(4, pack.receivedCoin);
-		game.Do("tap UICoinItem.Buy");
+		var pack = (UICoinItem)PlayerLoop.FindLive(typeof(UICoinItem), "UICoinItem" + items);
+		game.Do("tap UICoinItem.Buy@UICoinItem" + items);
 		game.Wait(1);
 		Assert.False(pack.blackbolder.activeSelf);
 	}
@@ -38,8 +37,9 @@ public class PurchaseTests
 	{
 		using (var game = BuyItemsTab())
 		{
-			Buy(game);
+			Buy(game, 15);
 			Assert.Equal(new[] { "openIndicator", "isBillingSetupDone", "buyCoin", "hideIndicator" }, DeviceCalls);
+			Assert.Equal("coin15", AndroidDevice.Calls[2].Args[0]);
 			Assert.Contains("購入がキャンセルされました。", game.Screen());
 			Assert.Equal(1, BoostItems);
 			Assert.Empty(Verifies);

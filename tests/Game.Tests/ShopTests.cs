@@ -12,25 +12,29 @@ public class ShopTests
 	[Fact]
 	public void ShopTabListsUnlockedItemsAndYesBuysAndEquipsTheItem()
 	{
-		using (var game = AtMypage(() => ItemService.UnlockItem(5)))
+		using (var game = AtMypage(() => { ItemService.UnlockItem(5); ItemService.UnlockItem(7); }))
 		{
-			UserInfoService.UpdateSoldier(300);
+			UserInfoService.UpdateSoldier(1000);
 			game.Do("tap ShopController.Show");
 			game.Do("tap ShopController.OnWeaponsClicked");
-			Assert.Equal(new[] { "5", "1" }, Children(game.Find<ShopController>().gridSword));
+			Assert.Equal(new[] { "7", "5", "1" }, Children(game.Find<ShopController>().gridSword));
 			long soldiers = UserInfoService.GetSoldier();
-			game.Do("tap ItemUI.OnItemClicked");
+			game.Do("tap ItemUI.OnItemClicked@5");
 			Assert.Contains("打刀を買います", game.Screen());
 			game.Do("tap ConfirmBuyItemHandler.Buy");
 			Assert.DoesNotContain(DialogName.UIConfirmBuyItem, UIManager.Instance.ShowingDialogList);
 			Assert.InRange(UserInfoService.GetSoldier(), soldiers - 100, soldiers - 99);
+			Assert.Equal(30, UserInfoService.GetUserInfo().ATK);
 			Assert.True(FooterHandler.Instance.arrowIncrease.activeSelf);
+			game.Do("tap ItemUI.OnItemClicked@7");
+			Assert.Contains("名刀を買います", game.Screen());
+			game.Do("tap ConfirmBuyItemHandler.Buy");
 			NoExceptions();
 			game.Restart();
 			UserInfo info = UserInfoService.GetUserInfo();
-			Assert.True(ItemService.IsItemBought(5));
-			Assert.Equal(5, info.Katana);
-			Assert.Equal(30, info.ATK);
+			Assert.True(ItemService.IsItemBought(5) && ItemService.IsItemBought(7));
+			Assert.Equal(7, info.Katana);
+			Assert.Equal(80, info.ATK);
 		}
 	}
 

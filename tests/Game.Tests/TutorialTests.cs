@@ -76,7 +76,9 @@ public class TutorialTests
 			Assert.Contains("これでステージクリアよ！", game.Screen());
 			game.Do("tap UIBattleWinOrLoseHandler.Hide");
 			Assert.True(game.WaitFor(() => Showing(DialogName.MessageBox), 5));
-			game.Do("tap GUIMessageDialog.OnBtnClick 0");
+			game.Do("click Btn02"); // the capture question's No is switched off
+			Assert.True(Showing(DialogName.MessageBox));
+			game.Do("click Btn01");
 			game.Wait(1);
 			Assert.Contains("天下統一", game.Screen());
 			game.Do("tap TutorialPopup.TapToHide");
