@@ -95,6 +95,7 @@ public class APIHelper : MonoBehaviour {
 			response.parseResponse (textResponse);
             res(response);
 		}
+		w.Dispose();
 	}
 	
 	public static GameObject newInstanceCarrier() {

@@ -135,8 +135,6 @@ public class ArtSDK{
 				priceParam = price;
 			}
 			artlt.Call ("addParam","_price",priceParam);
-			int core = int.Parse(price);
-			artlt.Call ("sendLtvConversion",core);
 			#endif
 		}
 	}

@@ -120,11 +120,12 @@ public class AudioManager : SingletonMono<AudioManager>
 
     public void MuteBGM(bool mute, bool save = true)
     {
-        bgmSource.mute = mute;
         if (save)
         {
             SingletonMono<GameConfig>.Instance.bgmOn = !mute;
+            SingletonMono<GameConfig>.Instance.Save("bgm", (!mute).ToString());
         }
         PlayBGM(curBGM, bgmSource.clip);
+        bgmSource.mute = mute;
     }
 }

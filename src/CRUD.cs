@@ -190,12 +190,12 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
     public virtual List<T> GetAll ()
     {
         List<T> result = new List<T>();
-        // When SetTableName has already preloaded the table, this branch is skipped. The cache
-        // values are returned instead, covering every row loaded or written so far.
-        if (!inited)
+        // When SetTableName has already preloaded the table no read is made; then, or when the read
+        // fails (null, which does not count as a load), the cache values are returned, covering
+        // every row loaded or written so far.
+        List<string> list = inited ? null : SqliteCommands.GetAllData(this.tableName);
+        if (list != null)
         {
-            List<string> list = SqliteCommands.GetAllData(this.tableName);
-
             foreach (string str in list)
             {
                 T obj = new T();
@@ -204,8 +204,8 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
                 if (!dict.ContainsKey(id))
                 {
                     dict.Add(id, obj);
-                    result.Add(obj);
                 }
+                result.Add(dict[id]);
             }
             inited = true;
         }

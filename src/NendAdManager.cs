@@ -141,9 +141,9 @@ public class NendAdManager : MonoBehaviour
 
     public void HideAd()
 	{
-		// Each call starts its own coroutine: ShowAd at 0 s and again at 3 s hides the banner at 5
-		// s and again at 8 s.
-		StartCoroutine (this.Hide ());
+		// Each call restarts the timer: ShowAd at 0 s and again at 3 s hides the banner at 8 s.
+		StopCoroutine ("Hide");
+		StartCoroutine ("Hide");
 	}
 
 	public IEnumerator Hide()

@@ -106,6 +106,7 @@ public class SocialShareManager : SingletonMono<SocialShareManager> {
 		WWW image=new WWW("file://"+pathimage);
 		yield return image;
 		Texture2D sprite=image.texture;
+		image.Dispose();
 		UIAndroidShare.GetComponent<UIAndroidShareHandler>().adrImageShare.mainTexture=sprite;
 		UIAndroidShare.GetComponent<UIAndroidShareHandler>().adrMessageShare.text = socialShareContentHandler.messageShare;
 		UIAndroidShare.GetComponent<UIAndroidShareHandler>().adrMessageDefault.value=socialShareContentHandler.messageShare;

@@ -45,13 +45,13 @@ public class SqliteCommands : MonoBehaviour
         try
         {
             // Reads the row first to choose between INSERT and UPDATE. An existing row whose value
-            // is empty is treated as absent and goes to the INSERT path.
+            // is empty, or a failed read, goes to the INSERT path, which replaces any row of that id.
             string str = GetData(table, id);
             if (string.IsNullOrEmpty(str))
             {
                 // The INSERT lists no column names, so it relies on the table having exactly the
                 // id and value columns in that order.
-                string sql = string.Format("INSERT INTO {0} VALUES('{1}','{2}');", table, FormatString(id), FormatString(content));
+                string sql = string.Format("INSERT OR REPLACE INTO {0} VALUES('{1}','{2}');", table, FormatString(id), FormatString(content));
                 SqlDB().ExecuteNonQuery(sql);
             }
             else
@@ -70,13 +70,13 @@ public class SqliteCommands : MonoBehaviour
     {
         try
         {
-            // A single statement lets SQLite replace a conflicting row. Any exception here is
-            // discarded without being logged.
+            // A single statement lets SQLite replace a conflicting row.
             string sql = string.Format("INSERT OR REPLACE INTO {0} VALUES('{1}','{2}');", table, FormatString(id), FormatString(content));
             SqlDB().ExecuteNonQuery(sql);
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
+            Debug.LogError(e.ToString());
         }
     }
 

@@ -301,9 +301,11 @@ public class SqliteDatabaseEncrypted
 
         {
 
-            IntPtr errMsg = _sqlite3_errmsg(_connection);
+            string errMsg = Marshal.PtrToStringAnsi(_sqlite3_errmsg(_connection));
 
-            throw new SqliteException("Could not execute SQL statement. error_code :" + result + ". error_message :" + Marshal.PtrToStringAnsi(errMsg));
+            _sqlite3_finalize(stmHandle);
+
+            throw new SqliteException("Could not execute SQL statement. error_code :" + result + ". error_message :" + errMsg);
 
         }
 

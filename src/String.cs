@@ -78,7 +78,7 @@ public class String : MonoBehaviour {
         for (int i = 0; i < getParams.Length - 1; i += 2)
         {
             if (getParams[i] != null && getParams[i+1] != null)
-                url = url + getParams[i] + "?" + getParams[i + 1];
+                url = url + (url.Length == 0 ? "?" : "&") + getParams[i] + "=" + getParams[i + 1];
         }
 
         return url;
@@ -93,10 +93,10 @@ public class String : MonoBehaviour {
 
         foreach (DictionaryEntry entry in table)
         {
-            json = json + entry.Key + ": " + entry.Value + ", ";          
+            json = json + (json.Length == 0 ? "{" : ", ") + Json.Serialize(entry.Key.ToString()) + ": " + Json.Serialize(entry.Value);
         }
 
-        return json;
+        return json.Length == 0 ? "{}" : json + "}";
     }
 
     /**

@@ -37,6 +37,24 @@ public class DataTests
 	}
 
 	[Fact]
+	public void GetAllOfATableThatCouldNotBeReadGivesTheCachedRows()
+	{
+		using (new TestGame())
+		{
+			var crud = new CRUD<UserSubArea>().SetTableName("NO_SUCH_TABLE");
+			var sub = new UserSubArea(2);
+			crud.Insert(sub);
+			Assert.Equal(new[] { sub }, crud.GetAll());
+		}
+	}
+
+	[Fact]
+	public void TheUrlParameterBuilderMakesAQueryString()
+	{
+		Assert.Equal("?id=5&name=a", StringUtil.String.paramsToURL("id", 5, "name", "a"));
+	}
+
+	[Fact]
 	public void DrumTapsAndALevelUpAreThereAfterTheNextStart()
 	{
 		using (var game = AtMypage())

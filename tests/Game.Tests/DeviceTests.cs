@@ -183,12 +183,33 @@ public class DeviceTests
 			Assert.Equal("on", PlayerPrefs.GetString("sfx"));
 			game.Do("tap MypageManager.PressDrum");
 			Assert.Equal("DRUM", AudioSource.Played.Last());
+			AudioSource bgm = AudioManager.Instance.GetComponent<AudioSource>();
+			AudioManager.Instance.MuteBGM(true, false);
+			Assert.True(bgm.mute);
+			Assert.Equal("on", PlayerPrefs.GetString("bgm"));
+			game.Do("tap AudioManager.MuteBGM true");
+			Assert.Equal("off", PlayerPrefs.GetString("bgm"));
+			AudioManager.Instance.MuteBGM(false);
+			Assert.False(bgm.mute);
 			Navigator.LoadScene(Scene.Battle, new object[] { "sub_area_data", ScenarioService.GetSubArea(1) });
 			game.Wait(1);
 			Assert.Contains("SOLDIER_BATTLE", AudioSource.Played);
 			BossBattleTests.FightBoss(game, 1, 0);
 			Assert.Contains("BOSS_BATTLE", AudioSource.Played);
 			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void ACoinPackSendsArtItsPriceAndOneConversionForThePack()
+	{
+		using (new TestGame())
+		{
+			ArtSDK.LtvInit();
+			AndroidDevice.Calls.Clear();
+			ArtSDK.SendLtvCoin(15);
+			Assert.Equal(new[] { "_price|15" }, Device("addParam"));
+			Assert.Equal(new[] { ArtSDK.COIN_300.ToString() }, Device("sendLtvConversion"));
 		}
 	}
 
