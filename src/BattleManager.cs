@@ -114,8 +114,8 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
   bool isAuto;
   /// <summary>
   /// Auto lets BattleUpdate run player hits by itself and doubles game speed; it is refused before
-  /// the armies are ready, has no way to switch off here, and EndBattleAnim restores the time
-  /// scale.
+  /// the armies are ready, has no way to switch off here, and EndBattleAnim or a confirmed retreat
+  /// restores the time scale.
   /// </summary>
   public void TurnOnAuto() {
     if (isAuto || !isReady) {
@@ -175,10 +175,10 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
 
     // Rebuilds the list in blocks of five with each block reversed, e.g. indexes 0-9 become
     // 4,3,2,1,0,9,8,7,6,5; UpdateSoldiers removes from the front, so this order sets which figures
-    // vanish first. A final block of fewer than five is not copied.
+    // vanish first. A final block of fewer than five is reversed the same way.
     List<GameObject> sortedList = new List<GameObject>();
-    for (int i = 0; i <= enemySoldiers.Count - 5; i += 5) {
-      for (int j = i + 4; j >= i; j--) {
+    for (int i = 0; i < enemySoldiers.Count; i += 5) {
+      for (int j = Math.Min(i + 4, enemySoldiers.Count - 1); j >= i; j--) {
         sortedList.Add(enemySoldiers[j]);
       }
     }
@@ -218,7 +218,7 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
     lblUserHP.text = GameUtil.FormatNumber(curUserSoldier);
     lblEnemyHP.text = GameUtil.FormatNumber(curEnemySoldier);
     StartCoroutine(BattleUpdate());
-    isReady = true;
+    isReady = curState != BattleState.END;
   }
 
   /// <summary>
@@ -244,6 +244,11 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
         break;
       }
       if ((curUserSoldier <= 0 || curEnemySoldier <= 0) && curState != BattleState.END) {
+        // A side with no troops before any hit (an event battle against 0 enemies) still ends with
+        // the result.
+        if (curState == BattleState.NOT_START) {
+          StartCoroutine(EndBattleAnim(curUserSoldier > 0));
+        }
         curState = BattleState.END;
         break;
       }
@@ -420,7 +425,7 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
       enemyAttackTimes--;
       UpdateSoldiers(false);
     }
-    isReady = true;
+    isReady = curUserSoldier > 0;
   }
 
   /// <summary>
@@ -526,9 +531,9 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
   }
 
   /// <summary>
-  /// On Yes the battle counts as lost with the current losses and as an escape; isPaused stays
-  /// true, so the turn loops stay frozen behind the result dialog. On No the battle resumes. Always
-  /// returns true.
+  /// On Yes the battle counts as lost with the current losses and as an escape, and the speed
+  /// returns to normal; isPaused stays true, so the turn loops stay frozen behind the result
+  /// dialog. On No the battle resumes. Always returns true.
   /// </summary>
   public bool ConfirmReturnMypage(GameMessageBox.DialogResult res) {
 
@@ -537,6 +542,7 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
       data.Add("res", BattleResult.LOOSE);
       data.Add("num", GetDeadSoldier());
       UserPlayLogService.UpdateBattleEscapeTimes(1);
+      Time.timeScale = DEFAULT_TIME_SCALE;
       UIManager.Instance.ShowDialog(DialogName.UIBattleWinOrLose, data);
     }
     else {

@@ -150,7 +150,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 			animPanel.gameObject.transform.localScale = new Vector3(i * 0.8f, 0.8f, 0.8f);
 		}
 		
-		if(screenRatio <= 1.52f)
+		if(screenRatio > 1.5f && screenRatio <= 1.52f)
 		{
 			animPanel.gameObject.transform.localScale = new Vector3(i * 0.7f, 0.7f, 0.7f);
 		}
@@ -500,7 +500,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 			this.fxAnimator.transform.localScale = new Vector3(1f, 1f, 1f);
 		}
 		
-		if(screenRatio <= 1.52f)
+		if(screenRatio > 1.5f && screenRatio <= 1.52f)
 		{
 			animPanel.gameObject.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
 		}
@@ -555,7 +555,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 			this.fxAnimator.transform.localScale = new Vector3(-1f, 1f, 1f);
 		}
 		
-		if(screenRatio <= 1.52f)
+		if(screenRatio > 1.5f && screenRatio <= 1.52f)
 		{
 			animPanel.gameObject.transform.localScale = new Vector3(-0.7f, 0.7f, 0.7f);
 		}
@@ -613,6 +613,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 		{
 			fxAnimator.Play (hit.ToString() + "Hit");
 		}
+		yield return null;
 
 		yield return new WaitForSeconds(fxAnimator.GetCurrentAnimatorStateInfo(0).length);
 	}
@@ -772,7 +773,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 		}
 		
 		GameObject oldCombo = newCombo;
-		oldCombo.transform.position = orgPos;
+		oldCombo.transform.localPosition = orgPos;
 		
 		Vector3 oldPos = orgPos;
 		oldPos.y += 30;
@@ -804,7 +805,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 	{
 		GameObject oldResult = newResult;
 		TweenColor.Begin(oldResult, 0, Color.white);
-		oldResult.transform.position = orgPos;
+		oldResult.transform.localPosition = orgPos;
 		
 		Vector3 oldPos = orgPos;
 		oldPos.y += 30;

@@ -110,8 +110,10 @@ public class BattleTests
 			game.Do("tap BattleManager.AttackButton");
 			game.Wait(0.5f);
 			Assert.Equal("48", Label("lblEnemyHP"));
+			game.Do("tap BattleManager.TurnOnAuto");
 			game.Do("tap BattleManager.Retreat");
 			game.Do("tap GUIMessageDialog.OnBtnClick 0");
+			Assert.Equal(1, Time.timeScale);
 			game.Wait(1);
 			Assert.Contains("0人[-]の\n兵士が犠牲になった", game.Screen());
 			Assert.Equal(1, PlayLog.Battle_EscapeTimes);
@@ -150,6 +152,31 @@ public class BattleTests
 			Assert.Equal("Mypage", game.Scene_);
 			Assert.True(DateTime.Parse(PlayerPrefs.GetString("next_event")) > DateTime.Now.AddMinutes(29));
 			Assert.Null(Navigator.GetParams("event"));
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void ARaidOnFewSoldiersFightsItsOneOrTwoEnemiesAndOneOnNoEnemiesEndsAtOnce()
+	{
+		using (var game = AtMypage(10))
+		{
+			Action raid = () => { Navigator.LoadScene(Scene.Battle, new object[] { "sub_area_data", ScenarioService.GetDefaultSubArea(), "event", "true" }); game.Wait(3); };
+			raid();
+			Assert.InRange(long.Parse(Label("lblEnemyHP")), 1, 2);
+			game.Do("tap BattleManager.TurnOnAuto");
+			Seed(3);
+			Assert.True(game.WaitFor(() => UIManager.Instance.ShowingDialogList.Count > 0, 30));
+			Assert.Contains("敵を撃破した！", game.Screen());
+			game.Do("tap UIBattleWinOrLoseHandler.Hide");
+			game.Wait(3);
+
+			SetSoldiers(3); // 10-29 percent of 3 is 0 enemies
+			raid();
+			game.Do("tap BattleManager.TurnOnAuto");
+			Assert.Equal(1, Time.timeScale);
+			Assert.True(game.WaitFor(() => UIManager.Instance.ShowingDialogList.Count > 0, 5));
+			Assert.Equal("0", Label("lblEnemyHP"));
 			NoExceptions();
 		}
 	}
