@@ -122,6 +122,7 @@ public class APIGetSessionId
             }
             Logger.d("<color=green>Receive data at:</color><color=red> " + Time.realtimeSinceStartup + "</color> Responese string: " + w.text);
         }
+        w.Dispose();
         yield return null;
     }
 }

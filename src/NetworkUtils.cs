@@ -22,6 +22,7 @@ public class NetworkUtils : MonoBehaviour {
 		bool pingSuccess = true;
 		if ( !string.IsNullOrEmpty(testPing.error) )
 			pingSuccess = false;
+		testPing.Dispose();
 		internetAvailable (pingSuccess);
 	}
 
