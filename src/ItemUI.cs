@@ -149,7 +149,7 @@ public class ItemUI : MonoBehaviour
 				Item curItemData = ItemService.GetItemById(id);
 				Item lastItemData = ItemService.GetItemById(lastId);
 
-				int lastItemEffect = lastItemData.Attack + lastItemData.Defense + lastItemData.HitPoin + lastItemData.Soldiers;
+				int lastItemEffect = lastItemData == null ? 0 : lastItemData.Attack + lastItemData.Defense + lastItemData.HitPoin + lastItemData.Soldiers;
 				int curItemEffect = curItemData.Attack + curItemData.Defense + curItemData.HitPoin + curItemData.Soldiers;
 
 				FooterHandler.Instance.ChangeEffect((ParameterType) (curItemData.Type - 1) , (curItemEffect > lastItemEffect));

@@ -395,12 +395,12 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
         {
             yield return new WaitForSeconds (generateRate);
             startGenerateSoldier ();
-            StartCoroutine (autoGenerateSoldier ());
+            StartCoroutine ("autoGenerateSoldier");
         }
         else
         {
             yield return new WaitForSeconds (3f);
-            StartCoroutine (autoGenerateSoldier ());
+            StartCoroutine ("autoGenerateSoldier");
         }
     }
 
@@ -493,12 +493,12 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
                 killSol ();
             }
             yield return new WaitForSeconds (updateRate);
-            StartCoroutine (autoBornDeathSol ());
+            StartCoroutine ("autoBornDeathSol");
         }
         else
         {
             yield return new WaitForSeconds (3f);
-            StartCoroutine (autoBornDeathSol ());
+            StartCoroutine ("autoBornDeathSol");
         }
     }
 
@@ -570,8 +570,8 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
             soldierRoot = null;
         }
 
-        StopCoroutine (autoGenerateSoldier ());
-        StopCoroutine (autoBornDeathSol ());
+        StopCoroutine ("autoGenerateSoldier");
+        StopCoroutine ("autoBornDeathSol");
     }
 
     public void initSol ()
@@ -585,8 +585,8 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
         }
         initListSol (false);
         UpdateGenerateRate ();
-        StartCoroutine (autoGenerateSoldier ());
-        StartCoroutine (autoBornDeathSol ());
+        StartCoroutine ("autoGenerateSoldier");
+        StartCoroutine ("autoBornDeathSol");
     }
 
     private void FixedUpdate()

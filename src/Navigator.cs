@@ -33,7 +33,7 @@ public class Navigator
 		loadedScene = new Stack<Scene>();
 	}
 	
-	void OnLevelWasLoaded() {
+	static void OnLevelWasLoaded() {
 	    UserPlayLogService.SaveCache();
 		Resources.UnloadUnusedAssets();
 	}
@@ -47,6 +47,7 @@ public class Navigator
 		if (Application.CanStreamedLevelBeLoaded(scene.ToString())) {
 			Application.LoadLevel(scene.ToString());
 			loadedScene.Push(scene);
+			OnLevelWasLoaded();
 			FlurryManager.Instance.logEvent(OPEN_SCENE+scene);
 			if(GoogleAnalytics.instance) {
 			   GoogleAnalytics.instance.LogScreen(OPEN_SCENE+scene);
@@ -70,6 +71,7 @@ public class Navigator
 			SetParams(parameters);
 			Application.LoadLevel(scene.ToString());
 			loadedScene.Push(scene);
+			OnLevelWasLoaded();
 			if(GoogleAnalytics.instance) {
 			   GoogleAnalytics.instance.LogScreen(OPEN_SCENE+scene);
 			}
@@ -123,15 +125,15 @@ public class Navigator
 			LoadScene (Scene.Mypage);
 			return;
 		}
-		// Pops the current scene and reloads the one beneath, which LoadScene pushes again; an
-		// empty stack at either check goes to Mypage.
+		// Pops the current scene and reloads the one beneath, popped too as LoadScene pushes it
+		// again; an empty stack at either check goes to Mypage.
 		loadedScene.Pop();
 		if (loadedScene.Count == 0) {
 			Reset ();
 			LoadScene (Scene.Mypage);
 			return;
 		}
-		Scene scene = loadedScene.Peek();
+		Scene scene = loadedScene.Pop();
 		LoadScene(scene);
 	}
 

@@ -88,6 +88,7 @@ public class ShopController : SingletonMono<ShopController>
         weapons.SetActive(false);
         cuirass.SetActive(false);
         house.SetActive(false);
+        drum.SetActive(false);
         top.SetActive(false);
         frame.SetActive(false);
         cover.SetActive(false);

@@ -102,6 +102,7 @@ public class SoldierAI : MonoBehaviour
             if (isBoss && TimeManager.Instance.isCatTime)
             {
                 mtransform.localScale = new Vector3(0.2f, 0.2f, 1);
+                MypageAnimator.Instance.Boss.Remove(bossId);
                 isBoss = false;
                 UpdateImage(1);
             }

@@ -68,13 +68,13 @@ public class SubAreaItemUI : MonoBehaviour
 		{
 			GUIMessageDialog.Show(ConfirmPlayBattle, "出陣します。\nよろしいですか？", GameMessageBox.MessageBoxButtons.YesNo, "いざ出陣だ！", NavFace.F1, -1f, true, NGUIText.Alignment.Center, -1);
 		}
-		ScenarioService.UpdateSubAreaPlayTimes(subAreaData.Id);
     }
 
     public bool ConfirmPlayBattle(GameMessageBox.DialogResult res)
     {
 		if (res == GameMessageBox.DialogResult.Yes)
 		{
+			ScenarioService.UpdateSubAreaPlayTimes(subAreaData.Id);
 			Navigator.LoadScene(Scene.Battle, new object[] { "sub_area_data", subAreaData });
 		}
 		else

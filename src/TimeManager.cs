@@ -116,7 +116,7 @@ public class TimeManager : SingletonMono<TimeManager> {
     private IEnumerator UpdateCatTime() {
         while (remainCatTime > 0) {
             yield return new WaitForSeconds(1);
-            remainCatTime--;
+            remainCatTime = Math.Max(0, remainCatTime - 1);
             UserInfoService.SetCatTime(remainCatTime);
             if (remainCatTime == 0) {
                 lastCatTime = DateTime.Now;

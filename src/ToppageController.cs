@@ -29,6 +29,7 @@ public class ToppageController : MonoBehaviour {
 
     public void Mypage()
     {
+        if(!isChangeMyPage) return;
         UIIndicator.Init();
         UIIndicator.Show();
         ScreenShot.Capture(() =>

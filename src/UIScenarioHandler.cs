@@ -47,11 +47,11 @@ public class UIScenarioHandler : SingletonMono<UIScenarioHandler>
     {
         if (Input.GetKeyDown(KeyCode.Escape) && showing)
         {
-            if (back.enabled)
+            if (back.isEnabled)
             {
                 Mypage();
             }
-            else if (backArea.enabled)
+            else if (backArea.isEnabled)
             {
                 ShowAreaList();
             }

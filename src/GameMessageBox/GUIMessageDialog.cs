@@ -146,7 +146,7 @@ public class GUIMessageDialog : GUIDialogBase
             }
             else
             {
-                Destroy(arrow);
+                arrow.SetActive(false);
             }
 
             if (item.hasBlackBorder)
@@ -478,6 +478,8 @@ public class GUIMessageDialog : GUIDialogBase
             this.result = GameMessageBox.DialogResult.None;
             this.text.text = String.Empty;
             this.tranformBtn.gameObject.SetActive(false);
+            this.tranformBtn.GetComponent<Collider>().enabled = true;
+            this.tranformBtn.GetComponent<UIButton>().isEnabled = true;
         }
         public void SetInfomation(GameMessageBox.DialogResult _result, string _text, Vector3 _location)
         {

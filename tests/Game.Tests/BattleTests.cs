@@ -46,9 +46,9 @@ public class BattleTests
 			Assert.True(GameObject.Find("1").transform.Find("badgeWin").gameObject.activeSelf);
 			game.Do("click 2");
 			Assert.Contains("出陣します。", game.Screen());
+			game.Do("tap GUIMessageDialog.OnBtnClick 0");
 			Assert.Equal(1, ScenarioService.GetUserSubArea(2).PlayTimes);
 			Assert.Contains("\"play_times\":1", SqliteCommands.GetData("USER_SUB_AREA", "2"));
-			game.Do("tap GUIMessageDialog.OnBtnClick 0");
 			game.Wait(3);
 			Assert.Equal("Battle", game.Scene_);
 			Assert.Equal(2, game.Find<BattleManager>().subAreaData.Id);

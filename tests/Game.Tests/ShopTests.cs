@@ -39,6 +39,20 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void EquippingIntoAnEmptySlotShowsTheGain()
+	{
+		using (var game = AtMypage(() => { ItemService.UnlockItem(5); ItemService.Buy(5, false); SaveUser(u => u.Katana = 0); }))
+		{
+			game.Do("tap ShopController.Show");
+			game.Do("tap ShopController.OnWeaponsClicked");
+			game.Do("tap ItemUI.OnItemClicked@5");
+			Assert.Equal(5, UserInfoService.GetUserInfo().Katana);
+			Assert.True(FooterHandler.Instance.arrowIncrease.activeSelf);
+			NoExceptions();
+		}
+	}
+
+	[Fact]
 	public void YesWithoutEnoughSoldiersBuysNothing()
 	{
 		using (var game = AtMypage(() => ItemService.UnlockItem(6)))

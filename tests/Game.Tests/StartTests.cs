@@ -23,6 +23,34 @@ public class StartTests
 			Assert.Equal("off", PlayerPrefs.GetString("tutorial"));
 		}
 	}
+
+	[Fact]
+	public void AnEarlyTapOnTopLeavesNoIndicatorAndBackWalksTheSceneHistory()
+	{
+		using (var game = new TestGame(false))
+		{
+			PlayerPrefs.SetString("tutorial", "off");
+			PlayerPrefs.SetString("opening", "off");
+			PlayerLoop.LoadNow(Scene.Loading.ToString());
+			Assert.True(game.WaitFor(() => game.Scene_ == "Top"));
+			AndroidDevice.Calls.Clear();
+			game.Do("tap ToppageController.ToMyPage");
+			game.Wait(1);
+			Assert.DoesNotContain(AndroidDevice.Calls, c => c.Method == "openIndicator");
+			game.Do("tap ToppageController.ToMyPage");
+			game.Wait(2);
+			Assert.Equal("Mypage", game.Scene_);
+			Navigator.LoadScene(Scene.Top);
+			game.Wait(1);
+			foreach (string scene in new[] { "Mypage", "Top" })
+			{
+				Navigator.Back();
+				game.Wait(1);
+				Assert.Equal(scene, game.Scene_);
+			}
+			NoExceptions();
+		}
+	}
 }
 
 public class EngineTests

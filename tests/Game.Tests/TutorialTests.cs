@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Reflection;
+using GameMessageBox;
 using UnityEngine;
 using Xunit;
 
@@ -47,7 +50,9 @@ public class TutorialTests
 			Assert.Contains("地図を開いて出陣しよう！", game.Screen());
 			game.Do("tap TutorialPopup.ShowAreaList");
 			game.Do("tap UIScenarioHandler.SelectScenarioGroup1");
+			game.Do("key Escape"); // the map's back is locked in the tutorial
 			game.Do("click 35");
+			game.Do("key Escape");
 			game.Do("click 1");
 			Assert.Contains("さっそく出陣してみましょう！", game.Screen());
 			game.Do("tap GUIMessageDialog.OnBtnClick 0");
@@ -104,6 +109,33 @@ public class TutorialTests
 			game.Do("tap UIRewardHandler.Hide");
 			game.Wait(1);
 			Assert.Empty(UIManager.Instance.ShowingDialogList);
+			NoExceptions();
+		}
+	}
+
+	/// <summary>The message box shows its arrow and locks No only while the map tutorial runs, before or after other messages.</summary>
+	[Fact]
+	public void TheMessageBoxArrowAndLockedNoHoldOnlyInTheMapTutorial()
+	{
+		using (var game = FirstMypage())
+		{
+			var answers = new List<DialogResult>();
+			MessageCallback answer = r => { answers.Add(r); return true; };
+			GUIMessageDialog.Show(answer, "a", MessageBoxButtons.YesNo);
+			game.Do("click Btn02");
+			game.Wait(0.1f);
+			TutorialController.Instance.Active(TutorialType.SCENARIO);
+			GUIMessageDialog.Show(answer, "b", MessageBoxButtons.YesNo);
+			var arrow = (GameObject)typeof(GUIMessageDialog).GetField("arrow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Find<GUIMessageDialog>());
+			Assert.True(arrow != null && arrow.activeSelf);
+			GameObject no = GameObject.Find("Btn02");
+			Assert.False(no.GetComponent<Collider>().enabled || no.GetComponent<UIButton>().isEnabled);
+			game.Do("click Btn01");
+			TutorialController.Instance.Clear();
+			GUIMessageDialog.Show(answer, "c", MessageBoxButtons.YesNo);
+			Assert.True(no.GetComponent<Collider>().enabled && no.GetComponent<UIButton>().isEnabled);
+			game.Do("click Btn02");
+			Assert.Equal(new[] { DialogResult.No, DialogResult.Yes, DialogResult.No }, answers);
 			NoExceptions();
 		}
 	}
