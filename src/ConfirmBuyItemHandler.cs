@@ -31,7 +31,7 @@ public class ConfirmBuyItemHandler : GUIBaseDialogHandler
 			Item curItemData = ItemService.GetItemById(item.Id);
 			Item lastItemData = ItemService.GetItemById(lastId);
 
-			int lastItemEffect = lastItemData.Attack + lastItemData.Defense + lastItemData.HitPoin + lastItemData.Soldiers;
+			int lastItemEffect = lastItemData == null ? 0 : lastItemData.Attack + lastItemData.Defense + lastItemData.HitPoin + lastItemData.Soldiers;
 			int curItemEffect = curItemData.Attack + curItemData.Defense + curItemData.HitPoin + curItemData.Soldiers;
 
 			FooterHandler.Instance.ChangeEffect((ParameterType) (curItemData.Type - 1) , (curItemEffect > lastItemEffect));

@@ -480,6 +480,7 @@ public class GUIMessageDialog : GUIDialogBase
             this.tranformBtn.gameObject.SetActive(false);
             this.tranformBtn.GetComponent<Collider>().enabled = true;
             this.tranformBtn.GetComponent<UIButton>().isEnabled = true;
+            this.tranformBtn.GetComponent<UIForwardEvents>().enabled = true;
         }
         public void SetInfomation(GameMessageBox.DialogResult _result, string _text, Vector3 _location)
         {

@@ -68,6 +68,17 @@ public class MypageTests
 	}
 
 	[Fact]
+	public void LeavingThePageStopsTheSoldierLoops()
+	{
+		using (var game = AtMypage())
+		{
+			game.Find<MypageAnimator>().destroySoldierRoot();
+			game.Wait(4);
+			NoExceptions();
+		}
+	}
+
+	[Fact]
 	public void PressDrumAddsTheDrumsSoldiersAndCountsTheTap()
 	{
 		using (var game = AtMypage(() => SetSoldiers(0)))

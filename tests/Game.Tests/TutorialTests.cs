@@ -86,6 +86,9 @@ public class TutorialTests
 			game.Do("click Btn01");
 			game.Wait(1);
 			Assert.Contains("天下統一", game.Screen());
+			GUIMessageDialog.Show(null, "b", MessageBoxButtons.RetryCancel); // a later message's second button answers again
+			game.Do("click Btn02");
+			Assert.False(Showing(DialogName.MessageBox));
 			game.Do("tap TutorialPopup.TapToHide");
 			game.Wait(3);
 
