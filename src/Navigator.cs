@@ -33,7 +33,7 @@ public class Navigator
 		loadedScene = new Stack<Scene>();
 	}
 	
-	static void OnLevelWasLoaded() {
+	public static void OnLevelWasLoaded() {
 	    UserPlayLogService.SaveCache();
 		Resources.UnloadUnusedAssets();
 	}
@@ -47,7 +47,6 @@ public class Navigator
 		if (Application.CanStreamedLevelBeLoaded(scene.ToString())) {
 			Application.LoadLevel(scene.ToString());
 			loadedScene.Push(scene);
-			OnLevelWasLoaded();
 			FlurryManager.Instance.logEvent(OPEN_SCENE+scene);
 			if(GoogleAnalytics.instance) {
 			   GoogleAnalytics.instance.LogScreen(OPEN_SCENE+scene);
@@ -71,7 +70,6 @@ public class Navigator
 			SetParams(parameters);
 			Application.LoadLevel(scene.ToString());
 			loadedScene.Push(scene);
-			OnLevelWasLoaded();
 			if(GoogleAnalytics.instance) {
 			   GoogleAnalytics.instance.LogScreen(OPEN_SCENE+scene);
 			}

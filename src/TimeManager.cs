@@ -32,6 +32,11 @@ public class TimeManager : SingletonMono<TimeManager> {
         DontDestroyOnLoad(gameObject);
     }
 
+    // Navigator is no MonoBehaviour: the lasting TimeManager hands it the scene-loaded message.
+    void OnLevelWasLoaded() {
+        Navigator.OnLevelWasLoaded();
+    }
+
     private void Start() {
         UpdateUserInfoFromLastTime();
         ResumeCatTime();
