@@ -11,8 +11,7 @@ using MiniJSON;
 public class APIHelperAddToken : APIHelper {
 
 	public static APIHelperAddToken newInstance() {
-		APIHelperAddToken comp = (APIHelperAddToken) APIHelper.newInstanceCarrier ().AddComponent<APIHelperAddToken>();
-		return comp;
+		return APIHelper.newInstanceCarrier ().AddComponent<APIHelperAddToken>();
 	}
 
 	public IEnumerator callAPI (string token, Action<APIResponseAddToken> response) {

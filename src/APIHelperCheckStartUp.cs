@@ -11,8 +11,7 @@ using MiniJSON;
 public class APIHelperCheckStartUp : APIHelper {
 
 	public static APIHelperCheckStartUp newInstance() {
-		APIHelperCheckStartUp comp = (APIHelperCheckStartUp) APIHelper.newInstanceCarrier ().AddComponent<APIHelperCheckStartUp>();
-		return comp;
+		return APIHelper.newInstanceCarrier ().AddComponent<APIHelperCheckStartUp>();
 	}
 
 	void Awake (){

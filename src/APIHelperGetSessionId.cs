@@ -11,8 +11,7 @@ using MiniJSON;
 public class APIHelperGetSessionId : APIHelper {
 
 	public static APIHelperGetSessionId newInstance() {
-		APIHelperGetSessionId comp = (APIHelperGetSessionId) APIHelper.newInstanceCarrier ().AddComponent<APIHelperGetSessionId>();
-		return comp;
+		return APIHelper.newInstanceCarrier ().AddComponent<APIHelperGetSessionId>();
 	}
 
 	public IEnumerator callAPI (string userId, string sig, Action<APIResponseGetSessionId> response) {

@@ -12,8 +12,7 @@ using MiniJSON;
 public class APIHelperGetUserID : APIHelper {
 
 	public static APIHelperGetUserID newInstance() {
-		APIHelperGetUserID comp = (APIHelperGetUserID) APIHelper.newInstanceCarrier ().AddComponent<APIHelperGetUserID>();
-		return comp;
+		return APIHelper.newInstanceCarrier ().AddComponent<APIHelperGetUserID>();
 	}
 
 	void Awake (){

@@ -10,8 +10,7 @@ using MiniJSON;
 public class APIHelperSendInviteCode : APIHelper {
 
 	public static APIHelperSendInviteCode newInstance() {
-		APIHelperSendInviteCode comp = (APIHelperSendInviteCode) APIHelper.newInstanceCarrier ().AddComponent<APIHelperSendInviteCode>();
-		return comp;
+		return APIHelper.newInstanceCarrier ().AddComponent<APIHelperSendInviteCode>();
 	}
 
 	public IEnumerator callAPI (string code, Action<APIResponseSendInviteCode> response) {

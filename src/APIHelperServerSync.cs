@@ -11,8 +11,7 @@ using MiniJSON;
 public class APIHelperServerSync : APIHelper {
 
 	public static APIHelperServerSync newInstance() {
-		APIHelperServerSync comp = (APIHelperServerSync) APIHelper.newInstanceCarrier ().AddComponent<APIHelperServerSync>();
-		return comp;
+		return APIHelper.newInstanceCarrier ().AddComponent<APIHelperServerSync>();
 	}
 	
 	void Awake (){

@@ -10,8 +10,7 @@ using MiniJSON;
 public class APIHelperSyncData : APIHelper {
 
 	public static APIHelperSyncData newInstance() {
-		APIHelperSyncData comp = (APIHelperSyncData) APIHelper.newInstanceCarrier ().AddComponent<APIHelperSyncData>();
-		return comp;
+		return APIHelper.newInstanceCarrier ().AddComponent<APIHelperSyncData>();
 	}
 	
 	public IEnumerator callAPI (Dictionary < string, object > data,Action<APIResponseSyncData> response) {
