@@ -34,7 +34,7 @@ public class APIHelper : MonoBehaviour {
 		return headers;
 	}
 	
-	public IEnumerator sendRequest(APIRequest req, Action<APIResponse> res) {
+	public IEnumerator sendRequest(APIRequest req, Action<APIResponse> onResponse) {
 		// While the promotion flag is set, all other calls end here without invoking the callback,
 		// so their callers never hear back.
 		if (!(this is APIHelperCheckStartUp) && !(this is APIHelperGetUserID) && !(this is APIHelperVerifyPurchase) && SDKsOnOffManager.instance.isPromotion) {
@@ -61,22 +61,22 @@ public class APIHelper : MonoBehaviour {
 		// Send the POST request!!
         Logger.d("<color=green>Send data at:</color><color=red> "+ Time.realtimeSinceStartup+ "</color> " + apiURL + "  --postData: " + postParams);
 
-		bool isTimeouted = false;
+		bool timedOut = false;
 		WWW w = new WWW(apiURL, Encoding.UTF8.GetBytes(postParams), connectHeaders);
 		// After 10 seconds an unfinished download is disposed and flagged. That ends the wait loop
 		// below and sends null to the callback.
 		StartCoroutine(CheckTimeout(w, delegate(){
-			isTimeouted = true;
+			timedOut = true;
 			w.Dispose();
 		}));
 				
 		// check (inside a while loop) if it works until it's... done.
-		while (!isTimeouted && !w.isDone) {
+		while (!timedOut && !w.isDone) {
 			yield return new WaitForEndOfFrame ();
 		}
 		
-		if (isTimeouted) {
-			res (null);
+		if (timedOut) {
+			onResponse (null);
 			yield break;
 		}
 
@@ -84,7 +84,7 @@ public class APIHelper : MonoBehaviour {
 		if (!string.IsNullOrEmpty(w.error)) {
 			// handle the error.
 			Logger.d (w.error);
-			res (null);
+			onResponse (null);
 		} else {
             Logger.d("<color=green>Receive data at:</color><color=red> " + Time.realtimeSinceStartup + "</color> Responese string: " + w.text);
             string textResponse = SecurityService.DecryptStringFromBase64(w.text, DeviceBinding.GetKeyAPI());
@@ -93,7 +93,7 @@ public class APIHelper : MonoBehaviour {
 			// result to its own response class.
 			response = request.getResponse();
 			response.parseResponse (textResponse);
-            res(response);
+            onResponse(response);
 		}
 		w.Dispose();
 	}
