@@ -20,9 +20,9 @@ public class APIResponseCheckStartUp : APIResponse {
 			return false;
 		}
 		if (isSuccess()) {
-			var s = Json.Deserialize( json ) as Dictionary<string, object>;
-			if( s != null){
-				data = Parser.GetDict(s, "data");
+			var reply = Json.Deserialize( json ) as Dictionary<string, object>;
+			if( reply != null){
+				data = Parser.GetDict(reply, "data");
 			}
 		}
 		responseJson = null;

@@ -19,9 +19,9 @@ public class APIResponseGetUserID : APIResponse {
 			return false;
 		}
 		if (isSuccess()) {
-			var s = Json.Deserialize( json ) as Dictionary<string, object>;
-			if (s != null) {
-				var data = Parser.GetDict (s, "data");
+			var reply = Json.Deserialize( json ) as Dictionary<string, object>;
+			if (reply != null) {
+				var data = Parser.GetDict (reply, "data");
 				userID = Parser.GetString (data, "user_id", string.Empty);
 				shortCut = Parser.GetString (data, "shortcut_id", string.Empty);
 				inviteCode = Parser.GetString (data, "invite_code", string.Empty);

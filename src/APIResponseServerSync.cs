@@ -18,8 +18,8 @@ public class APIResponseServerSync : APIResponse {
 			return false;
 		}
 		if (isSuccess()) {
-			var s = Json.Deserialize( json ) as Dictionary<string, object>;
-			var data = Parser.GetDict(s, "data");
+			var reply = Json.Deserialize( json ) as Dictionary<string, object>;
+			var data = Parser.GetDict(reply, "data");
 
 			this.data = Parser.GetListDict(data, "server_data");
 			this.ver_gift = Parser.GetInt (data, "version");
