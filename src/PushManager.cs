@@ -55,8 +55,8 @@ public class PushManager : MonoBehaviour {
 			Logger.d (" >>>>>>>>> sendTokenToServer : " + token);
 
 			isSending = true;
-			bool status = true;
-			while (status) {
+			bool retrying = true;
+			while (retrying) {
 				APIHelperAddToken addToken = APIHelperAddToken.newInstance ();
 				APIResponseAddToken response = new APIResponseAddToken ();
 				yield return StartCoroutine (addToken.callAPI (token, delegate(APIResponseAddToken value) {
@@ -70,9 +70,9 @@ public class PushManager : MonoBehaviour {
 					yield return new WaitForSeconds (60);
 					continue;
 				} else if (response.isSuccess ()) {
-					status = false;
+					retrying = false;
 					tokenSent = true;
-				} else if (response.responseStatus == "521") {
+				} else if (response.responseStatus == APIResponseStatus.CONTINUE) {
 					yield return new WaitForSeconds (60);
 					continue;
 				} else {
