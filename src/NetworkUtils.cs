@@ -27,27 +27,27 @@ public class NetworkUtils : MonoBehaviour {
 	}
 
 	public static string generateHMAC (string userId, string deviceId) {
-		var messageBytes = UTF8Encoding.UTF8.GetBytes(userId);
-		var keyBytes = UTF8Encoding.UTF8.GetBytes(deviceId);
+		var keyBytes = UTF8Encoding.UTF8.GetBytes(userId);
+		var messageBytes = UTF8Encoding.UTF8.GetBytes(deviceId);
 		// userId's bytes are the HMAC key and deviceId's bytes are the hashed message; the output
 		// is 40 hex characters.
-		HMACSHA1 hmac = new HMACSHA1(messageBytes);
+		HMACSHA1 hmac = new HMACSHA1(keyBytes);
 		hmac.Initialize();
-		string hmacStr = byteToString(hmac.ComputeHash(keyBytes));
+		string hmacStr = byteToString(hmac.ComputeHash(messageBytes));
 		return hmacStr;
 	}
 
 	public static string byteToString(byte[] buff)
 	{
 		if (buff != null){
-			string sbinary = "";
+			string hex = "";
      
 			for (int i = 0; i < buff.Length; i++)
 			{
 				// Writes two lowercase hex digits per byte: {0x0A, 0xFF} gives "0aff".
-				sbinary += buff[i].ToString("x2");
+				hex += buff[i].ToString("x2");
 			}
-			return sbinary;
+			return hex;
 		} 
 		return "";
 	}
