@@ -51,19 +51,19 @@ public class LocalPushManager : MonoBehaviour
 	/// <summary>
 	/// Unity passes true when the app pauses and false when it resumes.
 	/// </summary>
-	void OnApplicationPause (bool b)
+	void OnApplicationPause (bool paused)
 	{
-		if (b) {
+		if (paused) {
 			if (SingletonMono<GameConfig>.Instance.GetBool ("push")) {
 				SingletonMono<TimeManager>.Instance.SchedulePushForEvent ();
-				CaculatorTimeForPush ();
+				CalculateTimeForPush ();
 				PushAtTimeDefault ();
 				AndroidInterface.Instance.StoreRequestCode ();
 			}
 
 		} else {	
 			// Cancels four request codes, including those set by PushAtTimeDefault and
-			// CaculatorTimeForPush.
+			// CalculateTimeForPush.
 			AndroidInterface.Instance.cancelLocalPush ("150391");
 			AndroidInterface.Instance.cancelLocalPush ("150392");
 			AndroidInterface.Instance.cancelLocalPush ("150393");
@@ -74,19 +74,19 @@ public class LocalPushManager : MonoBehaviour
 		}
 	}
 
-	private void CaculatorTimeForPush ()
+	private void CalculateTimeForPush ()
 	{
-		float capatity = UserInfoService.GetCurrentCastleLv(false).SoldierPerSecond;		
+		float capacity = UserInfoService.GetCurrentCastleLv(false).SoldierPerSecond;		
 		userinfo = UserInfoService.GetUserInfo();
 		long currentSoldier = userinfo.Soldiers;
 	
 		for (int i = 0; i < listTarget.Length; i++) {
 			// The capacity check skips a zero rate, where the division would give infinity and
 			// Convert.ToInt64 would throw.
-			if (currentSoldier < listTarget [i] && capatity > 0) {
+			if (currentSoldier < listTarget [i] && capacity > 0) {
 				// Example: 300 soldiers at 2 per second toward 1000 gives 700 / 2 = 350, times 25
 				// = 8750; every target not yet reached is scheduled, all with code 150393.
-				long time = 25 * Convert.ToInt64 ((listTarget [i] - currentSoldier) / capatity);		
+				long time = 25 * Convert.ToInt64 ((listTarget [i] - currentSoldier) / capacity);		
 				long negativeTime = Convert.ToInt64 (SingletonMono<TimeManager>.Instance.negativeTime);
 
 				// A zero negativeTime lets every computed time through; otherwise only times below
