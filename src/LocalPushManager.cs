@@ -152,7 +152,6 @@ public class LocalPushManager : MonoBehaviour
 		// An exact match on the notification text resets lastEventTime to zero.
 		if (message == "敵襲よ！兵士がやられるわ！") {
 			SingletonMono<TimeManager>.Instance.lastEventTime = 0;
-			SingletonMono<TimeManager>.Instance.lastEventTime = 0;
 		}
 		Logger.d(">>>>> Received local push with msg: " + message);
 	}
