@@ -150,7 +150,7 @@ public class LocalPushManager : MonoBehaviour
 	public void ReceiveLocalPush (string message)
 	{
 		// An exact match on the notification text resets lastEventTime to zero.
-		if (message == "敵襲よ！兵士がやられるわ！") {
+		if (message == GameConst.NEGATIVE_EVENT_PUSH) {
 			SingletonMono<TimeManager>.Instance.lastEventTime = 0;
 		}
 		Logger.d(">>>>> Received local push with msg: " + message);
