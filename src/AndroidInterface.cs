@@ -8,7 +8,7 @@
 using UnityEngine;
 
 public class AndroidInterface {
-	private const string AndroidJavaClass = "com.unity3d.player.UnityPlayer";
+	private const string UnityPlayerClass = "com.unity3d.player.UnityPlayer";
 
 	/// <summary>
 	/// Created on first access to Instance, without locking.
@@ -32,9 +32,9 @@ public class AndroidInterface {
 	private AndroidJavaClass JC {
 		get {
 			if (javaClass == null) {
-				javaClass = new AndroidJavaClass(AndroidJavaClass);
+				javaClass = new AndroidJavaClass(UnityPlayerClass);
 				if (javaClass == null) {
-					throw new MissingReferenceException(string.Format("AndroidJava failed to load {0} class", new object[] { AndroidJavaClass }));
+					throw new MissingReferenceException(string.Format("AndroidJava failed to load {0} class", new object[] { UnityPlayerClass }));
 				}
 			}
 			return javaClass;
@@ -51,7 +51,7 @@ public class AndroidInterface {
 			if (javaObject == null) {
 				javaObject = JC.GetStatic<AndroidJavaObject>("currentActivity");
 				if (javaObject == null) {
-					throw new MissingReferenceException(string.Format("AndroidObject failed to load {0} class", new object[] { AndroidJavaClass }));
+					throw new MissingReferenceException(string.Format("AndroidObject failed to load {0} class", new object[] { UnityPlayerClass }));
 				}
 			}
 			return javaObject;
@@ -101,9 +101,9 @@ public class AndroidInterface {
 	/// </summary>
 	public void SetConfig() {
 		// to change DEBUG and BUILD_MODE value
-		using ( AndroidJavaClass GameConfigClass = new AndroidJavaClass("jp.belvoto.chonmage.config.GameConfig")) {
-			GameConfigClass.SetStatic<string>("BUILD_MODE","product");
-			GameConfigClass.SetStatic<bool>("DEBUG",false);
+		using ( AndroidJavaClass gameConfigClass = new AndroidJavaClass("jp.belvoto.chonmage.config.GameConfig")) {
+			gameConfigClass.SetStatic<string>("BUILD_MODE","product");
+			gameConfigClass.SetStatic<bool>("DEBUG",false);
 		}
 	}
 
@@ -168,9 +168,9 @@ public class AndroidInterface {
 	/// CallbackReceiver.SetStrAes calls this when the native side asks.
 	/// </summary>
 	public void SetStrAes() {
-		var str_key = DeviceBinding.GetKeyAPI ();
-		if (!string.IsNullOrEmpty (str_key)) {
-			CallMethod ("set_aes", str_key);
+		var key = DeviceBinding.GetKeyAPI ();
+		if (!string.IsNullOrEmpty (key)) {
+			CallMethod ("set_aes", key);
 		}
 	}
 	
