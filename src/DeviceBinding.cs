@@ -71,10 +71,10 @@ public class DeviceBinding {
 			// key is only assigned after both lookups succeed, so if either throws, the catch
 			// returns an empty string and the next call tries again.
 			if(key == null) {
-				string and_version = AndroidInterface.Instance.AndroidVersion();
-				Login l = new Login();
-				string gaid = l.GetVersion();
-				key = and_version+gaid;
+				string androidVersion = AndroidInterface.Instance.AndroidVersion();
+				Login login = new Login();
+				string keyVersion = login.GetVersion();
+				key = androidVersion+keyVersion;
 				Logger.d("KeyAPI = " + key);
 			}
 			return key;
