@@ -18,18 +18,18 @@ public class ScreenShot : MonoBehaviour {
 	public static Texture2D akkoBG;
 	#endregion
 	
-	public static void Capture(System.Action a)
+	public static void Capture(System.Action callback)
 	{
 		if (curScreenShot == null)
 		{
 			var prefab = ScreenShot.LoadPrefab("Prefabs/ScreenShot");
 			curScreenShot = ((GameObject)GameObject.Instantiate(prefab)).GetComponent<ScreenShot>();
 			DontDestroyOnLoad(curScreenShot.gameObject);
-			curScreenShot.StartCoroutine(curScreenShot.TakeScreenShot(a));
+			curScreenShot.StartCoroutine(curScreenShot.TakeScreenShot(callback));
 		}
 		else
 		{
-			a();
+			callback();
 		}
 	}
 	
@@ -42,7 +42,7 @@ public class ScreenShot : MonoBehaviour {
 		}
 	}
 
-	IEnumerator TakeScreenShot(System.Action a)
+	IEnumerator TakeScreenShot(System.Action callback)
 	{
 		// Waiting for the end of the frame lets rendering finish before ReadPixels copies the
 		// screen.
@@ -54,9 +54,9 @@ public class ScreenShot : MonoBehaviour {
 			texture.MakePixelPerfect();
 			cam.enabled = true;
 		}
-		if (a != null)
+		if (callback != null)
 		{
-			a();
+			callback();
 		}
 	}
 	
