@@ -190,17 +190,17 @@ public class ArtSDK{
 	
 	
 	
-	public static bool isLogBefore (int KEY)
+	public static bool isLogBefore (int id)
 	{
-		if(PlayerPrefs.HasKey(LOG+KEY.ToString()))
+		if(PlayerPrefs.HasKey(LOG+id.ToString()))
 		{
 			return true;
 		}
 		return false;
 	}
 	
-	public static void saveLogForKey (int KEY)
+	public static void saveLogForKey (int id)
 	{
-		PlayerPrefs.SetInt (LOG+KEY.ToString(), 1);
+		PlayerPrefs.SetInt (LOG+id.ToString(), 1);
 	}
 }

@@ -76,10 +76,10 @@ public class GameFeatManager : MonoBehaviour
     public void LoadGameFeat()
     {
 		// Builds a new controller object on each call and shows it on the current activity.
-		AndroidJavaObject gData = new AndroidJavaObject("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController");
+		AndroidJavaObject appController = new AndroidJavaObject("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController");
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		gData.Call("show",activity);
+		appController.Call("show",activity);
     }
 
     public void LoadGameFeatPopup()

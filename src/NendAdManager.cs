@@ -22,11 +22,11 @@ public class NendAdManager : MonoBehaviour
 
     private class NendAdInterstitialCallBackImpl : NendAdInterstitialCallback
     {
-        private NendAdManager monoBehavior;
+        private NendAdManager adManager;
         
         public NendAdInterstitialCallBackImpl(NendAdManager adManager)
         {
-            this.monoBehavior = adManager;
+            this.adManager = adManager;
         }
 
         public void OnFinishLoadInterstitialAd(NendAdInterstitialStatusCode statusCode)
