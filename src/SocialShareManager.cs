@@ -223,7 +223,7 @@ public class SocialShareManager : SingletonMono<SocialShareManager> {
 		var cur=System.DateTime.Now;
 		var last=UserInfoService.GetLastTimeShareSocial();
 		double duration=(cur-last).TotalMinutes;
-		if(duration>15){
+		if(duration>GameConst.TIME_LIMIT_SHARE){
 			return true;
 		}
 		ShowRemainTimeToshare(duration);
@@ -232,7 +232,7 @@ public class SocialShareManager : SingletonMono<SocialShareManager> {
 	}
 
 	public void ShowRemainTimeToshare(double duration){
-		double totaltime=(15-duration)*60;
+		double totaltime=(GameConst.TIME_LIMIT_SHARE-duration)*60;
 		var str=string.Format("{0} [FF0000]{1}","[000000]SNSにシェアすると\n [FF0000]ほら貝[000000]がもらえる！\n 次のチャンスまで\n あと",((int)totaltime/60)+"分"+((int)totaltime%60)+"秒！");
 		GUIMessageDialog.Show(new GameMessageBox.MessageCallback(ShareSocialCallback),str, GameMessageBox.MessageBoxButtons.OK,string.Empty,NavFace.NONE,-1,true,NGUIText.Alignment.Center,-1);
 		StartCoroutine(MypageManager.Instance.UpdateTimeShare(totaltime));
