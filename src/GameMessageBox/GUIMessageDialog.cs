@@ -13,7 +13,7 @@ public class GUIMessageDialog : GUIDialogBase
     private UISprite imageTitle;
     private GameObject navigator;
     private GameObject balloon;
-    private UILabel lblBallon;
+    private UILabel lblBalloon;
     public Vector3 location1Btn;
     public Vector3 location2Btn;
     public Vector3 location3Btn;
@@ -52,13 +52,13 @@ public class GUIMessageDialog : GUIDialogBase
         navigator = guiControlLocation.transform.Find("NavBody").gameObject;
         blackBorder = guiControlLocation.transform.Find("BlackBorder").gameObject;
         balloon = guiControlLocation.transform.Find("Balloon").gameObject;
-        lblBallon = balloon.transform.FindChild("Label").GetComponent<UILabel>();
+        lblBalloon = balloon.transform.FindChild("Label").GetComponent<UILabel>();
         for (int i = 0; i < 3; i++)
         {
-            Transform tranform = guiControlLocation.transform.Find("Btn0" + (i + 1));
-            tranform.gameObject.GetComponent<UIForwardEvents>().target = this.gameObject;
-            UILabel label = tranform.Find("staticText").GetComponent<UILabel>();
-            btnDialog[i] = new DialogBtnControl(tranform, label);
+            Transform btnTransform = guiControlLocation.transform.Find("Btn0" + (i + 1));
+            btnTransform.gameObject.GetComponent<UIForwardEvents>().target = this.gameObject;
+            UILabel label = btnTransform.Find("staticText").GetComponent<UILabel>();
+            btnDialog[i] = new DialogBtnControl(btnTransform, label);
             btnDialog[i].Reset();
         }
         this.layer = 200;
@@ -93,14 +93,14 @@ public class GUIMessageDialog : GUIDialogBase
             showBorder = item.hasBlackBorder;
 
             SetupDisplayButtons(item);
-            if (string.IsNullOrEmpty(item.ballonMessage))
+            if (string.IsNullOrEmpty(item.balloonMessage))
             {
                 balloon.SetActive(false);
             }
             else
             {
                 balloon.SetActive(true);
-                lblBallon.text = "[000000]" + item.ballonMessage + "[-]";
+                lblBalloon.text = "[000000]" + item.balloonMessage + "[-]";
             }
             ((GameObject)(this.guiControlLocation.transform.parent.gameObject)).transform.localPosition = new Vector3(item.posX, item.posY, 1);
             contentMessage.text = "[000000]" + item.message + "[-]";
@@ -135,8 +135,8 @@ public class GUIMessageDialog : GUIDialogBase
                 (TutorialController.CurrentType == TutorialType.BOSS_BATTLE && item.buttons == MessageBoxButtons.YesNo))
             {
                 arrow.SetActive(true);
-                btnDialog[1].tranformBtn.GetComponent<Collider>().enabled = false;
-                btnDialog[1].tranformBtn.GetComponent<UIButton>().isEnabled = false;
+                btnDialog[1].transformBtn.GetComponent<Collider>().enabled = false;
+                btnDialog[1].transformBtn.GetComponent<UIButton>().isEnabled = false;
                 if (TutorialController.CurrentType == TutorialType.BOSS_BATTLE)
                 {
                     Transform arrowTransform = arrow.transform.parent;
@@ -255,33 +255,33 @@ public class GUIMessageDialog : GUIDialogBase
         switch (item.buttons)
         {
             case MessageBoxButtons.OK:
-                btnDialog[2].SetInfomation(DialogResult.Ok, "戻る", location3Btn);
+                btnDialog[2].SetInformation(DialogResult.Ok, "戻る", location3Btn);
                 break;
             case MessageBoxButtons.Retry:
-                btnDialog[2].SetInfomation(DialogResult.Retry, "リトライ", location3Btn);
+                btnDialog[2].SetInformation(DialogResult.Retry, "リトライ", location3Btn);
                 break;
             case MessageBoxButtons.YesNo:
-                btnDialog[0].SetInfomation(DialogResult.Yes, "はい", location1Btn);
-                btnDialog[1].SetInfomation(DialogResult.No, "いいえ", new Vector3(location2Btn.x, location2Btn.y, location2Btn.z));
+                btnDialog[0].SetInformation(DialogResult.Yes, "はい", location1Btn);
+                btnDialog[1].SetInformation(DialogResult.No, "いいえ", new Vector3(location2Btn.x, location2Btn.y, location2Btn.z));
                 break;
             case MessageBoxButtons.RetryCancel:
-                btnDialog[0].SetInfomation(DialogResult.Retry, "リトライ", location1Btn);
-                btnDialog[1].SetInfomation(DialogResult.Cancel, "キャンセル", new Vector3(location2Btn.x, location2Btn.y, location2Btn.z));
+                btnDialog[0].SetInformation(DialogResult.Retry, "リトライ", location1Btn);
+                btnDialog[1].SetInformation(DialogResult.Cancel, "キャンセル", new Vector3(location2Btn.x, location2Btn.y, location2Btn.z));
                 break;
             case MessageBoxButtons.CustomAction:
-                btnDialog[2].SetInfomation(DialogResult.CustomAction1, item.button1Text, location3Btn);
+                btnDialog[2].SetInformation(DialogResult.CustomAction1, item.button1Text, location3Btn);
                 break;
             case MessageBoxButtons.CustomAction_CustomAction:
-                btnDialog[0].SetInfomation(DialogResult.CustomAction1, item.button1Text, location1Btn);
-                btnDialog[1].SetInfomation(DialogResult.CustomAction2, item.button2Text, new Vector3(location2Btn.x, location2Btn.y, location2Btn.z));
+                btnDialog[0].SetInformation(DialogResult.CustomAction1, item.button1Text, location1Btn);
+                btnDialog[1].SetInformation(DialogResult.CustomAction2, item.button2Text, new Vector3(location2Btn.x, location2Btn.y, location2Btn.z));
                 break;
             case MessageBoxButtons.NoButton:
                 break;
             case MessageBoxButtons.Return:
-                btnDialog[2].SetInfomation(DialogResult.Ok, "城へ戻る", location3Btn);
+                btnDialog[2].SetInformation(DialogResult.Ok, "城へ戻る", location3Btn);
                 break;
             default:
-                btnDialog[1].SetInfomation(DialogResult.None, "閉じる", location1Btn);
+                btnDialog[1].SetInformation(DialogResult.None, "閉じる", location1Btn);
                 break;
         }
     }
@@ -310,7 +310,7 @@ public class GUIMessageDialog : GUIDialogBase
         MessageItem item = new MessageItem();
         item.buttons = buttons;
         item.callback = callback;
-        item.ballonMessage = balloonMsg;
+        item.balloonMessage = balloonMsg;
         item.message = message;
         item.navFace = navFace;
         item.posY = posY;
@@ -333,7 +333,7 @@ public class GUIMessageDialog : GUIDialogBase
         MessageItem item = new MessageItem();
         item.callback = callback;
         item.message = message;
-        item.ballonMessage = balloonMsg;
+        item.balloonMessage = balloonMsg;
         item.buttons = buttons;
         item.width = width;
         item.height = height;
@@ -464,30 +464,30 @@ public class GUIMessageDialog : GUIDialogBase
     /// </summary>
     public class DialogBtnControl
     {
-        public Transform tranformBtn;
+        public Transform transformBtn;
         public UILabel text;
         public GameMessageBox.DialogResult result;
 
         public DialogBtnControl(Transform _tran, UILabel _labelText)
         {
-            tranformBtn = _tran;
+            transformBtn = _tran;
             text = _labelText;
         }
         public void Reset()
         {
             this.result = GameMessageBox.DialogResult.None;
             this.text.text = String.Empty;
-            this.tranformBtn.gameObject.SetActive(false);
-            this.tranformBtn.GetComponent<Collider>().enabled = true;
-            this.tranformBtn.GetComponent<UIButton>().isEnabled = true;
-            this.tranformBtn.GetComponent<UIForwardEvents>().enabled = true;
+            this.transformBtn.gameObject.SetActive(false);
+            this.transformBtn.GetComponent<Collider>().enabled = true;
+            this.transformBtn.GetComponent<UIButton>().isEnabled = true;
+            this.transformBtn.GetComponent<UIForwardEvents>().enabled = true;
         }
-        public void SetInfomation(GameMessageBox.DialogResult _result, string _text, Vector3 _location)
+        public void SetInformation(GameMessageBox.DialogResult _result, string _text, Vector3 _location)
         {
-            this.tranformBtn.gameObject.SetActive(true);
+            this.transformBtn.gameObject.SetActive(true);
             this.result = _result;
             this.text.text = _text;
-            this.tranformBtn.localPosition = _location;
+            this.transformBtn.localPosition = _location;
         }
     }
 }
@@ -523,7 +523,7 @@ namespace GameMessageBox
         /// <summary>
         /// ballon message at home
         /// </summary>
-        public string ballonMessage;
+        public string balloonMessage;
         /// <summary>
         /// custom button1 text
         /// </summary>
@@ -573,7 +573,7 @@ namespace GameMessageBox
         public MessageItem()
         {
             message = string.Empty;
-            ballonMessage = string.Empty;
+            balloonMessage = string.Empty;
             caption = string.Empty;
             buttons = MessageBoxButtons.OK;
             defaultButton = MessageBoxDefaultButton.Button1;
@@ -599,11 +599,11 @@ namespace GameMessageBox
         /// <param name="posY"></param>
         /// <param name="width"></param>
         /// <param name="height"></param>
-        public MessageItem(MessageCallback call, string content,string balloonText,  string cap, MessageBoxButtons btns, MessageBoxDefaultButton defaultBtn,NGUIText.Alignment align, string btn1Text = null, string btn2Text = null, string btn3Text = null, bool autoResize = false, bool hasBlackBorder = false, NavFace naveFace = NavFace.NONE, float posX = 0, float posY = 0, int width = -1, int height = -1)
+        public MessageItem(MessageCallback call, string content,string balloonText,  string cap, MessageBoxButtons btns, MessageBoxDefaultButton defaultBtn,NGUIText.Alignment align, string btn1Text = null, string btn2Text = null, string btn3Text = null, bool autoResize = false, bool hasBlackBorder = false, NavFace navFace = NavFace.NONE, float posX = 0, float posY = 0, int width = -1, int height = -1)
         {
             callback = call;
             message = content;
-            ballonMessage = balloonText;
+            balloonMessage = balloonText;
             caption = cap;
             buttons = btns;
             defaultButton = defaultBtn;
@@ -612,7 +612,7 @@ namespace GameMessageBox
             button3Text = btn3Text;
             this.autoResize = autoResize;
             this.hasBlackBorder = hasBlackBorder;
-            navFace = naveFace;
+            this.navFace = navFace;
             this.posX = posX;
             this.posY = posY;
             this.width = width;
