@@ -82,7 +82,6 @@ public class GUIMessageDialog : GUIDialogBase
             }
         }
         listShow.Clear();
-        Transform tranform = base.gameObject.transform.parent;
         for (int i = 0; i < listShow.Count; i++)
         {
             listShow[i].enabled = false;
@@ -102,7 +101,7 @@ public class GUIMessageDialog : GUIDialogBase
                 balloon.SetActive(true);
                 lblBalloon.text = "[000000]" + item.balloonMessage + "[-]";
             }
-            ((GameObject)(this.guiControlLocation.transform.parent.gameObject)).transform.localPosition = new Vector3(item.posX, item.posY, 1);
+            this.guiControlLocation.transform.parent.localPosition = new Vector3(item.posX, item.posY, 1);
             contentMessage.text = "[000000]" + item.message + "[-]";
             if (item.offset > -1)
             {
@@ -206,7 +205,6 @@ public class GUIMessageDialog : GUIDialogBase
     {
         if (items.Count > 0)
         {
-            MessageItem item = items[items.Count - 1];
             items.RemoveAt(items.Count - 1);
         }
         UIManager.Instance.HideDialog(DialogName.MessageBox);
