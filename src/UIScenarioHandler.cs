@@ -70,14 +70,14 @@ public class UIScenarioHandler : SingletonMono<UIScenarioHandler>
 
     public void SelectScanarioGroup(long groupId)
 	{
-        List<Area> areaList = ScenarioService.GetAllUnlockedArea(groupId);
-		RemoveUnusedGirdTrans(areaGrid, areaList.Count);
+        List<Area> areas = ScenarioService.GetAllUnlockedArea(groupId);
+		RemoveUnusedGirdTrans(areaGrid, areas.Count);
 		
 		ShowAreaList();
 
-        for (int i = areaList.Count - 1; i >= 0; i-- )
+        for (int i = areas.Count - 1; i >= 0; i-- )
         {
-            Area area = areaList[i];
+            Area area = areas[i];
             Transform areaTrans = NGUITools.AddChild(this.areaList.gameObject, areaPrefab).transform;
             areaTrans.gameObject.name = area.Id.ToString();
             areaGrid.AddChild(areaTrans);
@@ -102,14 +102,14 @@ public class UIScenarioHandler : SingletonMono<UIScenarioHandler>
 
     public void SelectArea(long areaId)
     {
-        List<SubArea> subArea = ScenarioService.GetAllUnlockedSubArea(areaId);
-		RemoveUnusedGirdTrans(subAreaGrid, subArea.Count);
+        List<SubArea> subAreas = ScenarioService.GetAllUnlockedSubArea(areaId);
+		RemoveUnusedGirdTrans(subAreaGrid, subAreas.Count);
 		
         ShowSubAreaList();
 
-        for (int i = subArea.Count - 1; i >= 0; i--)
+        for (int i = subAreas.Count - 1; i >= 0; i--)
         {
-            SubArea subAreaData = subArea[i];
+            SubArea subAreaData = subAreas[i];
             Transform subAreaTrans = NGUITools.AddChild(this.subAreaList.gameObject, subAreaPrefab).transform;
             subAreaTrans.gameObject.name = subAreaData.Id.ToString();
             subAreaGrid.AddChild(subAreaTrans);
