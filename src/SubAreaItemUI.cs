@@ -31,8 +31,8 @@ public class SubAreaItemUI : MonoBehaviour
 			lblEnemy.text = string.Format("敵兵数： {0}", GameUtil.FormatNumber(subArea.EnemyNum));
 		}
 		
-		UserSubArea usa = ScenarioService.GetUserSubArea(subArea.Id);
-		if(usa.PlayTimes == 0)
+		UserSubArea userSubArea = ScenarioService.GetUserSubArea(subArea.Id);
+		if(userSubArea.PlayTimes == 0)
 		{
 			badgeNewArea.SetActive(true);
 		}
@@ -40,12 +40,12 @@ public class SubAreaItemUI : MonoBehaviour
 		{
 			badgeNewArea.SetActive(false);
 		}
-		if (usa.ClearTimes > 0 && ScenarioService.IsBossUnlocked(subArea.BossId))
+		if (userSubArea.ClearTimes > 0 && ScenarioService.IsBossUnlocked(subArea.BossId))
 		{
 			badgeClear.SetActive(true);
 			badgeWin.SetActive(false);
 		}
-		else if (usa.ClearTimes > 0 && !ScenarioService.IsBossUnlocked(subArea.BossId))
+		else if (userSubArea.ClearTimes > 0 && !ScenarioService.IsBossUnlocked(subArea.BossId))
 		{
 			badgeWin.SetActive(true);
 			badgeClear.SetActive(false);
