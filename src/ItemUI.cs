@@ -96,8 +96,8 @@ public class ItemUI : MonoBehaviour
 				lblButton.text = "買う";
 			}
 			
-			UserInfo uI = UserInfoService.GetUserInfo();
-			if(item.Id == uI.Katana || item.Id == uI.Uma || item.Id == uI.Yoroi || item.Id == uI.Taiko)
+			UserInfo userInfo = UserInfoService.GetUserInfo();
+			if(item.Id == userInfo.Katana || item.Id == userInfo.Uma || item.Id == userInfo.Yoroi || item.Id == userInfo.Taiko)
 			{
 				lblButton.text = "装備中";
 				lblButton.color = Color.red;
@@ -121,10 +121,10 @@ public class ItemUI : MonoBehaviour
 
 		itemIcon.sprite2D = ResManager.Instance.LoadSprite(ResourceType.ITEM_IMG, item.Id);
 		
-		UserItem uItem = ItemService.GetUserItem(item.Id);
-		if(uItem != null)
+		UserItem userItem = ItemService.GetUserItem(item.Id);
+		if(userItem != null)
 		{
-			if(uItem.IsNew)
+			if(userItem.IsNew)
 			{
 				newBadge.SetActive(true);
 			}
