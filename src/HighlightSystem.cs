@@ -17,8 +17,8 @@ public class HighlightSystem : SingletonMono<HighlightSystem>
                 exceptObjs.Add(sprite);
             }
 
-            var sprites2 = obj.GetComponentsInChildren<UISprite>();
-            foreach(var sprite in sprites2)
+            var uiSprites = obj.GetComponentsInChildren<UISprite>();
+            foreach(var sprite in uiSprites)
             {
                 exceptObjs.Add(sprite);
             }
@@ -31,7 +31,7 @@ public class HighlightSystem : SingletonMono<HighlightSystem>
         }
 
         var spritesInScene = FindObjectsOfType<UI2DSprite>();
-        var sprites2InScene = FindObjectsOfType<UISprite>();
+        var uiSpritesInScene = FindObjectsOfType<UISprite>();
         var labelsInScene = FindObjectsOfType<UILabel>();
 
         var unhighlightObjs = new List<Object>();
@@ -43,7 +43,7 @@ public class HighlightSystem : SingletonMono<HighlightSystem>
             }
         }
 
-        foreach (var sprite in sprites2InScene)
+        foreach (var sprite in uiSpritesInScene)
         {
             if (!exceptObjs.Contains(sprite) && !sprite.transform.IsChildOf(UIManager.Instance.transform))
             {
@@ -51,11 +51,11 @@ public class HighlightSystem : SingletonMono<HighlightSystem>
             }
         }
 
-        foreach (var lable in labelsInScene)
+        foreach (var label in labelsInScene)
         {
-            if (!exceptObjs.Contains(lable) && !lable.transform.IsChildOf(UIManager.Instance.transform))
+            if (!exceptObjs.Contains(label) && !label.transform.IsChildOf(UIManager.Instance.transform))
             {
-                unhighlightObjs.Add(lable);
+                unhighlightObjs.Add(label);
             }
         }
 
