@@ -47,8 +47,8 @@ public class UIGridRenderer : MonoBehaviour {
 			return;
 		}
 		
-		Transform pTransfrom = mDrag.panel.cachedTransform;
-		Vector3 position = pTransfrom.localPosition;
+		Transform panelTransform = mDrag.panel.cachedTransform;
+		Vector3 position = panelTransform.localPosition;
 		
 		for( int i = 0, imax=items.Length; i<imax; ++i)
 		{
