@@ -20,14 +20,14 @@ public class UIManagerLayerEditor : MonoBehaviour {
 	/// leaves the layers unchanged.
 	/// </summary>
 	public void SetLayer(GameObject dialogObj, DialogName dlName) {
-		int l = defaultLayer;
+		int layer = defaultLayer;
 		for (int i = 0; i < layerList.Count; i++) {
 			if (dlName == layerList[i].dialogName) {
-				l = layerList[i].layer;
+				layer = layerList[i].layer;
 			}
 		}
-		if (l > 0) {
-			GameObjectUtils.SetLayerRecursively(dialogObj, l);
+		if (layer > 0) {
+			GameObjectUtils.SetLayerRecursively(dialogObj, layer);
 		}
 	}
 }
