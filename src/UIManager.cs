@@ -106,20 +106,20 @@ public class UIManager : MonoBehaviour
             screenHeight = Screen.height;
             if (((float)screenWidth / screenHeight) < 1.4f)
             {
-                UIAnchor[] obj = FindObjectsOfType(typeof(UIAnchor)) as UIAnchor[];
-                for (int i = 0; i < obj.Length; i++)
+                UIAnchor[] anchors = FindObjectsOfType(typeof(UIAnchor)) as UIAnchor[];
+                for (int i = 0; i < anchors.Length; i++)
                 {
-                    Vector3 containerAScale = obj[i].autoScaleSmall;
-                    obj[i].gameObject.transform.localScale = containerAScale;
+                    Vector3 containerAScale = anchors[i].autoScaleSmall;
+                    anchors[i].gameObject.transform.localScale = containerAScale;
                 }
             }
             else
             {
-                UIAnchor[] obj = FindObjectsOfType(typeof(UIAnchor)) as UIAnchor[];
-                for (int i = 0; i < obj.Length; i++)
+                UIAnchor[] anchors = FindObjectsOfType(typeof(UIAnchor)) as UIAnchor[];
+                for (int i = 0; i < anchors.Length; i++)
                 {
-                    Vector3 containerAScale = obj[i].autoScaleNormal;
-                    obj[i].gameObject.transform.localScale = containerAScale;
+                    Vector3 containerAScale = anchors[i].autoScaleNormal;
+                    anchors[i].gameObject.transform.localScale = containerAScale;
                 }
             }
         }
@@ -393,7 +393,7 @@ public class UIManager : MonoBehaviour
         return backKeyDialog.Contains(showingDialogList[showingDialogList.Count - 1]);
     }
 
-    public void RemoveDialogInShowList(DialogName dlname)
+    public void RemoveDialogInShowList(DialogName dlgName)
     {
 
         if (showingDialogList == null || showingDialogList.Count <= 0)
@@ -402,7 +402,7 @@ public class UIManager : MonoBehaviour
         }
         for (int i = showingDialogList.Count - 1; i >= 0; i--)
         {
-            if (showingDialogList[i] == dlname)
+            if (showingDialogList[i] == dlgName)
             {
                 showingDialogList.RemoveAt(i);
                 break;
