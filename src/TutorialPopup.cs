@@ -70,9 +70,9 @@ public class TutorialPopup : SingletonMono<TutorialPopup>
             if(showBanner) {
                 banner.SetActive(true);
                 boss.SetActive(true);
-                Boss b = ScenarioService.GetBossInfo(ManualSingletonMono<BossBattleManager>.Instance.subAreaInfo.BossId);
-                lblBossName.text = b.Name;
-                lblBossDes.text = b.Description;
+                Boss bossInfo = ScenarioService.GetBossInfo(ManualSingletonMono<BossBattleManager>.Instance.subAreaInfo.BossId);
+                lblBossName.text = bossInfo.Name;
+                lblBossDes.text = bossInfo.Description;
                 float aspectRatio = (float)Screen.height / (float)Screen.width;             
                 if (aspectRatio <= 1.5f)
                 {
