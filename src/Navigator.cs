@@ -104,15 +104,15 @@ public class Navigator
 	
 	
 	public static System.Object GetParams(string key, bool remove = false) {
-		System.Object v = null;
+		System.Object value = null;
 		
 		if (paramsDict.ContainsKey (key)) {
-			v = paramsDict [key];
+			value = paramsDict [key];
 			if (remove) {
 				paramsDict.Remove (key);
 			}
 			
-			return v;
+			return value;
 		}
 		return null;
 	}
