@@ -17,7 +17,7 @@ public class TestCoreGame : MonoBehaviour {
     void Update()
     {
         bool playMusic = false;
-        playMusic = System.Convert.ToBoolean(PlayerPrefs.GetInt("bgm_value_key")); ;
+        playMusic = System.Convert.ToBoolean(PlayerPrefs.GetInt("bgm_value_key"));
         if (playMusic == true && !isPlay)
         {
             isPlay = true;
@@ -61,7 +61,7 @@ public class TestCoreGame : MonoBehaviour {
         if (GUI.Button(new Rect(400, 200, 200, 200), "update USER INF"))
         {
             UserInfoCrud crudObj = CRUDFactory.GetCRUD("USER_INFO") as UserInfoCrud;
-            UserInfo userInfo = crudObj.FindById((long)0);
+            UserInfo userInfo = crudObj.FindById(0);
             userInfo.ATK = 100;
             crudObj.Update(userInfo);
         }
@@ -131,11 +131,11 @@ public class TestCoreGame : MonoBehaviour {
             jsonDict.Add("coinboostitems", i);
             jsonDict.Add("uma", i);
 
-            string josnStr = MiniJSON.Json.Serialize(jsonDict);
+            string jsonStr = MiniJSON.Json.Serialize(jsonDict);
 
             UserInfoCrud userInfoCRUD = CRUDFactory.GetCRUD("USER_INFO") as UserInfoCrud;
 
-            userInfoCRUD.Insert(i.ToString(), josnStr);
+            userInfoCRUD.Insert(i.ToString(), jsonStr);
         }
 
 
