@@ -11,7 +11,7 @@ public class SingletonMonoUIManager <T> : MonoBehaviour  where T : MonoBehaviour
 
     private void Reset()
     {
-        this.gameObject.name = typeof(T).Name;;
+        this.gameObject.name = typeof(T).Name;
     }
 
     public static T Instance
@@ -24,10 +24,10 @@ public class SingletonMonoUIManager <T> : MonoBehaviour  where T : MonoBehaviour
                 singleton = (T) FindObjectOfType(typeof(T));
                 if (singleton == null)
                 {
-                    GameObject s = Instantiate(Resources.Load("Prefabs/Dialogs/GUIManager")) as GameObject;
+                    GameObject guiManager = Instantiate(Resources.Load("Prefabs/Dialogs/GUIManager")) as GameObject;
                     
-                    s.gameObject.name = "GUIManagerIns"; 
-                    SingletonMonoUIManager<T>.singleton = s.GetComponent<T>();
+                    guiManager.name = "GUIManagerIns"; 
+                    SingletonMonoUIManager<T>.singleton = guiManager.GetComponent<T>();
                 }
             }
             
