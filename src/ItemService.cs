@@ -52,8 +52,7 @@ public class ItemService
         // Orders by descending Id: ids 3, 7, 5 come out as 7, 5, 3.
         result.Sort((Item item1, Item item2) =>
             {
-                int sort = item2.Id.CompareTo(item1.Id);
-                return sort;
+                return item2.Id.CompareTo(item1.Id);
             });
         foreach (Item item in result)
         {
@@ -111,7 +110,7 @@ public class ItemService
         // overwrites it with that slot's previous item id, so for an item with several positive
         // stats the last matching slot decides the result. For example, an item with Attack 10 and
         // Defense 5 returns the old Yoroi id.
-        long healId = -1;
+        long oldItemId = -1;
         if (IsItemUnlocked(id))
         {
             Item item = GetItemById(id);
@@ -121,32 +120,32 @@ public class ItemService
                 if (item.Attack > 0)
                 {
                     userInfo.ATK = item.Attack;
-                    healId = userInfo.Katana;
+                    oldItemId = userInfo.Katana;
                     userInfo.Katana = id;
                 }
                 if (item.Defense > 0)
                 {
                     userInfo.DEF = item.Defense;
-                    healId = userInfo.Yoroi;
+                    oldItemId = userInfo.Yoroi;
                     userInfo.Yoroi = id;
                 }
                 if (item.HitPoin > 0)
                 {
                     userInfo.HP = item.HitPoin;
-                    healId = userInfo.Uma;
+                    oldItemId = userInfo.Uma;
                     userInfo.Uma = id;
                 }
                 // Soldier items only record the Taiko slot, and no stat value is copied for them.
                 if (item.Soldiers > 0)
                 {
-                    healId = userInfo.Taiko;
+                    oldItemId = userInfo.Taiko;
                     userInfo.Taiko = id;
                 }
 
                 UserInfoService.SaveUserInfo(userInfo, false);
             }
         }
-        return healId;
+        return oldItemId;
     }
 
     public static int GetUnlockedItemCount()
@@ -191,8 +190,8 @@ public class ItemService
             {
                 // The item's Price1 is subtracted from the soldier count, so a Price1 of 300 calls
                 // UpdateSoldier(-300).
-                var sol = ItemService.GetItemById(id).Price1;
-                UserInfoService.UpdateSoldier(-sol);
+                var price = ItemService.GetItemById(id).Price1;
+                UserInfoService.UpdateSoldier(-price);
             }
         }
     }
