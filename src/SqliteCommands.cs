@@ -26,17 +26,17 @@ public class SqliteCommands : MonoBehaviour
     public const string TABLE_USER_ITEM = "USER_ITEM";
     public const string RECEIPT_ID = "receipt";
 
-    private static SqliteDatabase sqlDBInsert;
+    private static SqliteDatabase sqlDB;
     private static SqliteDatabase sqlDBReplace;
 
     protected static SqliteDatabase SqlDB()
     {
         // Opened on first use and reused for the rest of the session.
-        if (sqlDBInsert == null)
+        if (sqlDB == null)
         {
-            sqlDBInsert = new SqliteDatabase("database");
+            sqlDB = new SqliteDatabase("database");
         }
-        return sqlDBInsert;
+        return sqlDB;
 
     }
 
@@ -46,8 +46,8 @@ public class SqliteCommands : MonoBehaviour
         {
             // Reads the row first to choose between INSERT and UPDATE. An existing row whose value
             // is empty, or a failed read, goes to the INSERT path, which replaces any row of that id.
-            string str = GetData(table, id);
-            if (string.IsNullOrEmpty(str))
+            string existing = GetData(table, id);
+            if (string.IsNullOrEmpty(existing))
             {
                 // The INSERT lists no column names, so it relies on the table having exactly the
                 // id and value columns in that order.
@@ -84,8 +84,8 @@ public class SqliteCommands : MonoBehaviour
     {
         try
         {
-            string str1 = string.Format("DELETE FROM {0} WHERE {1}='{2}';", table, "id", FormatString(id));
-            SqlDB().ExecuteNonQuery(str1);
+            string sql = string.Format("DELETE FROM {0} WHERE {1}='{2}';", table, "id", FormatString(id));
+            SqlDB().ExecuteNonQuery(sql);
         }
         catch (System.Exception e)
         {
@@ -97,8 +97,8 @@ public class SqliteCommands : MonoBehaviour
     {
         try
         {
-            string str1 = string.Format("DELETE FROM {0};", table);
-            SqlDB().ExecuteNonQuery(str1);
+            string sql = string.Format("DELETE FROM {0};", table);
+            SqlDB().ExecuteNonQuery(sql);
         }
         catch (System.Exception e)
         {
