@@ -39,22 +39,22 @@ public class CRUDFactory
 
     public static void Init() {
         if (hasInitialized == false) {
-            regist<Area>(new AreaCrud().SetTableName("AREA"));
-            regist<UserInfo>(new UserInfoCrud().SetTableName("USER_INFO"));
-            regist<CastleLevel>(new CastleLevelCrud().SetTableName("CASTLE_LEVEL"));
-            regist<Item>(new ItemCrud().SetTableName("ITEM"));
-            regist<Boss>(new BossCrud().SetTableName("BOSS"));
-            regist<ScenarioGroup>(new ScenarioGroupCrud().SetTableName("SCENARIO_GROUP"));
-            regist<SubArea>(new SubAreaCrud().SetTableName("SUB_AREA"));
-            regist<UserPlayLog>(new UserPlayLogCrud().SetTableName("USER_PLAY_LOG"));
-            regist<UserDataChange>(new UserDataChangeCrud().SetTableName("USER_DATA_CHANGE"));
-            regist<UserSubArea>(new UserSubAreaCrud().SetTableName("USER_SUB_AREA"));
-            regist<UserItem>(new UserItemCrud().SetTableName("USER_ITEM"));
+            Register<Area>(new AreaCrud().SetTableName("AREA"));
+            Register<UserInfo>(new UserInfoCrud().SetTableName("USER_INFO"));
+            Register<CastleLevel>(new CastleLevelCrud().SetTableName("CASTLE_LEVEL"));
+            Register<Item>(new ItemCrud().SetTableName("ITEM"));
+            Register<Boss>(new BossCrud().SetTableName("BOSS"));
+            Register<ScenarioGroup>(new ScenarioGroupCrud().SetTableName("SCENARIO_GROUP"));
+            Register<SubArea>(new SubAreaCrud().SetTableName("SUB_AREA"));
+            Register<UserPlayLog>(new UserPlayLogCrud().SetTableName("USER_PLAY_LOG"));
+            Register<UserDataChange>(new UserDataChangeCrud().SetTableName("USER_DATA_CHANGE"));
+            Register<UserSubArea>(new UserSubAreaCrud().SetTableName("USER_SUB_AREA"));
+            Register<UserItem>(new UserItemCrud().SetTableName("USER_ITEM"));
             hasInitialized = true;
         }
     }
 
-    private static void regist<T>(GotTableName crudImplement) where T : class, JsonSerializer
+    private static void Register<T>(GotTableName crudImplement) where T : class, JsonSerializer
     {
         // Each repository is stored under three keys: its table name, "TYPE_" plus the model type
         // name, and "IMPL_" plus the concrete CRUD class name. Dictionary.Add throws on a
