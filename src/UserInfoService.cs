@@ -19,8 +19,7 @@ public class UserInfoService
 
 	public static UserInfo GetUserInfo()
 	{
-		UserInfo obj = crudUserInfo.FindById(ID);
-		return obj;
+		return crudUserInfo.FindById(ID);
 	}
 
     public static string GetUserID()
@@ -323,8 +322,7 @@ public class UserInfoService
     {
         if (PlayerPrefs.HasKey("user_register_account"))
         {
-            bool value = System.Convert.ToBoolean(PlayerPrefs.GetString("user_register_account"));
-            return value;
+            return System.Convert.ToBoolean(PlayerPrefs.GetString("user_register_account"));
         }
         return false;
     }
@@ -385,13 +383,13 @@ public class UserInfoService
     public static long RandomGetUnlockedBoss()
     {
         UserInfo info = GetUserInfo();
-        int numBossAlreadyUl = info.UnlockedBoss.Count;
-        if (numBossAlreadyUl == 0)
+        int unlockedBossCount = info.UnlockedBoss.Count;
+        if (unlockedBossCount == 0)
         {
             return -1;
         }
 
-        int randBossIndex = UnityEngine.Random.Range(0, numBossAlreadyUl);
+        int randBossIndex = UnityEngine.Random.Range(0, unlockedBossCount);
         return info.UnlockedBoss[randBossIndex];
     }
 
@@ -418,7 +416,7 @@ public class UserInfoService
 	// Review app on app store
 	public static void ReviewedApp()
 	{
-		PlayerPrefs.SetInt ("reviewed_app_on_store", 1);
+		PlayerPrefs.SetInt ("reviewed_app_on_store", YES);
 	}
 
 	public static bool IsReviewAppBefore()
@@ -432,15 +430,15 @@ public class UserInfoService
 	{
 		if (status)
 		{
-			PlayerPrefs.SetInt ("want_to_review_app", 1);
+			PlayerPrefs.SetInt ("want_to_review_app", YES);
 		} else
-			PlayerPrefs.SetInt ("want_to_review_app", 0);
+			PlayerPrefs.SetInt ("want_to_review_app", NO);
 	}
 
 	public static bool WantToReviewStore()
 	{
 		if (PlayerPrefs.HasKey ("want_to_review_app")) {
-			if (PlayerPrefs.GetInt ("want_to_review_app") == 1)
+			if (PlayerPrefs.GetInt ("want_to_review_app") == YES)
 				return true;
 			else
 				return false;
