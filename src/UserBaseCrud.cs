@@ -4,8 +4,7 @@ public class UserBaseCrud<T>  : CRUD<T>,IUserCRUD where T : class, JsonSerialize
 {
 
 	public UserModel FindUserModelById (string id){
-		var obj = base.FindById (id);
-		return (UserModel)obj;
+		return base.FindById (id);
 	}
 
 	public void Delete (T obj, bool record)
