@@ -15,30 +15,30 @@ public class ScenarioService
 
 	public static List<Area> GetAllArea(long scenarioGroupId)
 	{
-		List<Area> list = crudArea.GetAll();
-		List<Area> list2 = new List<Area>();
-		foreach (Area item in list)
+		List<Area> all = crudArea.GetAll();
+		List<Area> result = new List<Area>();
+		foreach (Area area in all)
 		{
-			if (item.ScenarioGroupId == scenarioGroupId)
+			if (area.ScenarioGroupId == scenarioGroupId)
 			{
-				list2.Add(item);
+				result.Add(area);
 			}
 		}
-		return list2;
+		return result;
 	}
 
 	public static List<SubArea> GetAllSubArea(long areaId)
 	{
-		List<SubArea> list = crudSubArea.GetAll();
-		List<SubArea> list2 = new List<SubArea>();
-		foreach (SubArea item in list)
+		List<SubArea> all = crudSubArea.GetAll();
+		List<SubArea> result = new List<SubArea>();
+		foreach (SubArea subArea in all)
 		{
-			if (item.AreaId == areaId)
+			if (subArea.AreaId == areaId)
 			{
-				list2.Add(item);
+				result.Add(subArea);
 			}
 		}
-		return list2;
+		return result;
 	}
 
 	public static List<UserSubArea> GetAllUserSubArea()
@@ -94,9 +94,9 @@ public class ScenarioService
 	public static bool IsBossUnlocked(long id)
 	{
 		List<long> unlockedBoss = UserInfoService.GetUserInfo().UnlockedBoss;
-		foreach (long item in unlockedBoss)
+		foreach (long bossId in unlockedBoss)
 		{
-			if (item == id)
+			if (bossId == id)
 			{
 				return true;
 			}
@@ -160,43 +160,43 @@ public class ScenarioService
 
 	public static List<ScenarioGroup> GetAllUnlockedScenarioGroup()
 	{
-		List<ScenarioGroup> list = new List<ScenarioGroup>();
+		List<ScenarioGroup> result = new List<ScenarioGroup>();
 		List<long> unlockedScenario = UserInfoService.GetUserInfo().UnlockedScenario;
-		foreach (long item in unlockedScenario)
+		foreach (long groupId in unlockedScenario)
 		{
-			list.Add(GetScenarioGroup(item));
+			result.Add(GetScenarioGroup(groupId));
 		}
-		return list;
+		return result;
 	}
 
 	public static List<Area> GetAllUnlockedArea(long groupId)
 	{
-		List<Area> list = new List<Area>();
+		List<Area> result = new List<Area>();
 		List<long> unlockedArea = UserInfoService.GetUserInfo().UnlockedArea;
-		foreach (long item in unlockedArea)
+		foreach (long areaId in unlockedArea)
 		{
-			Area area = GetArea(item);
+			Area area = GetArea(areaId);
 			if (area.ScenarioGroupId == groupId)
 			{
-				list.Add(area);
+				result.Add(area);
 			}
 		}
-		return list;
+		return result;
 	}
 
 	public static List<SubArea> GetAllUnlockedSubArea(long areaId)
 	{
-		List<SubArea> list = new List<SubArea>();
+		List<SubArea> result = new List<SubArea>();
 		List<UserSubArea> allUserSubArea = GetAllUserSubArea();
-		foreach (UserSubArea item in allUserSubArea)
+		foreach (UserSubArea userSubArea in allUserSubArea)
 		{
-			SubArea subArea = GetSubArea(item.Id);
+			SubArea subArea = GetSubArea(userSubArea.Id);
 			if (subArea != null && subArea.AreaId == areaId)
 			{
-				list.Add(subArea);
+				result.Add(subArea);
 			}
 		}
-		return list;
+		return result;
 	}
 
 	public static long LastUnlockedAreaInGroup(long groupId)
@@ -266,15 +266,15 @@ public class ScenarioService
 		List<UserSubArea> all = crudUserSubArea.GetAll();
 		if (all != null)
 		{
-			foreach (UserSubArea item in all)
+			foreach (UserSubArea userSubArea in all)
 			{
-				if (item.Id > 1)
+				if (userSubArea.Id > 1)
 				{
-					crudUserSubArea.Delete(item.Id);
+					crudUserSubArea.Delete(userSubArea.Id);
 					continue;
 				}
-				item.ClearTimes = 0;
-				crudUserSubArea.Update(item);
+				userSubArea.ClearTimes = 0;
+				crudUserSubArea.Update(userSubArea);
 			}
 		}
 		UserInfo userInfo = UserInfoService.GetUserInfo();
