@@ -102,7 +102,6 @@ public class GameUtil {
   	public static string ShortNum(long num)
 	{
 		string retStr = string.Empty;
-		string str = num.ToString();
 		if(num < 100000){//<=10万
 			retStr = string.Format("[000000]次の目標は[-]\n[CC0000]{0}人[-]", num);
 		}else if(num < 100000000){//<=1億
@@ -142,19 +141,19 @@ public class GameUtil {
 	public static string FormatText(string src)
 	{
 		string final = string.Empty;
-		int characInARow = 0;
+		int charsInRow = 0;
 		for(int i = 1; i <= src.Length; i++)
 		{
-			characInARow++;
+			charsInRow++;
 			final += src[i-1];
 			if (src[i-1] == '\n')
 			{
-				characInARow = 0;
+				charsInRow = 0;
 			}
-			if (characInARow == 12)
+			if (charsInRow == 12)
 			{
 				final += "\n";
-				characInARow = 0;
+				charsInRow = 0;
 			}
 		}
 		return final;
