@@ -36,15 +36,15 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
         } 
         // On a cache miss, an empty string from SqliteCommands means no row or a failed read, and
         // null is returned without caching anything.
-        string str = SqliteCommands.GetData(this.tableName, id);
+        string json = SqliteCommands.GetData(this.tableName, id);
 	
-        if (string.IsNullOrEmpty(str))
+        if (string.IsNullOrEmpty(json))
         {
             return default(T);
         }
 
         T obj = new T();
-        obj.Deserialize(str);
+        obj.Deserialize(json);
         dict.Add(id, obj);
 
         return obj;
@@ -61,7 +61,7 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
     public virtual void Insert(T t)
     {
         string id = t.GetId ().ToString ();
-        string str = t.Serialize();
+        string json = t.Serialize();
         // The cache entry is replaced before the database write and stays even if that write
         // fails, because SqliteCommands catches its own errors.
         if (dict.ContainsKey(id)) {
@@ -69,7 +69,7 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
         }
         dict.Add(id, t);
 
-        SqliteCommands.InsertDB(this.tableName, id, str);
+        SqliteCommands.InsertDB(this.tableName, id, json);
 
         //Notify about the change
         if (onChange != null)
@@ -78,12 +78,12 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
         }
     }
 
-    public virtual void Insert(string id, string str)
+    public virtual void Insert(string id, string json)
     {
-        SqliteCommands.InsertDB(this.tableName, id, str);
+        SqliteCommands.InsertDB(this.tableName, id, json);
         //Notify about the change
         T obj = new T();
-        obj.Deserialize(str);
+        obj.Deserialize(json);
         if (onChange != null)
         {
             onChange(obj);
@@ -117,9 +117,9 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
 
     public virtual void DeleteList(List<long> list)
     {
-        foreach (var i in list)
+        foreach (var id in list)
         {
-            this.Delete(i);
+            this.Delete(id);
         }
     }
 
@@ -145,9 +145,9 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
     public virtual void Update(T t)
     {
         string id = t.GetId().ToString();
-        string str = t.Serialize();
+        string json = t.Serialize();
         // InsertDB itself inserts when no row exists, so Update also works for a new id.
-        SqliteCommands.InsertDB(this.tableName, id, str);
+        SqliteCommands.InsertDB(this.tableName, id, json);
         //Notify about the change
         if (onChange != null)
         {
@@ -169,10 +169,10 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
     public virtual void InsertOrReplace(T t)
     {
         string id = t.GetId().ToString();
-        string str = t.Serialize();
+        string json = t.Serialize();
         // Uses SQLite INSERT OR REPLACE instead of the read-then-write path that Insert and Update
         // take.
-        SqliteCommands.ReplaceDB(this.tableName, id, str);
+        SqliteCommands.ReplaceDB(this.tableName, id, json);
         //Notify about the change
         if (onChange != null)
         {
@@ -196,10 +196,10 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
         List<string> list = inited ? null : SqliteCommands.GetAllData(this.tableName);
         if (list != null)
         {
-            foreach (string str in list)
+            foreach (string json in list)
             {
                 T obj = new T();
-                obj.Deserialize(str);
+                obj.Deserialize(json);
                 string id = obj.GetId().ToString();
                 if (!dict.ContainsKey(id))
                 {
@@ -237,10 +237,10 @@ public class CRUD<T> : GotTableName where T : class, JsonSerializer,  new()
             List<string> list = SqliteCommands.GetAllData(tableName);
             if (list != null)
             {
-                foreach (string str in list)
+                foreach (string json in list)
                 {
                     T obj = new T();
-                    obj.Deserialize(str);
+                    obj.Deserialize(json);
                     string id = obj.GetId().ToString();
                     if (!dict.ContainsKey(id))
                     {
