@@ -10,7 +10,7 @@ public class SingletonMono <T> : MonoBehaviour  where T : MonoBehaviour
     }
     private void Reset()
     {
-        this.gameObject.name = typeof(T).Name;;
+        this.gameObject.name = typeof(T).Name;
     }
     public static T Instance
     {

@@ -74,7 +74,7 @@ public class String : MonoBehaviour {
      **/
     public static string paramsToURL(params object[] getParams)
     {
-        string url = string.Empty; ;
+        string url = string.Empty;
         for (int i = 0; i < getParams.Length - 1; i += 2)
         {
             if (getParams[i] != null && getParams[i+1] != null)
