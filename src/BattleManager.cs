@@ -105,8 +105,8 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
       btnRetreat.isEnabled = false;
     }
 
-    NendAdIcon nf = NendUtils.GetIconComponent("NendAdIcon");
-    nf.Hide();
+    NendAdIcon adIcon = NendUtils.GetIconComponent("NendAdIcon");
+    adIcon.Hide();
   }
 
 
@@ -165,7 +165,7 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
 
     enemySoldiers = new List<GameObject>();
     // Figures are capped at the display limit: 200 enemies give 50 figures, 30 give 30.
-    int enemyNum = subAreaData.EnemyNum < 50 ? (int)subAreaData.EnemyNum : SOLDIER_DISPLAY_LIMIT;
+    int enemyNum = subAreaData.EnemyNum < SOLDIER_DISPLAY_LIMIT ? (int)subAreaData.EnemyNum : SOLDIER_DISPLAY_LIMIT;
     maxEnemyImg = enemyNum;
     for (int i = 0; i < maxEnemyImg; i++) {
       GameObject enemy = NGUITools.AddChild(enemyRoot.gameObject, enemyPref);
@@ -192,7 +192,7 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
     }
 
     userSoldiers = new List<GameObject>();
-    int userNum = userInfo.Soldiers < 50 ? (int)userInfo.Soldiers : SOLDIER_DISPLAY_LIMIT;
+    int userNum = userInfo.Soldiers < SOLDIER_DISPLAY_LIMIT ? (int)userInfo.Soldiers : SOLDIER_DISPLAY_LIMIT;
     maxUserImg = userNum;
     for (int i = 0; i < maxUserImg; i++) {
       GameObject userSoldier = NGUITools.AddChild(userRoot.gameObject, userPref);
@@ -581,7 +581,7 @@ public class BattleManager : ManualSingletonMono<BattleManager> {
       Vector3 targetPos = obj.transform.localPosition;
       Vector3 orgPos = targetPos;
       orgPos.x += delta;
-      orgPos.y -= UnityEngine.Random.Range(SOLDIER_DISPLAY_LIMIT, 100);
+      orgPos.y -= UnityEngine.Random.Range(50, 100);
 
       obj.transform.localPosition = orgPos;
       obj.GetComponent<UI2DSprite>().enabled = true;
