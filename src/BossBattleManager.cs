@@ -206,10 +206,10 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 	{
 		curTurn = 0;
 		
-		int card = GetCardPattern();
+		int pattern = GetCardPattern();
 		
-		bossCards = bossCardPatterns[card].Clone() as CardType[];
-		userCards = userCardPatterns[card].Clone() as CardType[];
+		bossCards = bossCardPatterns[pattern].Clone() as CardType[];
+		userCards = userCardPatterns[pattern].Clone() as CardType[];
 		
 		
 		for (int i = 0; i < 6; i++)
@@ -224,9 +224,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 	{
 		int index = (int) type - 1;
 
-		Sprite txt = cardSprite[index];
-		
-		return txt;
+		return cardSprite[index];
 	}
 	
 	public void ContinueBattle()
@@ -278,7 +276,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 		
 		if (curState == BossBattleState.SELECT_CARD && curUserCard != CardType.None && curBossCard == CardType.None)
 		{
-            StopWaittingAnim();
+            StopWaitingAnim();
             busy = true;
 			yield return StartCoroutine(BossSelectCard());
 			curState = BossBattleState.ATTACK;
@@ -330,7 +328,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 					}
 					else
 					{
-						StartCoroutine(Loose());
+						StartCoroutine(Lose());
 					}
 				}
 			}
@@ -362,10 +360,10 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 
 	public void LooseBattle()
 	{
-		StartCoroutine(Loose());
+		StartCoroutine(Lose());
 	}
 	
-	private IEnumerator Loose()
+	private IEnumerator Lose()
 	{
         UserPlayLogService.UpdateBossBattleLoseTimes(1L);
 
@@ -390,9 +388,6 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 	{
 		bool userWin = false;
 
-		int userCard = (int) curUserCard;
-		int bossCard = (int) curBossCard;
-
 		if (CanWin(curUserCard, curBossCard) && curUserCard != curBossCard)
 		{
 			userWin = true;
@@ -411,14 +406,14 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
             UserPlayLogService.UpdateHighestComboBoss(curBossCombo);
 		}
 
-		if (!userWin && (userCard == bossCard))
+		if (!userWin && (curUserCard == curBossCard))
 		{
             UserPlayLogService.UpdateCardDrawTimes();
 
 			StartCoroutine(ResultAnim(newResult.transform.localPosition, "あいこ"));
 			yield return new WaitForSeconds(1f);
 		}
-		else if (userWin && (userCard != bossCard))
+		else if (userWin && (curUserCard != curBossCard))
 		{
 			StartCoroutine(ResultAnim(newResult.transform.localPosition, "勝ち"));
 
@@ -453,8 +448,8 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 			damage /= 100;
 		}
 		
-		long minus = damage / 16 + 1;
-		long res = damage + (long)UnityEngine.Random.Range(0f, (float)minus);
+		long varianceRange = damage / 16 + 1;
+		long res = damage + (long)UnityEngine.Random.Range(0f, (float)varianceRange);
 
 		if (res < 1)
 		{
@@ -751,13 +746,13 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 
 		TweenPosition.Begin(newUserCard, 0.2f, curUserCardImg.transform.localPosition);
 		
-		GameObject card2 = NGUITools.AddChild(src.transform.parent.gameObject, src);
-		card2.transform.localPosition = src.transform.localPosition;
-		TweenColor.Begin(card2, 0f, new Color(1,1,1,0.5f));
-		TweenPosition.Begin(card2, 0.3f, curUserCardImg.transform.localPosition);
+		GameObject trailCard = NGUITools.AddChild(src.transform.parent.gameObject, src);
+		trailCard.transform.localPosition = src.transform.localPosition;
+		TweenColor.Begin(trailCard, 0f, new Color(1,1,1,0.5f));
+		TweenPosition.Begin(trailCard, 0.3f, curUserCardImg.transform.localPosition);
 		
 		yield return new WaitForSeconds(0.3f);
-		NGUITools.Destroy(card2);
+		NGUITools.Destroy(trailCard);
 		
 		if (oldCard != null)
 		{
@@ -781,7 +776,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 		Vector3 newPos = orgPos;
 		newPos.y -= 20;
 
-		UILabel lblNew = (NGUITools.AddChild(oldCombo.transform.parent.gameObject, oldCombo) as GameObject).GetComponent<UILabel>();
+		UILabel lblNew = NGUITools.AddChild(oldCombo.transform.parent.gameObject, oldCombo).GetComponent<UILabel>();
 
 		lblNew.name = "combolabel";
 		lblNew.transform.localPosition = newPos;
@@ -813,7 +808,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 		Vector3 newPos = orgPos;
 		newPos.y -= 20;
 
-		UILabel lblNew = (NGUITools.AddChild(oldResult.transform.parent.gameObject, oldResult) as GameObject).GetComponent<UILabel>();
+		UILabel lblNew = NGUITools.AddChild(oldResult.transform.parent.gameObject, oldResult).GetComponent<UILabel>();
 		
 		lblNew.name = "combolabel";
 		lblNew.transform.localPosition = newPos;
@@ -850,7 +845,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 		Vector3 targetPos = orgPos;
 		targetPos.y += 30;
 		
-		UILabel lblNew = (NGUITools.AddChild(oldDamage.transform.parent.gameObject, oldDamage) as GameObject).GetComponent<UILabel>();
+		UILabel lblNew = NGUITools.AddChild(oldDamage.transform.parent.gameObject, oldDamage).GetComponent<UILabel>();
 		
 		lblNew.name = "damagelabel";
 		lblNew.transform.localPosition = targetPos;
@@ -909,17 +904,17 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 		
 		TweenPosition.Begin(newBossCard, 0.175f, curBossCardImg.transform.localPosition);
 		
-		GameObject card2 = NGUITools.AddChild(src.transform.parent.gameObject, src);
-		card2.transform.localPosition = src.transform.localPosition;
-		TweenColor.Begin(card2, 0f, new Color(1,1,1,0.5f));
-		TweenPosition.Begin(card2, 0.35f, curBossCardImg.transform.localPosition);
+		GameObject trailCard = NGUITools.AddChild(src.transform.parent.gameObject, src);
+		trailCard.transform.localPosition = src.transform.localPosition;
+		TweenColor.Begin(trailCard, 0f, new Color(1,1,1,0.5f));
+		TweenPosition.Begin(trailCard, 0.35f, curBossCardImg.transform.localPosition);
 		
 		yield return new WaitForSeconds(0.2f);
 		
 		newBossCard.transform.GetChild(0).gameObject.SetActive(false);
 		
 		yield return new WaitForSeconds(0.1f);
-		NGUITools.Destroy(card2);
+		NGUITools.Destroy(trailCard);
 		
 		if (oldCard != null)
 		{
@@ -939,7 +934,7 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 		}
 	}
 
-    private void StopWaittingAnim()
+    private void StopWaitingAnim()
     {
         StopCoroutine("WaitingAnim");
 
@@ -1036,9 +1031,9 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
     public IEnumerator FadeInOutAnim()
     {
         animPanel.depth = 2;
-        foreach (UIPanel pan in ortherPanels)
+        foreach (UIPanel panel in ortherPanels)
         {
-            pan.depth = -1;
+            panel.depth = -1;
         }
 
         for (int i = 0; i < 20; i++)
