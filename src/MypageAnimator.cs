@@ -98,8 +98,7 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
 
     public void UpdateGenerateRate()
     {
-        int lv = 0;
-        lv = UserInfoService.GetUserInfo().CastleLv;
+        int lv = UserInfoService.GetUserInfo().CastleLv;
         if (lv < 10)
         {
             switch (lv)
@@ -197,8 +196,8 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
         if (upDown == 0)
         {
             targetNum = Random.Range(0, spawnPoint.Count);
-            Vector3 trans = spawnPoint[targetNum].localPosition;
-            ai.FadeOut(trans, false);
+            Vector3 target = spawnPoint[targetNum].localPosition;
+            ai.FadeOut(target, false);
 
         }
 
@@ -206,8 +205,8 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
         else
         {
             targetNum = Random.Range(0, deadPoint.Count);
-            Vector3 trans = deadPoint[targetNum].localPosition;
-            ai.FadeOut(trans, true);
+            Vector3 target = deadPoint[targetNum].localPosition;
+            ai.FadeOut(target, true);
         }
     }
 
@@ -268,8 +267,7 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
     public Vector3 GetRandomFadeOutTarget()
     {
         int targetNum = Random.Range(0, spawnPoint.Count);
-        Vector3 trans = spawnPoint[targetNum].localPosition;
-        return trans;
+        return spawnPoint[targetNum].localPosition;
     }
 
     public IEnumerator UpTownAnim(Sprite newLvSprite)
@@ -429,29 +427,28 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
         } 
     }
 
-    public void showSol (PoolType type, Vector3 v)
+    public void showSol (PoolType type, Vector3 pos)
     {
-        GameObject temp = null;
-        temp = Instantiate (soldierPrefab, defPos, Quaternion.Euler (0, 0, 0)) as GameObject;
-        temp.transform.parent = soldierRoot;
-        int num = Random.Range (0, spawnPoint.Count);
+        GameObject soldier = Instantiate (soldierPrefab, defPos, Quaternion.Euler (0, 0, 0)) as GameObject;
+        soldier.transform.parent = soldierRoot;
+        int spawnIndex = Random.Range (0, spawnPoint.Count);
 
-        SoldierAI ai = temp.GetComponent<SoldierAI> ();
+        SoldierAI ai = soldier.GetComponent<SoldierAI> ();
         if (ai != null)
         {
             if (type == PoolType.SOLDIER)
             {
-                Transform trans = spawnPoint [num];
+                Transform trans = spawnPoint [spawnIndex];
                 ai.Appear (trans.localPosition);
-                listSol.Add (temp);
+                listSol.Add (soldier);
             }
             else if (type == PoolType.SOLDIER_LEFT)
             {
-                ai.AppearAt (v, false);
+                ai.AppearAt (pos, false);
             }
             else if (type == PoolType.SOLDIER_RIGHT)
             {
-                ai.AppearAt (v, true);
+                ai.AppearAt (pos, true);
             }
         }
     }
@@ -509,14 +506,14 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
             return;
         }
         int randomSel = Random.Range (0, listSol.Count);
-        GameObject ai = listSol [randomSel] as GameObject;
-        if (ai != null)
+        GameObject soldier = listSol [randomSel] as GameObject;
+        if (soldier != null)
         {
-            listSol.Remove (ai);
-            SoldierAI sAI = ai.GetComponent <SoldierAI> ();
-            if (sAI != null)
+            listSol.Remove (soldier);
+            SoldierAI ai = soldier.GetComponent <SoldierAI> ();
+            if (ai != null)
             {
-                FadeOut (sAI);
+                FadeOut (ai);
             }
         }
     }
@@ -528,10 +525,10 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
             listSol.Clear ();
             listSol = null;
         }
-        Transform temp = soldierRoot.transform;
-        for (int i = 0; i < temp.childCount; i++)
+        Transform root = soldierRoot;
+        for (int i = 0; i < root.childCount; i++)
         {
-            Transform obj = temp.GetChild (i);
+            Transform obj = root.GetChild (i);
             SoldierAI ai = obj.gameObject.GetComponent <SoldierAI> ();
             ai.destroyAll ();
             ai = null;
@@ -578,10 +575,10 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
     {
         if (soldierRoot == null)
         {
-            GameObject sor = new GameObject ();
-            sor.name = "Soldiers";
-            sor.transform.parent = transform;
-            soldierRoot = sor.transform;
+            GameObject root = new GameObject ();
+            root.name = "Soldiers";
+            root.transform.parent = transform;
+            soldierRoot = root.transform;
         }
         initListSol (false);
         UpdateGenerateRate ();
@@ -593,10 +590,10 @@ public class MypageAnimator : SingletonMono<MypageAnimator> {
     {
         if (soldierRoot != null)
         {
-            Transform temp = soldierRoot.transform;
-            for (int i = 0; i < temp.childCount; i++)
+            Transform root = soldierRoot;
+            for (int i = 0; i < root.childCount; i++)
             {
-                Transform obj = temp.GetChild (i);
+                Transform obj = root.GetChild (i);
                 SoldierAI ai = obj.gameObject.GetComponent <SoldierAI> ();
                 if (ai.Moving)
                 {
