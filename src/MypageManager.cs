@@ -122,9 +122,9 @@ public class MypageManager : MonoBehaviour {
 		syncManager = GameObject.Find("SyncDataManager").GetComponent<SyncDataMananger>();
 	}
 	
-	private void OnApplicationPause(bool b)
+	private void OnApplicationPause(bool paused)
 	{
-		if(!b){
+		if(!paused){
 			ARTLog();
 		}
 	}
@@ -466,12 +466,12 @@ public class MypageManager : MonoBehaviour {
 		DateTime lastTimeShare = UserInfoService.GetLastTimeShareSocial ();
 		double totalMinute = (now - lastTimeShare).TotalMinutes;
 		Logger.d (">>>>> Mypage share duration: " + totalMinute);
-		if (totalMinute >= 15.0) { // 15 minutes
+		if (totalMinute >= GameConst.TIME_LIMIT_SHARE) { // 15 minutes
 			Application.CaptureScreenshot ("mypage.png");
 			UIManager.Instance.ShowDialog(DialogName.UISocial, null);
 		}
 		else {
-			double timer = 60 * (15 - totalMinute);
+			double timer = 60 * (GameConst.TIME_LIMIT_SHARE - totalMinute);
 			UIManager.Instance.ShowDialog(DialogName.SNSCountDown, timer* 1.0);
 		}
 	}
@@ -542,7 +542,7 @@ public class MypageManager : MonoBehaviour {
 	public void UpdateCaslteAndTownImage (bool updateSoldier, bool lvup = false) {
 		MypageAnimator.Instance.BoostBGAnim ();
 		int curLv = UserInfoService.GetCurrentCastleLv (false).Level;
-		int castleSprIndex = (int) Mathf.CeilToInt (curLv / 10.0f);
+		int castleSprIndex = Mathf.CeilToInt (curLv / 10.0f);
 		if (curLv <= 9) {
 			castleSprIndex = 1;
 		} else if (curLv > 9 && curLv % 10 == 0){
@@ -582,13 +582,13 @@ public class MypageManager : MonoBehaviour {
 		if (lvup && castleImg != MypageAnimator.Instance.GetCastleImage ()) {
 			StartCoroutine (MypageAnimator.Instance.UpCastleAnim (curLv, castleSprIndex, castleImg));
 			if (updateSoldier) {
-				StartCoroutine (DelayDescreaseSoldier (curLv, 5.0f, (numReward > 0), numReward));
+				StartCoroutine (DelayDecreaseSoldier (curLv, 5.0f, (numReward > 0), numReward));
 			}
 		}
 		else {
 			MypageAnimator.Instance.SetCastleImage (curLv, castleSprIndex, castleImg);
 			if (updateSoldier) {
-				StartCoroutine (DelayDescreaseSoldier (curLv, 0.0f));
+				StartCoroutine (DelayDecreaseSoldier (curLv, 0.0f));
 			}
 			if (lvup && SingletonMono<GameConfig>.Instance.isFinishTut && (numReward > 0)) {
 				UIManager.Instance.ShowDialog(DialogName.UIReward, UIRewardType.LV_UP);
@@ -606,14 +606,14 @@ public class MypageManager : MonoBehaviour {
 		Sprite townImg = SingletonMono<ResManager>.Instance.LoadSprite (ResourceType.TOWN_IMG, index);
 		if (lvup && townImg != MypageAnimator.Instance.GetTownImage ()) {
 			StartCoroutine (MypageAnimator.Instance.UpTownAnim (townImg));
-			StartCoroutine (DelayDescreaseSoldier (curLv, 5.0f));
+			StartCoroutine (DelayDecreaseSoldier (curLv, 5.0f));
 		}
 		else {
 			MypageAnimator.Instance.SetTownImage (townImg);
 		}
 	}
 	
-	private IEnumerator DelayDescreaseSoldier (int castleLv, float delay, bool reward = false, int numOfReward = 0) {
+	private IEnumerator DelayDecreaseSoldier (int castleLv, float delay, bool reward = false, int numOfReward = 0) {
 		yield return new WaitForSeconds (delay);
 		if (castleLv > 0) {
 			long desNum = UserInfoService.GetCastleLevel (castleLv - 1).Cost;
@@ -640,8 +640,8 @@ public class MypageManager : MonoBehaviour {
 		int monthLastLogged = UserInfoService.GetLasTimeMAU();
 		DateTime now = DateTime.Now;
 		int monthNow = now.Month;
-		int numOfMonthDau = Math.Abs(monthNow - monthLastLogged);
-		Logger.d ("[ART] MAU: " + monthLastLogged + " - now: " + monthNow + " - totalmonth: " + numOfMonthDau);
-		return numOfMonthDau;
+		int numOfMonthMau = Math.Abs(monthNow - monthLastLogged);
+		Logger.d ("[ART] MAU: " + monthLastLogged + " - now: " + monthNow + " - totalmonth: " + numOfMonthMau);
+		return numOfMonthMau;
 	}
 }
