@@ -37,7 +37,7 @@ public class OpeningMovie : MonoBehaviour {
 		
 		if(Screen.height > defaultH)
 		{
-			startSceneLWF.FitForHeight(1136);
+			startSceneLWF.FitForHeight(defaultH);
 		}
 		else
 		{
@@ -68,9 +68,9 @@ public class OpeningMovie : MonoBehaviour {
 		});
 
 		startSceneLWF.lwf.SetEventHandler("playSoundEf_s1",(movie,button) => {
-			int a = movie.currentFrame;
-			string b = "s1_"+a.ToString();
-			playSound(false,b);
+			int frame = movie.currentFrame;
+			string soundName = "s1_"+frame.ToString();
+			playSound(false,soundName);
 		});
 		 
 
@@ -81,12 +81,12 @@ public class OpeningMovie : MonoBehaviour {
 	{
 		btnStageEvent = new ButtonEventHandlers();
 		btnStageEvent.Add(null, null, null, null, null, null, b => {
-			int a = startSceneLWF.lwf.rootMovie.currentFrame;
-			if(a < startSceneLWF.lwf.rootMovie.SearchFrame("end_s1") && startSceneLWF.isAlive)
+			int frame = startSceneLWF.lwf.rootMovie.currentFrame;
+			if(frame < startSceneLWF.lwf.rootMovie.SearchFrame("end_s1") && startSceneLWF.isAlive)
 			{
 				startSceneLWF.lwf.rootMovie.GotoAndStop("end_s1");
 			}
-			else if(a == startSceneLWF.lwf.rootMovie.SearchFrame("end_s1") && startSceneLWF.isAlive)
+			else if(frame == startSceneLWF.lwf.rootMovie.SearchFrame("end_s1") && startSceneLWF.isAlive)
 			{
 				startSceneLWF.lwf.rootMovie.NextFrame();
 				startSceneLWF.lwf.rootMovie.Play();
@@ -94,8 +94,8 @@ public class OpeningMovie : MonoBehaviour {
 		});
 		startSceneLWF.lwf.AddMovieEventHandler(startSceneLWF.lwf.rootMovie.name,null,null,null, movie => {
 			
-			int a =	startSceneLWF.lwf.rootMovie.currentFrame;
-			if(a == startSceneLWF.lwf.rootMovie.totalFrames)
+			int frame =	startSceneLWF.lwf.rootMovie.currentFrame;
+			if(frame == startSceneLWF.lwf.rootMovie.totalFrames)
 			{
 				startSceneLWF.isAlive = false;
 				startScene.SetActive(false);
@@ -116,7 +116,7 @@ public class OpeningMovie : MonoBehaviour {
 		endSceneLWF.Load(resourcePath_s2 + "OP_S2", resourcePath_s2, string.Empty, 0.0f, 1.0f, 0, OPCamera,true);
 		if(Screen.height > defaultH)
 		{
-			endSceneLWF.FitForHeight(1136);
+			endSceneLWF.FitForHeight(defaultH);
 		}
 		else
 		{
@@ -129,8 +129,8 @@ public class OpeningMovie : MonoBehaviour {
 	{
 		endSceneLWF.lwf.AddMovieEventHandler(endSceneLWF.lwf.rootMovie.name,null,null,null, movie => {
 			
-			int a =	endSceneLWF.lwf.rootMovie.currentFrame;
-			if(a == endSceneLWF.lwf.rootMovie.totalFrames - 1 && endSceneLWF.isAlive)
+			int frame =	endSceneLWF.lwf.rootMovie.currentFrame;
+			if(frame == endSceneLWF.lwf.rootMovie.totalFrames - 1 && endSceneLWF.isAlive)
 			{
 				endSceneLWF.isAlive = false;
 				endSceneLWF.lwf.rootMovie.Stop();
@@ -139,9 +139,9 @@ public class OpeningMovie : MonoBehaviour {
 		});
 		
 		endSceneLWF.lwf.SetEventHandler("playSoundEf_s2",(movie,button) => {
-			int a = movie.currentFrame;
-			string b = "s2_"+a.ToString();
-			playSound(false,b);
+			int frame = movie.currentFrame;
+			string soundName = "s2_"+frame.ToString();
+			playSound(false,soundName);
 		});
 	}
 	void changeEndScene()
@@ -162,11 +162,11 @@ public class OpeningMovie : MonoBehaviour {
 
 			foreach (string k in sounds.Keys)
 			{
-				AudioClip ac = (AudioClip)sounds[k];
-				if(ac!=null)
+				AudioClip clip = (AudioClip)sounds[k];
+				if(clip!=null)
 				{
-					Resources.UnloadAsset(ac);
-					ac = null;
+					Resources.UnloadAsset(clip);
+					clip = null;
 				}
 			}
 			sounds = null;
@@ -192,9 +192,9 @@ public class OpeningMovie : MonoBehaviour {
 	
 	void playSound(bool isBGM, string name)
 	{
-		GameObject aTemp = new GameObject("sound");
+		GameObject soundObj = new GameObject("sound");
 
-		AudioSource aS = aTemp.AddComponent<AudioSource>();
+		AudioSource source = soundObj.AddComponent<AudioSource>();
 
 		AudioClip clip = (AudioClip)sounds[name];
 
@@ -202,20 +202,20 @@ public class OpeningMovie : MonoBehaviour {
 		{
 			if(GameConfig.Instance.GetBool("bgm"))
 			{
-				aS.loop = true;
-				aS.clip = clip;
-				aS.Play();
+				source.loop = true;
+				source.clip = clip;
+				source.Play();
 			}
 		}
 		else
 		{
 			if(GameConfig.Instance.GetBool("sfx"))
 			{
-				aS.PlayOneShot(clip);
+				source.PlayOneShot(clip);
 			}
 		}
 		
-		soundListGO.Add(aTemp);
+		soundListGO.Add(soundObj);
 	}
 	
     void scaleScreen(GameObject go)
@@ -223,21 +223,20 @@ public class OpeningMovie : MonoBehaviour {
 
         float height = Screen.height;
         float width = Screen.width;
-        float s1 = 9f / 16f;
+        float baseRatio = 9f / 16f;
 
-        float s2 = width / height;
-        float s3 = 0;
-        float s4 = 0;
+        float ratio = width / height;
+        float ratioDiff = 0;
 
-        s3 = s2 - s1;
-        if (s3 > 0)
+        ratioDiff = ratio - baseRatio;
+        if (ratioDiff > 0)
         {
-            if (s2 > 0.6f)
+            if (ratio > 0.6f)
             {
-                s3 += 0.08f;
+                ratioDiff += 0.08f;
             }
         }
-        else if (s3 < 0)
+        else if (ratioDiff < 0)
         {
         }
 
