@@ -45,29 +45,29 @@ public class SoldierAI : MonoBehaviour
         changes = new List<RandomChange>(20);
         for (int i = 0; i < 20; i++)
         {
-            float radomX = UnityEngine.Random.Range(MypageAnimator.Instance.leftBound, MypageAnimator.Instance.rightBound);
-            float radomY = UnityEngine.Random.Range(MypageAnimator.Instance.topBound, MypageAnimator.Instance.bottomBound);
-            float radomT = UnityEngine.Random.Range(5f, 7f);
+            float randomX = UnityEngine.Random.Range(MypageAnimator.Instance.leftBound, MypageAnimator.Instance.rightBound);
+            float randomY = UnityEngine.Random.Range(MypageAnimator.Instance.topBound, MypageAnimator.Instance.bottomBound);
+            float randomT = UnityEngine.Random.Range(5f, 7f);
             Vector3 direction = Vector3.one;
-            RandomChange random = new RandomChange(radomX, radomY, radomT, direction);
+            RandomChange change = new RandomChange(randomX, randomY, randomT, direction);
             if (i > 0)
             {
-                RandomChange randomChange2 = changes[i - 1];
-                if (random.RandomX - randomChange2.RandomX > 0f)
+                RandomChange prevChange = changes[i - 1];
+                if (change.RandomX - prevChange.RandomX > 0f)
                 {
-                    random.Direction.x = -1f;
+                    change.Direction.x = -1f;
                 }
             }
             if (i == 19)
             {
-                RandomChange randomChange3 = changes[0];
-                if (randomChange3.RandomX - random.RandomX > 0f)
+                RandomChange firstChange = changes[0];
+                if (firstChange.RandomX - change.RandomX > 0f)
                 {
-                    randomChange3.Direction.x = -1f;
-                    changes[0] = randomChange3;
+                    firstChange.Direction.x = -1f;
+                    changes[0] = firstChange;
                 }
             }
-            changes.Add(random);
+            changes.Add(change);
         }
     }
 
@@ -193,10 +193,10 @@ public class SoldierAI : MonoBehaviour
     {
         GenerateRandomChange();
 
-        int isWhale = UnityEngine.Random.Range(0, 1000);
+        int whaleRoll = UnityEngine.Random.Range(0, 1000);
         bossId = UserInfoService.RandomGetUnlockedBoss();
         // 今サムライ一匹がクジラ確率は5%だ
-		if (bossId > -1 && isWhale > 475 && isWhale < 525 && !TimeManager.Instance.isCatTime
+		if (bossId > -1 && whaleRoll > 475 && whaleRoll < 525 && !TimeManager.Instance.isCatTime
 		    && UserInfoService.GetUserInfo().UnlockedBoss.Count > 0 && MypageAnimator.Instance.Boss.Count < 10 && !MypageAnimator.Instance.Boss.ContainsKey(bossId))
         {
             isBoss = true;
@@ -324,7 +324,7 @@ public class SoldierAI : MonoBehaviour
 
         for (int alpha = 20; alpha >= 0; alpha--)
         {
-            srenderer.color = new Color(srenderer.color.r, srenderer.color.g, srenderer.color.b, (float)alpha / 20f);
+            srenderer.color = new Color(srenderer.color.r, srenderer.color.g, srenderer.color.b, alpha / 20f);
             yield return new WaitForSeconds(0.04f);
         }
 
@@ -334,8 +334,8 @@ public class SoldierAI : MonoBehaviour
 
     float Distance(Vector3 v1, Vector3 v2)
     {
-        Vector3 v3 = new Vector3(v1.x - v2.x, v1.y - v2.y, v1.z - v2.z);
-        float dist = (float)Math.Sqrt(Math.Pow(v3.x, 2) + Math.Pow(v3.y, 2) + Math.Pow(v3.z, 2));
+        Vector3 delta = new Vector3(v1.x - v2.x, v1.y - v2.y, v1.z - v2.z);
+        float dist = (float)Math.Sqrt(Math.Pow(delta.x, 2) + Math.Pow(delta.y, 2) + Math.Pow(delta.z, 2));
         return dist;
     }
 
