@@ -138,9 +138,9 @@ public class TimeManager : SingletonMono<TimeManager> {
                     curSoldier += generated;
 
                     if (curSoldier >= 1f) {
-                        int s = Mathf.FloorToInt(curSoldier);
-                        GenerateSoldier(s);
-                        curSoldier -= s;
+                        int count = Mathf.FloorToInt(curSoldier);
+                        GenerateSoldier(count);
+                        curSoldier -= count;
                     }
                 }
             }
@@ -152,12 +152,12 @@ public class TimeManager : SingletonMono<TimeManager> {
 
         Scene scene = Navigator.CurrentScene;
         if (scene == Scene.Mypage) {
-            bool isCatMulByBoost = UserInfoService.IsBoostingCastle();
-            if (IsCatTime() && isCatMulByBoost) {
+            bool isBoostingCastle = UserInfoService.IsBoostingCastle();
+            if (IsCatTime() && isBoostingCastle) {
                 SingletonMono<AudioManager>.Instance.PlayBGM(Audio.SUPPER_NANKO_TIME);
-            } else if (IsCatTime() && !isCatMulByBoost) {
+            } else if (IsCatTime() && !isBoostingCastle) {
                 SingletonMono<AudioManager>.Instance.PlayBGM(Audio.NANKO_TIME);
-            } else if (isCatMulByBoost) {
+            } else if (isBoostingCastle) {
                 SingletonMono<AudioManager>.Instance.PlayBGM(Audio.BOOST);
             } else {
                 SingletonMono<AudioManager>.Instance.PlayBGM(Audio.COMMON_BGM);
@@ -172,7 +172,7 @@ public class TimeManager : SingletonMono<TimeManager> {
         if (remainTime > 0) {
             nextEventTime = remainTime;
         } else {
-            nextEventTime = UnityEngine.Random.Range(30 * 60f, 60 * 60f);
+            nextEventTime = UnityEngine.Random.Range(EVENT_SCHEDULE_MIN * 60f, EVENT_SCHEDULE_MAX * 60f);
         }
 
         DateTime nextTime = DateTime.Now.Add(TimeSpan.FromSeconds(nextEventTime));
@@ -184,14 +184,14 @@ public class TimeManager : SingletonMono<TimeManager> {
     }
 
     private void UpdateUserInfoFromLastTime() {
-        double seconds = GeneratedSoliderFromLastLogin();
+        double soldiers = GeneratedSoldierFromLastLogin();
         UserInfo userInfo = UserInfoService.GetUserInfo();
-        userInfo.Soldiers += (long)System.Math.Floor(seconds);
+        userInfo.Soldiers += (long)System.Math.Floor(soldiers);
         UserInfoService.SaveUserInfo(userInfo, false);
         UpdateSoldierPerSecond();
     }
 
-    private double GeneratedSoliderFromLastLogin() {
+    private double GeneratedSoldierFromLastLogin() {
 
         return SecondsFromLastTime() 
             * UserInfoService.GetCurrentCastleLv(false).SoldierPerSecond 
@@ -225,12 +225,12 @@ public class TimeManager : SingletonMono<TimeManager> {
     }
 
     public void UpdateSoldierPerSecond() {
-        bool isCatMulByBoost = UserInfoService.IsBoostingCastle();
-        if (isCatTime && isCatMulByBoost) {
+        bool isBoostingCastle = UserInfoService.IsBoostingCastle();
+        if (isCatTime && isBoostingCastle) {
             soldierPerSecond = UserInfoService.GetCurrentCastleLv(false).SoldierPerSecond * SUPPER_CATTIME_RATE;
-        } else if (isCatTime && !isCatMulByBoost) {
+        } else if (isCatTime && !isBoostingCastle) {
             soldierPerSecond = UserInfoService.GetCurrentCastleLv(false).SoldierPerSecond * CATTIME_RATE;
-        } else if (!isCatTime && isCatMulByBoost) {
+        } else if (!isCatTime && isBoostingCastle) {
             soldierPerSecond = UserInfoService.GetCurrentCastleLv(false).SoldierPerSecond * BOOST_RATE;
         } else {
             soldierPerSecond = UserInfoService.GetCurrentCastleLv(false).SoldierPerSecond;
