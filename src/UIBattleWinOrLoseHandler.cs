@@ -21,7 +21,7 @@ public class UIBattleWinOrLoseHandler : GUIBaseDialogHandler
     public GameObject navigator;
     public UILabel tutMessageBoss;
     public UILabel tutMessageSoldier;
-    long num;
+    long deadSoldierNum;
     bool dontReturnMypage;
 
     public static UIBattleWinOrLoseHandler Instance
@@ -69,22 +69,22 @@ public class UIBattleWinOrLoseHandler : GUIBaseDialogHandler
         }
         else
         {
-            Dictionary<string, object> res2 = parameter as Dictionary<string, object>;
-            res = (BattleResult)res2["res"];
+            Dictionary<string, object> data = parameter as Dictionary<string, object>;
+            res = (BattleResult)data["res"];
 
-            if (res2.ContainsKey("num"))
+            if (data.ContainsKey("num"))
             {
-                num = (long)res2["num"];
+                deadSoldierNum = (long)data["num"];
             }
 
-            if (res2.ContainsKey("unlock_area"))
+            if (data.ContainsKey("unlock_area"))
             {
-                unlockArea = (bool)res2["unlock_area"];
+                unlockArea = (bool)data["unlock_area"];
             }
 
-            if (res2.ContainsKey("unlock_item"))
+            if (data.ContainsKey("unlock_item"))
             {
-                unlockItem = (bool)res2["unlock_item"];
+                unlockItem = (bool)data["unlock_item"];
 
             }
         }
@@ -101,11 +101,11 @@ public class UIBattleWinOrLoseHandler : GUIBaseDialogHandler
 				string unlockMsg = string.Empty;
 				string unlockItemMsg = string.Empty;
 
-				if(unlockArea != false)
+				if(unlockArea)
 				{
 					unlockMsg = "\n[000000]新しいステージが開放された！[-]";
 				}
-				if(unlockItem != false)
+				if(unlockItem)
 				{
 					unlockItemMsg = "\n[000000]店に装備品が追加された！[-]";
 				}
@@ -148,13 +148,13 @@ public class UIBattleWinOrLoseHandler : GUIBaseDialogHandler
             if (Navigator.CurrentScene == Scene.BossBattle)
             {
                 looseBoss.SetActive(true);
-                sprLose.gameObject.SetActive(false);
+                sprLose.SetActive(false);
             }
             sprWin.SetActive(false);
-            lblMessage.text = string.Format("[000000][003CFF]{0}人[-]の\n兵士が犠牲になった…[-]", GameUtil.FormatNumber(num));
+            lblMessage.text = string.Format("[000000][003CFF]{0}人[-]の\n兵士が犠牲になった…[-]", GameUtil.FormatNumber(deadSoldierNum));
             buttonClose.SetActive(true);
             buttonToBoss.SetActive(false);
-            UserInfoService.DescreaseSoldier(num);
+            UserInfoService.DescreaseSoldier(deadSoldierNum);
             SingletonMono<MypageAnimator>.Instance.DescreaseSoldier();
         }
         else if (res == BattleResult.WIN_GOTO_BOSS)
