@@ -29,9 +29,9 @@ public class UIEventDialogHandler : GUIBaseDialogHandler {
 		//勝負の結果
 		param.Add("res", BattleResult.LOOSE);
 
-		float num = UnityEngine.Random.Range(1f,50f)/100f;
-		long val = (long)Math.Floor(num * UserInfoService.GetUserInfo().Soldiers);
-		param.Add("num",val);
+		float lossRate = UnityEngine.Random.Range(1f,50f)/100f;
+		long deadNum = (long)Math.Floor(lossRate * UserInfoService.GetUserInfo().Soldiers);
+		param.Add("num",deadNum);
 		UIManager.Instance.ShowDialog(DialogName.UIBattleWinOrLose,param);
 		TimeManager.Instance.ScheduleEvent();
 		MypageAnimator.Instance.Busy = false;
