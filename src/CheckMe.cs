@@ -11,9 +11,9 @@ public class CheckMe : MonoBehaviour {
 
         foreach(UIPanel panel in panels)
         {
-            UIWidget wid= panel.GetComponent<UIWidget>();
-            if(wid != null)
-                Logger.d(wid.name);
+            UIWidget widget= panel.GetComponent<UIWidget>();
+            if(widget != null)
+                Logger.d(widget.name);
         }
     }
 

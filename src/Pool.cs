@@ -56,8 +56,8 @@ public class Pool {
 	public void Release(PoolType type, GameObject obj) {
 		obj.transform.localPosition = defPos;
 		if (type == PoolType.SOLDIER) {
-			SoldierAI script = obj.GetComponent<SoldierAI> ();
-			soldiers.Add (script);
+			SoldierAI soldier = obj.GetComponent<SoldierAI> ();
+			soldiers.Add (soldier);
 		} else if (type == PoolType.SOLDIER_LEFT) {
 			soldierLeft.Add (obj);
 		} else if (type == PoolType.SOLDIER_RIGHT) {
