@@ -140,19 +140,19 @@ public class BossBattleManager : ManualSingletonMono<BossBattleManager>
 		this.UpdateUI(1);
 	}
 	
-	private void UpdateUI (int i) {
+	private void UpdateUI (int xSign) {
 		
 		float screenRatio = (float)Screen.height/(float)Screen.width;
 		
 		
 		if(screenRatio <= 1.5f)
 		{	
-			animPanel.gameObject.transform.localScale = new Vector3(i * 0.8f, 0.8f, 0.8f);
+			animPanel.gameObject.transform.localScale = new Vector3(xSign * 0.8f, 0.8f, 0.8f);
 		}
 		
 		if(screenRatio > 1.5f && screenRatio <= 1.52f)
 		{
-			animPanel.gameObject.transform.localScale = new Vector3(i * 0.7f, 0.7f, 0.7f);
+			animPanel.gameObject.transform.localScale = new Vector3(xSign * 0.7f, 0.7f, 0.7f);
 		}
 	}
 
