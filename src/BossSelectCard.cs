@@ -1,6 +1,18 @@
 using UnityEngine;
 using System.Collections;
 
+public class BossImage : MonoBehaviour {
+    public void ShowBoss()
+    {
+        ManualSingletonMono<BossBattleManager>.Instance.ShowBoss();
+    }
+
+    public void HideBoss()
+    {
+        ManualSingletonMono<BossBattleManager>.Instance.HideBoss();
+    }
+}
+
 public class SelectCard : MonoBehaviour {
 
     private void OnClick()
