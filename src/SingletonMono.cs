@@ -22,10 +22,10 @@ public class SingletonMono <T> : MonoBehaviour  where T : MonoBehaviour
 
                 if (singleton == null)
                 {
-                    GameObject s = new GameObject();
-                    s.name = "[@" + typeof(T).Name + "]";
+                    GameObject singletonObject = new GameObject();
+                    singletonObject.name = "[@" + typeof(T).Name + "]";
 
-                    singleton = s.AddComponent<T>();
+                    singleton = singletonObject.AddComponent<T>();
                 }
             }
 
